@@ -1,0 +1,18 @@
+using System.Linq;
+using GarriVel.MasterIOBoard.Communication;
+namespace GarriVel.GalraLix.Communication.Andromeda.Classes
+{
+    public class LightColorControllerClass : LightColorController
+    {
+        public LightsAPI API { get; set; }
+
+        public bool SetVisualization(VisualizationData data)
+        {
+            bool commandResult = data.Commands.Aggregate(true,
+                                                         (current, cmd) =>
+                                                         current & API.SendCommand(cmd));
+
+            return commandResult;
+        }
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.Linq;
+using System.Diagnostics;
+using Microsoft.Win32;
+
+namespace UninstallServiceAndCOM
+{
+    class Program
+    {
+        private const string REGASM32 = @"C:\Windows\Microsoft.NET\Framework\v4.0.30319\regasm.exe";
+        private const string REGASM64 = @"C:\Windows\Microsoft.NET\Framework64\v4.0.30319\regasm.exe";
+        static void Main(string[] args)
+        {
+            // Any failure here, including a malformed argument string, is printed and the program
+            // exits normally without a nonzero code.
+            try
+            {
+                // Every argument is joined with a leading space, so "a b" in two args becomes " a
+                // b"; the original split between args is lost and only '#' separates fields.
+                string resultant = args.Aggregate("", (current, st) => current + (" " + st));
+
+                // Expected input is "<anything>#<sep><supportDir>#<sep><targetDir>": index 0 is
+                // ignored and fewer than two '#' throws IndexOutOfRange, caught below.
+                var arrArgs = resultant.Trim().Split('#');
+                // Substring(1) drops the first character after each '#', which is the space added
+                // when args were joined, e.g. "x# C:\S\# C:\T\" gives "C:\S\".
+                string supportDir = arrArgs[1].Substring(1);
+                string targetDir = arrArgs[2].Substring(1);
+
+                // IntPtr.Size is 8 only in a 64-bit process, so the service is removed with the
+                // Framework64 installutil there and the 32-bit one otherwise.
+                unregisterGalraLixService((IntPtr.Size == 8) ? "64" : "", targetDir);
+                // Service removal runs first, before its assemblies leave the cache.
+                unregisterLightFX(targetDir, supportDir);
+                unregisterCOM(targetDir);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Removes each assembly from the global assembly cache by display name with gacutil from
+        /// supportDir, then unregisters LightFX.dll from COM; supportDir and targetDir must end
+        /// with a path separator because file names are appended directly.
+        /// </summary>
+        private static void unregisterLightFX(string targetDir, string supportDir)
+        {
+            // Every call uses the same gacutil path; the order of removals below is kept as a
+            // sequence of independent calls, and a name not in the cache only makes gacutil report
+            // and return.
+            var gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+
+            var argumentString54 = "/u GarriVel.MasterIOBoard.Communication.PID0x513";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString54);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString157 = "/u GarriVel.MasterIOBoard.Communication.PID0x518";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString157);
+
+            gacUtilFileName = supportDir + "gacutil.exe";
+            var argumentString150 = "/u GarriVel.MasterIOBoard.Communication";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString150);
+
+            gacUtilFileName = supportDir + "gacutil.exe";
+            var argumentString153 = "/u GarriVel.MasterIOBoard.Communication.Core";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString153);
+
+            gacUtilFileName = supportDir + "gacutil.exe";
+            var argumentString151 = "/u ThermalControls.Domain";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString151);
+
+            gacUtilFileName = supportDir + "gacutil.exe";
+            var argumentString152 = "/u ICSharpCode.UAC";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString152);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString = "/u GarriVelTools";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString1 = "/u GarriVel.Keypad.Domain";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString1);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString2 = "/u GarriVel.CommandCenter.Tools";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString2);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString3 = "/u GarriVel.CommandCenter.RemotingService.Domain";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString3);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString4 = "/u GarriVel.CommandCenter.RemotingService";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString4);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString5 = "/u LightFX";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString5);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString6 = "/u CyberelGalraLixTools";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString6);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString7 = "/u CyberelGalraLixModelResources";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString7);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString8 = "/u GalraLix.DeviceDiscovery";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString8);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString10 = "/u GalraLix.Communication.Andromeda";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString10);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString9 = "/u GalraLix.Communication.XPS";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString9);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString61 = "/u GalraLix.Communication.PID0x522";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString61);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString60 = "/u GalraLix.Communication.PID0x521";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString60);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString59 = "/u GalraLix.Communication.PID0x520";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString59);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString56 = "/u GalraLix.Communication.PID0x518";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString56);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString55 = "/u GalraLix.Communication.PID0x516";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString55);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString58 = "/u GalraLix.Communication.PID0x515";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString58);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString57 = "/u GalraLix.Communication.PID0x514";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString57);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString54_1 = "/u GalraLix.Communication.PID0x513";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString54_1);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString11 = "/u GalraLix.Communication.PID0x512";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString11);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString12 = "/u GalraLix.Communication.PID0x511";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString12);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString13 = "/u GalraLix.Communication";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString13);
+
+            gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
+            var argumentString14 = "/u GalraLix.Communication.Core";
+            runProcessAndWaitForExit(gacUtilFileName, argumentString14);
+
+            //COM Interface
+            var fileName = REGASM32;
+            // The 32-bit regasm always runs, so registrations made under the 32-bit registry view
+            // are cleared even on a 64-bit system.
+            var argumentString15 = string.Format(@"/unregister ""{0}LightFX.dll""", targetDir);
+            runProcessAndWaitForExit(fileName, argumentString15);
+
+            // The 64-bit regasm runs only when this process itself is 64-bit; a 32-bit process on
+            // a 64-bit system skips it.
+            if (IntPtr.Size == 8)
+            {
+                fileName = REGASM64;
+                argumentString15 = string.Format(@"/unregister ""{0}LightFX.dll""", targetDir);
+                runProcessAndWaitForExit(fileName, argumentString15);
+            }
+        }
+
+        /// <summary>
+        /// Unregisters the COM server with regasm first, then removes any registry keys regasm left
+        /// behind.
+        /// </summary>
+        private static void unregisterCOM(string targetDir)
+        {
+            runUtilsUnregistration(targetDir);
+            deleteCOMRegistryValues();
+        }
+
+        private static void unregisterGalraLixService(string platform, string targetDir)
+        {
+            // platform is "64" or empty, selecting Framework64 or Framework; the version folder is
+            // fixed to v4.0.30319.
+            var fileName = string.Format(@"C:\Windows\Microsoft.NET\Framework{0}\v4.0.30319\Installutil.exe", platform);
+            var argumentString = string.Format(@"/u ""{0}GalraLixWindowsService.exe""", targetDir);
+            runProcessAndWaitForExit(fileName, argumentString);
+        }
+
+        private static void runUtilsUnregistration(string targetDir)
+        {
+            var fileName = REGASM32;
+            var argumentString = string.Format(@"/unregister ""{0}GalraLix.Communication.Andromeda.dll""", targetDir);
+            runProcessAndWaitForExit(fileName, argumentString);
+
+            if (IntPtr.Size == 8)
+            {
+                fileName = REGASM64;
+                argumentString = string.Format(@"/unregister ""{0}GalraLix.Communication.Andromeda.dll""", targetDir);
+                runProcessAndWaitForExit(fileName, argumentString);
+            }
+        }
+
+        /// <summary>
+        /// Deletes leftover keys under HKEY_CLASSES_ROOT; each deletion is independent so one
+        /// missing key does not stop the others.
+        /// </summary>
+        private static void deleteCOMRegistryValues()
+        {
+            deleteSubKey(@"CLSID\{0DBCA9B6-3003-4299-B78D-DD6800FE06E8}");
+            deleteSubKey(@"AppID\{F7EF3689-2FC3-4946-BD70-BF684ED37308}");
+            deleteSubKey(@"AppID\GalraLix.Communication.Andromeda.dll");
+        }
+
+        /// <summary>
+        /// Deletes the whole subtree; a missing key or an access error is swallowed so the
+        /// uninstall continues.
+        /// </summary>
+        private static void deleteSubKey(string key)
+        {
+            try
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(key);
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// Runs a tool hidden and blocks until it exits, so each step finishes before the next
+        /// starts; the exit code is not read and any start failure, such as a missing executable,
+        /// is swallowed after the command line has been printed.
+        /// </summary>
+        private static void runProcessAndWaitForExit(string fileName, string arguments)
+        {
+            try
+            {
+
+                var startInfo = new ProcessStartInfo
+                                    {
+                                        FileName = fileName,
+                                        Arguments = arguments,
+                                        CreateNoWindow = true,
+                                        WindowStyle = ProcessWindowStyle.Hidden
+                                    };
+
+                // The command is echoed before starting so the console log shows every attempted
+                // step, including ones that then fail to start.
+                Console.WriteLine(string.Format("Running: {0} {1}", startInfo.FileName, startInfo.Arguments));
+
+                var process = new Process { StartInfo = startInfo };
+                process.Start();
+                process.WaitForExit();
+            }
+            catch
+            {
+            }
+        }
+    }
+}

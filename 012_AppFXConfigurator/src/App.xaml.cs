@@ -1,0 +1,9 @@
+namespace AppFXConfigurator
+{
+	/// <summary>
+	/// Application
+	/// </summary>
+	public partial class App
+	{
+	}
+}

@@ -1,0 +1,27 @@
+using System.Windows.Media.Animation;
+using System.Windows;
+
+namespace GarriVel.ThermalControls.Controller
+{
+    public class TempAnimation : DoubleAnimation
+    {
+        double lastFrameNumber = 0;
+        double currentFrameNumber = 0;
+
+        public TempAnimation() 
+        { 
+        }
+
+        /// <summary>
+        /// Keeps the previous and current clock progress, from 0 to 1, on each frame. It then
+        /// returns the normal DoubleAnimation value unchanged.
+        /// </summary>
+        protected override double GetCurrentValueCore(double defaultOriginValue, double defaultDestinationValue, AnimationClock animationClock)
+        {
+            lastFrameNumber = currentFrameNumber;
+            currentFrameNumber = animationClock.CurrentProgress.Value;
+
+            return base.GetCurrentValueCore(defaultOriginValue, defaultDestinationValue, animationClock);
+        }
+    }
+}
