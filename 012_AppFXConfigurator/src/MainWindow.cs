@@ -169,8 +169,8 @@ namespace AppFXConfigurator
         /// are looked up once the window has loaded. Insert uses them to scroll to the end.
         /// </summary>
         private void processLoaded() {
-            this.categoryScrollViewer = LightFXConfigurator.Classes.Helpers.Utils.GetDescendantByName(this.listboxCategories, "ScrollViewer") as ScrollViewer;
-            this.eventsScrollViewer = LightFXConfigurator.Classes.Helpers.Utils.GetDescendantByName(this.listboxEvents, "ScrollViewer") as ScrollViewer;
+            this.categoryScrollViewer = LightFXConfigurator.Classes.Helpers.Utils.GetDescendantByType(this.listboxCategories, typeof(ScrollViewer)) as ScrollViewer;
+            this.eventsScrollViewer = LightFXConfigurator.Classes.Helpers.Utils.GetDescendantByType(this.listboxEvents, typeof(ScrollViewer)) as ScrollViewer;
         }
 
         /// <summary>
