@@ -1,0 +1,48 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Media.Imaging;
+using GarriVel.MasterIOBoard.Communication;
+
+namespace GarriVel.GalraLix.Tools
+{
+    /// <summary>
+    /// A lights device as the editor lists it: a device found now or one the theme has
+    /// visualizations for (DeviceID: its number in the theme), with its presence flags.
+    /// </summary>
+    public class Device
+    {
+        public string Description { get; private set; }
+        public DeviceType DeviceTypeID { get; private set; }
+        public string ProductId { get; private set; }
+        public string Model { get; private set; }
+        public string FirmwareVersion { get; private set; }
+        public int DeviceID { get; set; }
+        public BitmapImage Thumbnail { get; set; }
+        public DevicesPresenceStatus PresenceStatus { get; set; }
+
+        public Device(string description, DeviceType deviceType, string productId, string model, string firmwareVersion, int deviceID, BitmapImage thumbnail, DevicesPresenceStatus presenceStatus)
+        {
+            Description = description;
+            DeviceTypeID = deviceType;
+            ProductId = productId;
+            Model = model;
+            FirmwareVersion = firmwareVersion;
+            DeviceID = deviceID;
+            Thumbnail = thumbnail;
+            PresenceStatus = presenceStatus;
+        }
+    }
+
+    /// <summary>
+    /// A list of devices, found by model, with the one being edited.
+    /// </summary>
+    public class Devices : ObservableCollection<Device>
+    {
+        public Device CurrentDevice { get; set; }
+
+        public Device this[string model]
+        {
+            get { return this.FirstOrDefault(device => device.Model == model); }
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+
+namespace GarriVel.GalraLix.Tools
+{
+    /// <summary>Outcome of checking or loading a theme file; Ok and Valid are the same answer.</summary>
+    public enum LoadingThemeResult
+    {
+        Ok = 0,
+        Valid = 0,
+        OtherError = 1,
+        WrongModelError = 2,
+        ReadOnlyMode = 3,
+        FirstLoadingPredefinedTheme = 4
+    }
+
+    /// <summary>
+    /// Theme modes (Basic: one action a zone, also called Monitoring and GalraLix; Advanced: action
+    /// lists, also called Lighting) and the colour picker's display modes.
+    /// </summary>
+    public enum WorkingMode
+    {
+        Basic = 0,
+        Monitoring = 0,
+        GalraLix = 0,
+        Advanced = 1,
+        Lighting = 1,
+        INTERNAL = 2,
+        EXTERNAL = 3,
+        Simple = 4,
+        PPS = 5,
+        Viewer = 6
+    }
+
+    public enum ActionEnum
+    {
+        Color = 0,
+        COLOR = 0,
+        Constant = 0,
+        Morph = 1,
+        MORPH = 1,
+        Pulse = 2,
+        PULSE = 2,
+        PlayPowerStatus = 3,
+        POWERSTATES = 3,
+        PowerAction = 3,
+        PowerButtonState = 3,
+        BANK = 4,
+        Ignore = 5
+    }
+
+    public enum DurationEnum
+    {
+        Normal = 0,
+        NORMAL = 0,
+        Long = 1,
+        TEMPO_MODE = 1,
+        Medium_Long_4s = 2,
+        Infinite = 3
+    }
+
+    /// <summary>Type1: the model's main visualization; Application: one for a program; Custom (Monitoring): one the user added.</summary>
+    public enum VisualizationType
+    {
+        Type1 = 0,
+        Custom = 1,
+        Monitoring = 1,
+        Application = 2
+    }
+
+    [Flags]
+    public enum DevicesPresenceStatus
+    {
+        None = 0,
+        Available = 1,
+        Disconnected = 2,
+        Hidden = 4,
+        PhysicallyNotConnected = 8,
+        PresentInTheme = 16,
+        Present = 32,
+        Connected = 32,
+        Normal = 64,
+        NoDevice = 128,
+        Missing = 256,
+        Unknown = 512
+    }
+
+    public enum ChangesStatus
+    {
+        None = 0,
+        NoChanges = 0,
+        AcceptedChanges = 1,
+        Accepted = 1,
+        RejectedChanges = 2,
+        Cancelled = 2,
+        Canceled = 2
+    }
+
+    public enum BranchType
+    {
+        None = 0,
+        Native = 1
+    }
+
+    public delegate void DevicesAddedRemovedEventHandler();
+}
