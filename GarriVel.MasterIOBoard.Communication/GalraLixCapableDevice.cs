@@ -51,6 +51,11 @@ namespace GarriVel.MasterIOBoard.Communication
 
         void ResumingFromS3();
     }
+}
+
+namespace GarriVel.GalraLix.Communication
+{
+    using GarriVel.MasterIOBoard.Communication;
 
     /// <summary>
     /// A lights device: its identity plus everything its controller, reader, writer, upgrader and connection do.

@@ -7,12 +7,12 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
     {
         public LightsAPI API { get; set; }
 
-        public bool ReadModelFromBoard(out string response)
+        public bool ReadModelFromBoard(ref string response)
         {
             return API.ReadModel(out response);
         }
 
-        public bool GetFirmwareVersion(out int version)
+        public bool GetFirmwareVersion(ref int version)
         {
             return API.GetFirmwareVersion(out version);
         }
