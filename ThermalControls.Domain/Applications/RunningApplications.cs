@@ -12,8 +12,23 @@ namespace GarriVel.ThermalControls.Domain.Applications
         /// </summary>
         public static bool AnyRunning(IEnumerable<string> names)
         {
-            var running = new HashSet<string>(Process.GetProcesses().Select(p => p.ProcessName), StringComparer.OrdinalIgnoreCase);
+            var running = new HashSet<string>(Process.GetProcesses().Select(processName), StringComparer.OrdinalIgnoreCase);
             return names.Any(running.Contains);
+        }
+
+        /// <summary>
+        /// Empty for a process that has exited meanwhile.
+        /// </summary>
+        private static string processName(Process process)
+        {
+            try
+            {
+                return process.ProcessName;
+            }
+            catch (InvalidOperationException)
+            {
+                return string.Empty;
+            }
         }
     }
 }

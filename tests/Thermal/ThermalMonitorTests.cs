@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Threading;
+using GarriVel.MasterIOBoard.Communication;
+using GarriVel.MasterIOBoard.Communication.Core;
+using GarriVel.ThermalControls.Domain.Classes;
+using ThermalBoard;
+using Xunit;
+
+namespace GalraLix.Tests.Thermal
+{
+    public class ThermalMonitorTests
+    {
+        [Fact]
+        public void TheMonitorReportsBoardReadingsAtItsIntervalUntilStopped()
+        {
+            string board = Path.GetTempFileName();
+            File.Delete(board);
+            Environment.SetEnvironmentVariable("GARRIVEL_THERMAL_BOARD", board);
+            var holder = new ThermalMonitorHolderClass();
+            var other = new ThermalMonitorHolderClass();
+            int updates = 0;
+            EventHandler counted = (s, e) => Interlocked.Increment(ref updates);
+            try
+            {
+                CoolingBoard.WriteFan((int)FanID.CPU_FAN, true, 80);
+                Assert.Equal(1920, holder.GetFanRPM(FanID.CPU_FAN).GetValue());
+                double warm = holder.GetSensorTemperature(SensorID.CPU).GetValue();
+
+                other.MonitorUpdated += counted;
+                holder.InitMonitor(50);
+                CoolingBoard.WriteFan((int)FanID.CPU_FAN, true, 20);
+                SpinWait.SpinUntil(() => updates >= 2, 5000);
+                var fan = (FanElement)other.GetFanRPM(FanID.CPU_FAN);
+                holder.StopMonitor();
+                int atStop = updates;
+                Thread.Sleep(300);
+
+                Assert.Equal(480, fan.GetValue());
+                Assert.Equal(20, fan.GetPercentage());
+                Assert.True(holder.GetSensorTemperature(SensorID.CPU).GetValue() > warm);
+                Assert.Equal(atStop, updates);
+            }
+            finally
+            {
+                other.MonitorUpdated -= counted;
+                holder.StopMonitor();
+                Environment.SetEnvironmentVariable("GARRIVEL_THERMAL_BOARD", null);
+                File.Delete(board);
+            }
+        }
+    }
+}
