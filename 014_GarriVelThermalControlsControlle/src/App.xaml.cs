@@ -32,11 +32,11 @@ namespace GarriVel.ThermalControls.Controller
             // text.
             if (e.Exception is System.UnauthorizedAccessException)
             {
-                MsgBox.Show(Resources.ControllerName.ToUpper(), Resources.AccessError);
+                MsgBox.Show(Controller.Properties.Resources.ControllerName.ToUpper(), Controller.Properties.Resources.AccessError);
             }
             else
             {
-                MsgBox.Show(Resources.ControllerName.ToUpper(), e.Exception.ToString());
+                MsgBox.Show(Controller.Properties.Resources.ControllerName.ToUpper(), e.Exception.ToString());
             }
             Shutdown();
         }
@@ -60,7 +60,7 @@ namespace GarriVel.ThermalControls.Controller
 
             // Localized strings follow the user's UI language; this runs before any window reads
             // them.
-            Resources.Culture = CultureInfo.CurrentUICulture;
+            Controller.Properties.Resources.Culture = CultureInfo.CurrentUICulture;
 
             String appName = Assembly.GetExecutingAssembly().GetName().Name;
             Boolean isInstanceRunning = ApplicationInstances.IsApplicationInstanceRunning(appName);

@@ -1,7 +1,6 @@
 using System;
 using GarriVel.MasterIOBoard.Communication.Cooling;
 using GarriVel.CommandCenter.Tools.Enumerations;
-using GarriVel.MasterIOBoard.Communication.Core.Enumerations;
 using GarriVel.MasterIOBoard.Communication.Core;
 
 namespace GarriVel.ThermalControls.Controller

@@ -8,6 +8,7 @@ namespace GarriVel.ThermalControls.Controller
     using System.Windows.Controls;
     using GarriVel.CommandCenter.Tools;
     using GarriVel.CommandCenter.Tools.Classes;
+    using GarriVel.CommandCenter.Tools.Classes.TaskbarIcon;
     using GarriVel.MasterIOBoard.Communication;
     using GarriVel.ThermalControls.Controller.Classes;
     using GarriVel.ThermalControls.Controller.Views;
@@ -1200,11 +1201,6 @@ namespace GarriVel.ThermalControls.Controller
                     if ((wnd != null) && (wnd is GadgetWindow))
                     {
                         gadgetLocations.Add(new Vector(wnd.Left, wnd.Top));
-                        // The loop stops at the first gadget window, so the list holds at most one
-                        // location and the ordering below has nothing to choose between; the
-                        // result is the first owned gadget's position, or (10, 10) when there is
-                        // none.
-                        break;
                     }
                 }
             }

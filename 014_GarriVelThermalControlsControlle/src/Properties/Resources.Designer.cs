@@ -270,7 +270,7 @@ namespace GarriVel.ThermalControls.Controller.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Profile.
+        ///   Looks up a localized string similar to {0}.
         /// </summary>
         public static string ProfileContextMenuTitle {
             get {
