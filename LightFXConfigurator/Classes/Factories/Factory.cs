@@ -1,0 +1,10 @@
+namespace LightFXConfigurator.Classes.Factories
+{
+    public static class Factory
+    {
+        public static IAppFXConfigurationReader CreateNewAppFXConfigurationReader()
+        {
+            return new AppFXConfigurationReader();
+        }
+    }
+}
