@@ -540,7 +540,7 @@ namespace GarriVel.GalraLix.Controller {
         }
 
         private void closingApplication() {
-            hotkeyManager.UnregisterGlobalHotKey();
+            hotkeyManager?.UnregisterGlobalHotKey();
             // The watchdog is stopped and joined before the lights are disabled so it cannot
             // re-enable them during shutdown.
             continueWatching = false;
