@@ -15,6 +15,7 @@ namespace GarriVel.ThermalControls.Tools.Classes
         public const uint WAIT_FAILED = 0xFFFFFFFF;
 
         private static readonly Dictionary<IntPtr, EventWaitHandle> openHandles = new Dictionary<IntPtr, EventWaitHandle>();
+        private static long lastHandle;
         private EventWaitHandle handle;
 
         /// <summary>
@@ -34,7 +35,8 @@ namespace GarriVel.ThermalControls.Tools.Classes
                 return;
             }
 
-            EventHnd = handle.SafeWaitHandle.DangerousGetHandle();
+            // A number of its own per opening: one process opening an event twice gets two handles.
+            EventHnd = new IntPtr(Interlocked.Increment(ref lastHandle));
             lock (openHandles)
             {
                 openHandles[EventHnd] = handle;
