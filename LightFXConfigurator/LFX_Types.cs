@@ -10,7 +10,6 @@ namespace LightFXConfigurator
         LFX_AT_Game = FX_Game,
         LFX_AppGame = FX_Game,
         FX_Application = 1,
-        LFX_AT_Application = FX_Application,
         LFX_AppMultimedia = FX_Application
     }
 
