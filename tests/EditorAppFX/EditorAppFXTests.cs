@@ -22,7 +22,7 @@ namespace GalraLix.Tests.EditorAppFX
     /// </summary>
     public class EditorAppFXTests : IDisposable
     {
-        private const string TestKey = @"Software\GalraLixTests\AlarmX";
+        private const string TestKey = @"Software\EditorAppFXTests\AlarmX";
         private readonly string folder = Path.Combine(Path.GetTempPath(), "editorappfx-" + Guid.NewGuid().ToString("N"));
         private readonly IAppFXConfigurationReader reader = Factory.CreateNewAppFXConfigurationReader();
 
@@ -39,7 +39,7 @@ namespace GalraLix.Tests.EditorAppFX
         {
             Environment.SetEnvironmentVariable("GARRIVEL_APPFX_DIR", null);
             Environment.SetEnvironmentVariable("GARRIVEL_APPFX_USER_DIR", null);
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\GalraLixTests", false);
+            Registry.CurrentUser.DeleteSubKeyTree(@"Software\EditorAppFXTests", false);
             Directory.Delete(folder, true);
         }
 
