@@ -27,38 +27,4 @@ namespace GarriVel.CommandCenter.Tools
             get { return (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location; }
         }
     }
-
-    public interface SafeModeDetector
-    {
-        bool IsSystemRunningInSafeMode { get; }
-    }
-}
-
-namespace GarriVel.CommandCenter.Tools.Classes
-{
-    /// <summary>
-    /// Windows names the safe boot option (MINIMAL, NETWORK, ...) in SAFEBOOT_OPTION only when it started in
-    /// safe mode.
-    /// </summary>
-    public class SafeModeDetectorClass : SafeModeDetector
-    {
-        public bool IsSystemRunningInSafeMode
-        {
-            get { return !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SAFEBOOT_OPTION")); }
-        }
-    }
-}
-
-namespace GarriVel.CommandCenter.Tools.Enumerations
-{
-    /// <summary>
-    /// The sensor the Master IO board controls its fans by.
-    /// </summary>
-    public enum SensorTypes
-    {
-        Master,
-        PRTD,
-        NTC,
-        AlienTherm
-    }
 }

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using GarriVel.CommandCenter.Tools;
+using GarriVel.CommandCenter.Tools.Classes;
 using GarriVel.MasterIOBoard.Communication;
 using GarriVel.ThermalControls.Controller;
 using GarriVel.ThermalControls.Controller.Classes;
@@ -18,6 +22,7 @@ using GarriVel.ThermalControls.Tools.Enums;
 using Microsoft.Win32;
 using ThermalBoard;
 using Xunit;
+using ObjectFactory = GarriVel.ThermalControls.Controller.ObjectFactory;
 
 namespace GalraLix.Tests.ThermalController
 {
@@ -221,6 +226,35 @@ namespace GalraLix.Tests.ThermalController
                 foreach (NamedEvent e in events)
                 {
                     e.CloseHandle();
+                }
+            }
+        }
+
+        [Fact]
+        public void CompanionProgramsStartUnlessRunningAndMissingOnesAreSkipped()
+        {
+            string companion = Path.Combine(dir, "thermcompanion");
+            File.Copy("/bin/sleep", companion);
+            Process.Start("chmod", "+x " + companion).WaitForExit();
+            var apps = new List<RequiredAppArgs>
+            {
+                new RequiredAppArgsClass(companion, "10", 0),
+                new RequiredAppArgsClass(Path.Combine(dir, "DoorController.exe"), string.Empty, 0)
+            };
+            try
+            {
+                new RequiredApplicationsLauncherApp(apps).LaunchApplications();
+                Assert.True(SpinWait.SpinUntil(() => Process.GetProcessesByName("thermcompanion").Length == 1, 5000));
+                new RequiredApplicationsLauncherApp(apps).LaunchApplications();
+                Thread.Sleep(500);
+                Assert.Single(Process.GetProcessesByName("thermcompanion"));
+            }
+            finally
+            {
+                foreach (Process started in Process.GetProcessesByName("thermcompanion"))
+                {
+                    started.Kill();
+                    started.WaitForExit();
                 }
             }
         }
