@@ -10,14 +10,15 @@ using Xunit;
 namespace GalraLix.Tests.Themes
 {
     /// <summary>
-    /// Points the product's settings (user themes folder, predefined folder, active theme) at a
+    /// Makes this a Cyberel X51 and points the product's settings (user themes folder, predefined folder, active theme) at a
     /// scratch folder and puts the previous registry values back afterwards.
     /// </summary>
     public sealed class ThemesSandbox : IDisposable
     {
-        private static readonly string[] values = { "MyDocumentsPath", "PredefinedThemesPath", "GoDarkModeActive", "EnableAPIAccess" };
+        private static readonly string[] values = { "MyDocumentsPath", "PredefinedThemesPath", "StartupPath", "ModelsPath", "GoDarkModeActive", "EnableAPIAccess" };
         private readonly object[] saved;
         private readonly object savedActive;
+        private readonly IDisposable machine = TestEnvironment.Machine("CyberelX51");
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "galralix-themes-" + Guid.NewGuid().ToString("N"));
 
         public ThemesSandbox()
@@ -26,7 +27,7 @@ namespace GalraLix.Tests.Themes
             {
                 saved = values.Select(name => key.GetValue(name)).ToArray();
                 key.SetValue("MyDocumentsPath", UserDir);
-                key.DeleteValue("PredefinedThemesPath", false);
+                foreach (string name in new[] { "PredefinedThemesPath", "StartupPath", "ModelsPath" }) key.DeleteValue(name, false);
             }
             using (var key = Registry.CurrentUser.CreateSubKey(ThemeManager.ACTIVE_THEME_KEY))
             {
@@ -70,6 +71,7 @@ namespace GalraLix.Tests.Themes
                 using (var key = Registry.CurrentUser.CreateSubKey(ThemeManager.ACTIVE_THEME_KEY)) key.SetValue("Theme", savedActive);
             }
             Directory.Delete(Dir, true);
+            machine.Dispose();
         }
     }
 
