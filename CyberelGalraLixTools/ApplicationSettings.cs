@@ -47,10 +47,10 @@ namespace GarriVel.GalraLix.Tools
             get { return (string)read("ProductName", "Cyberel GalraLix"); }
         }
 
-        /// <summary>The folder of the installed programs, ending with a path separator.</summary>
+        /// <summary>The folder of the installed programs (where this library is), ending with a path separator.</summary>
         public static string StartupPath
         {
-            get { return (string)read("StartupPath", AppDomain.CurrentDomain.BaseDirectory); }
+            get { return (string)read("StartupPath", Path.GetDirectoryName(new Uri(typeof(ApplicationSettings).Assembly.CodeBase).LocalPath) + Path.DirectorySeparatorChar); }
         }
 
         public static string ControllerFullName
