@@ -1,13 +1,14 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Media.Imaging;
 using GarriVel.MasterIOBoard.Communication;
 
 namespace GarriVel.GalraLix.Tools
 {
     /// <summary>
     /// A lights device as the editor lists it: a device found now or one the theme has
-    /// visualizations for (DeviceID: its number in the theme), with its presence flags.
+    /// visualizations for (DeviceID: its number in the theme), with its presence flags. The
+    /// thumbnail is the views' image (a BitmapImage), held as object so the theme layer loads
+    /// without WPF.
     /// </summary>
     public class Device
     {
@@ -17,10 +18,10 @@ namespace GarriVel.GalraLix.Tools
         public string Model { get; private set; }
         public string FirmwareVersion { get; private set; }
         public int DeviceID { get; set; }
-        public BitmapImage Thumbnail { get; set; }
+        public object Thumbnail { get; set; }
         public DevicesPresenceStatus PresenceStatus { get; set; }
 
-        public Device(string description, DeviceType deviceType, string productId, string model, string firmwareVersion, int deviceID, BitmapImage thumbnail, DevicesPresenceStatus presenceStatus)
+        public Device(string description, DeviceType deviceType, string productId, string model, string firmwareVersion, int deviceID, object thumbnail, DevicesPresenceStatus presenceStatus)
         {
             Description = description;
             DeviceTypeID = deviceType;
