@@ -7,6 +7,7 @@ namespace GarriVel.GalraLix.Editor.Controls
     using System.ComponentModel;
     using System.Windows;
     using System.Windows.Controls;
+    using Action = System.Action;
 
     /// <summary>
     /// BasicAndAdvancedOptionsContainerControl.xaml 的交互逻辑

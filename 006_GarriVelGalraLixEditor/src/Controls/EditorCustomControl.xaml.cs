@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using System.Windows.Shapes;
 using System.Windows.Media.Animation;
 using LightFXConfigurator;
-using GarriVel.GalraLix.Editor.Devices;
 using GarriVel.GalraLix.Editor.Classes;
 using GarriVel.CC_PlugIn;
 using GarriVel.GalraLix.Tools;

@@ -1126,7 +1126,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         private void canExecuteCopy(CanExecuteRoutedEventArgs e)
         {
             // Power button state actions can never be copied or cut.
-            e.CanExecute = (lastActionChecked != null && ((ActionView)lastActionChecked.DataContext).Action.Type != ActionEnum.PowerButtonState);
+            e.CanExecute = (lastActionChecked != null && ((Action)lastActionChecked.DataContext).Type != ActionEnum.PowerButtonState);
             e.Handled = true;
         }
 
@@ -1162,20 +1162,20 @@ namespace GarriVel.GalraLix.Editor.Controls
 
         private void copyAction()
         {
-            ActionView actionView = lastActionChecked.DataContext as ActionView;
-            if (actionView == null)
+            Action action = lastActionChecked.DataContext as Action;
+            if (action == null)
             {
                 return;
             }
 
-            this.clipboardHelper.CopyAction(actionView.Action);
+            this.clipboardHelper.CopyAction(action);
         }
 
         private void pasteAction()
         {
             Action action = this.clipboardHelper.GetAction(this.themeTempo);
             // Pastes right after the checked action, or appends (-1) when no action is checked.
-            int position = lastActionChecked != null ? this.lastZone.Actions.IndexOf(((ActionView)lastActionChecked.DataContext).Action) + 1 : -1;
+            int position = lastActionChecked != null ? this.lastZone.Actions.IndexOf((Action)lastActionChecked.DataContext) + 1 : -1;
             this.insertActionSteps(action, position);
         }
         #endregion

@@ -118,7 +118,7 @@ namespace GarriVel.GalraLix.Editor.Xaml
 
             if (application == null || application.Type == ApplictionTreeNodeType.Folder)
             {
-                var errorMessage = Resources.ApplicationNotSelectedError;
+                var errorMessage = Properties.Resources.ApplicationNotSelectedError;
                 MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), errorMessage);
 
                 return;
@@ -187,11 +187,11 @@ namespace GarriVel.GalraLix.Editor.Xaml
         /// </summary>
         protected override void SetCorrectLanguage()
         {
-            this.buttonOk.Content = Resources.Ok.ToUpper();
-            this.buttonCancel.Content = Resources.Cancel.ToUpper();
-            this.buttonBrowse.Content = Resources.Browse.ToUpper();
+            this.buttonOk.Content = Properties.Resources.Ok.ToUpper();
+            this.buttonCancel.Content = Properties.Resources.Cancel.ToUpper();
+            this.buttonBrowse.Content = Properties.Resources.Browse.ToUpper();
 
-            this.Title = Resources.Applications.ToUpper();
+            this.Title = Properties.Resources.Applications.ToUpper();
         }
     }
 }

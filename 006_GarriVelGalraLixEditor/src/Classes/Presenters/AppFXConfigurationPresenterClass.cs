@@ -7,6 +7,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
     using GarriVel.GalraLix.Editor.Controls;
     using GarriVel.GalraLix.Tools;
     using LightFXConfigurator.Classes.Data;
+    using Action = System.Action;
 
     /// <summary>
     /// Wraps the event configuration control and forwards its events to subscribers of this

@@ -18,6 +18,7 @@ using LightFXConfigurator.Classes.Helpers;
 using LightFXConfigurator.Classes.Registration;
 using LightFXConfigurator.Classes.Serialization;
 using GarriVel.GalraLix.Editor.Properties;
+using Action = System.Action;
 
 namespace GarriVel.GalraLix.Editor.Classes.Presenters
 {

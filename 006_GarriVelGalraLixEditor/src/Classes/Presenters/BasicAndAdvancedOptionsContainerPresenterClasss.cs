@@ -3,6 +3,7 @@ using System.Windows;
 using GarriVel.GalraLix.Editor.Controls;
 using GarriVel.GalraLix.Tools;
 using GarriVel.Tools;
+using Action = System.Action;
 
 namespace GarriVel.GalraLix.Editor.Classes.Presenters
 {

@@ -32,6 +32,7 @@ using GarriVel.GalraLix.Editor.Properties;
 using LightFXConfigurator;
 using LightFXConfigurator.Classes.Data;
 using Utils = GarriVel.GalraLix.Tools.Utils;
+using Color = System.Windows.Media.Color;
 
 namespace GarriVel.GalraLix.Editor.Classes.Presenters
 {
@@ -140,7 +141,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                     case LoadingThemeResult.FirstLoadingPredefinedTheme:
                         return SetInitialTheme();
                     default:
-                        break;
+                        return false;
                 }
             }
             catch (Exception ex)

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using GarriVel.GalraLix.Editor.Properties;
+using GarriVel.GalraLix.Tools;
+
+namespace GarriVel.GalraLix.Editor.Classes
+{
+    /// <summary>
+    /// One branch of the visualizations tree and the visualizations under it.
+    /// </summary>
+    public class BranchItem
+    {
+        public string Name { get; private set; }
+        public BranchType BranchType { get; private set; }
+        public ObservableCollection<Visualization> Visualizations { get; private set; }
+
+        public BranchItem(string name, BranchType branchType, IEnumerable<Visualization> visualizations)
+        {
+            Name = name;
+            BranchType = branchType;
+            Visualizations = new ObservableCollection<Visualization>(visualizations);
+        }
+    }
+
+    /// <summary>
+    /// The visualizations of one model in three branches: 0 the model's own (Type1), 1 the user's
+    /// custom ones, 2 the application ones (where added applications go).
+    /// </summary>
+    public class VisualizationsTree
+    {
+        public List<BranchItem> Branches { get; private set; }
+
+        public VisualizationsTree(Visualizations visualizations)
+        {
+            IEnumerable<Visualization> all = visualizations ?? Enumerable.Empty<Visualization>();
+            Branches = new List<BranchItem>
+            {
+                new BranchItem(ApplicationSettings.ProductName.ToUpper(), BranchType.Native, all.Where(v => v.Type == VisualizationType.Type1)),
+                new BranchItem("CUSTOM", BranchType.None, all.Where(v => v.Type == VisualizationType.Custom)),
+                new BranchItem(Resources.Applications.ToUpper(), BranchType.None, all.Where(v => v.Type == VisualizationType.Application))
+            };
+        }
+    }
+}
