@@ -32,6 +32,12 @@ namespace GarriVel.GalraLix.Tools
             Thumbnail = thumbnail;
             PresenceStatus = presenceStatus;
         }
+
+        /// <summary>The device list shows a device by its description.</summary>
+        public override string ToString()
+        {
+            return Description;
+        }
     }
 
     /// <summary>

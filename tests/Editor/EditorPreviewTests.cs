@@ -144,3 +144,31 @@ namespace GalraLix.Tests.Editor
         }
     }
 }
+
+namespace GalraLix.Tests.Editor
+{
+    using System.Threading;
+    using GarriVel.GalraLix.Editor.Tools;
+
+    public class EditorEventManagerTests
+    {
+        /// <summary>The controller's "loaded" signal reaches the editor only while it monitors.</summary>
+        [Fact]
+        public void ControllerLoadedArrivesWhileMonitoring()
+        {
+            var manager = new EditorEventManagerClass();
+            var arrived = new AutoResetEvent(false);
+            manager.UpdateControllerLoadedArrived += (sender, e) => arrived.Set();
+            var loaded = new NamedEvent(ControllerStatusNamedEvents.CONTROLLER_LOADED, false, false);
+
+            manager.StartMonitoring();
+            loaded.Set();
+            Assert.True(arrived.WaitOne(2000));
+
+            manager.StopMonitoring();
+            loaded.Set();
+            Assert.False(arrived.WaitOne(300));
+            loaded.Reset();
+        }
+    }
+}
