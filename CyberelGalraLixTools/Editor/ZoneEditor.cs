@@ -156,6 +156,24 @@ namespace GarriVel.GalraLix.Tools
 
 namespace GarriVel.GalraLix.Tools
 {
+    /// <summary>
+    /// A visualization and its copies (the editor's lists hold copies) are the same visualization:
+    /// equal when model and ID are, so a copy finds and removes the theme's own in a list.
+    /// </summary>
+    public partial class Visualization
+    {
+        public override bool Equals(object obj)
+        {
+            var other = obj as Visualization;
+            return other != null && other.ID == ID && other.Model == Model;
+        }
+
+        public override int GetHashCode()
+        {
+            return ID ^ (Model ?? "").GetHashCode();
+        }
+    }
+
     public partial class Visualizations
     {
         /// <summary>The visualization of the model with that name, or null.</summary>

@@ -263,7 +263,9 @@ namespace GalraLix.Tests.Editor
                 manager.SaveTheme(manager.Theme, manager.ThemeName);
                 Assert.Equal(@"C:\Games\game.exe", ThemeFile.Load(manager.Theme).Visualizations.Get("Andromeda", "Game").ApplicationName);
 
-                manager.RemoveVisualization(manager.GetVisualization("Andromeda", "Game"));
+                var tree = new GarriVel.GalraLix.Editor.Classes.VisualizationsTree(manager.GetVisualizationsCopyForModel("Andromeda"));
+                Assert.True(tree.Branches[2].Visualizations.Remove(manager.CurrentVisualization));
+                manager.RemoveVisualization(manager.CurrentVisualization);
                 Assert.Null(manager.GetVisualizationsCopyForModel("Andromeda")["Andromeda", "Game"]);
             }
         }
