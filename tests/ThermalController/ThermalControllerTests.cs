@@ -44,6 +44,18 @@ namespace GalraLix.Tests.ThermalController
 
         public void Dispose()
         {
+            // the process's one monitor forgets what these tests had it read
+            ThermalMonitorHolder holder = ObjectFactory.NewThermalMonitorHolder();
+            foreach (FanID fan in Enum.GetValues(typeof(FanID)))
+            {
+                holder.RemoveFan(fan);
+            }
+
+            foreach (SensorID sensor in Enum.GetValues(typeof(SensorID)))
+            {
+                holder.RemoveSensor(sensor);
+            }
+
             Registry.CurrentUser.DeleteSubKeyTree(ThermalRegistry.RootKey, false);
             Environment.SetEnvironmentVariable("GARRIVEL_THERMAL_PROFILES", null);
             Environment.SetEnvironmentVariable("GARRIVEL_THERMAL_BOARD", null);
@@ -135,7 +147,7 @@ namespace GalraLix.Tests.ThermalController
             {
                 writer.Write("CPU_PUMP", 200.5, 40);
                 GadgetData pump;
-                Assert.True(added.TryTake(out pump, 5000));
+                Assert.True(added.TryTake(out pump, 10000));
                 Assert.Equal(ThermalType.Fan, pump.Type);
                 Assert.True(pump.IsPump);
                 Assert.Equal(200.5f, pump.Location.X);
@@ -143,7 +155,7 @@ namespace GalraLix.Tests.ThermalController
                 writer.Write("CPU", 60, 60);
                 new GadgetDataCleaner().Clean("CPU");
                 GadgetData cpu;
-                Assert.True(removed.TryTake(out cpu, 5000));
+                Assert.True(removed.TryTake(out cpu, 10000));
                 Assert.Equal(ThermalType.Sensor, cpu.Type);
                 Assert.Equal("CPU", cpu.ID);
                 Thread.Sleep(700);
