@@ -17,11 +17,16 @@ namespace GalraLix.Tests.Editor
     {
         private const uint RED = 0xFFFF0000;
 
-        private static EditorThemeManagerClass newManager(GalraLixDeviceRepository devices)
+        /// <summary>Runs a job on the editor's theme manager, the X51 device being edited, in a themes sandbox.</summary>
+        private static void withManager(Action<ThemesSandbox, EditorThemeManagerClass> job)
         {
-            var manager = new EditorThemeManagerClass(devices);
-            manager.SetCurrentDevice("Andromeda");
-            return manager;
+            using (var sandbox = new ThemesSandbox())
+            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            {
+                var manager = new EditorThemeManagerClass(devices);
+                manager.SetCurrentDevice("Andromeda");
+                job(sandbox, manager);
+            }
         }
 
         private static string predefined(string name)
@@ -40,26 +45,21 @@ namespace GalraLix.Tests.Editor
         [Fact]
         public void OpenUserTheme()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
-
                 Assert.Equal(LoadingThemeResult.Valid, manager.LoadTheme(sandbox.UserTheme("Mine")));
                 Assert.Equal("Mine", manager.ThemeName);
                 Assert.Equal("Andromeda", manager.CurrentVisualization.Model);
                 Assert.Equal(3, manager.CurrentVisualization.Zones.Count);
                 Assert.False(manager.IsModified);
-            }
+            });
         }
 
         [Fact]
         public void OpenPredefinedThemeSavesOnlyACopy()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 string shipped = predefined("Cyberel Blue");
                 string before = File.ReadAllText(shipped);
 
@@ -71,31 +71,26 @@ namespace GalraLix.Tests.Editor
                 Assert.Equal(before, File.ReadAllText(shipped));
                 Assert.Equal(Path.GetFullPath(copy), manager.Theme);
                 Assert.Equal(RED, ThemeFile.Load(copy).Visualizations[0].Zones["Head"].FirstAction.Color1Argb);
-            }
+            });
         }
 
         [Fact]
         public void OpenMissingOrForeignThemes()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
-
                 Assert.Equal(LoadingThemeResult.OtherError, manager.LoadTheme(Path.Combine(sandbox.UserDir, "none.ath")));
                 Assert.True(manager.Empty);
                 Assert.Equal(LoadingThemeResult.WrongModelError, manager.LoadTheme(sandbox.UserTheme("Other", "SomeOtherModel")));
                 Assert.False(manager.Empty);
-            }
+            });
         }
 
         [Fact]
         public void NewThemeHasAColourInEveryZone()
         {
-            using (new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 int tempo = new ModelSettings("Andromeda").DefaultTempo;
 
                 Assert.True(manager.CreateNewTheme(WorkingMode.Basic, tempo));
@@ -105,16 +100,14 @@ namespace GalraLix.Tests.Editor
                 Assert.Equal(VisualizationType.Type1, manager.CurrentVisualization.Type);
                 Assert.All(manager.CurrentVisualization.Zones, zone => Assert.Equal(EditorThemeManagerClass.DEFAULT_ZONE_COLOR, zone.FirstAction.Color1Argb));
                 Assert.False(manager.IsModified);
-            }
+            });
         }
 
         [Fact]
         public void SaveAndSaveAsWriteTheEdits()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 string file = sandbox.UserTheme("Mine");
                 manager.LoadTheme(file);
 
@@ -128,16 +121,14 @@ namespace GalraLix.Tests.Editor
                 Assert.True(manager.SaveTheme(other, "Other"));
                 Assert.Equal("Other", manager.ThemeName);
                 Assert.Equal(RED, ThemeFile.Load(other).Visualizations[0].Zones["Front"].FirstAction.Color1Argb);
-            }
+            });
         }
 
         [Fact]
         public void ApplyMakesTheThemeActiveAndNotifiesTheController()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 string file = sandbox.UserTheme("Mine");
                 manager.LoadTheme(file);
                 var configurationUpdated = new NamedEvent(LightSystemNamedEvents.CONFIGURATION_UPDATED, true, false);
@@ -150,16 +141,14 @@ namespace GalraLix.Tests.Editor
                 Assert.True(manager.IsActiveTheme(file));
                 Assert.Equal(Path.GetFullPath(file), manager.ActiveThemeFullName);
                 Assert.True(configurationUpdated.Wait(1000));
-            }
+            });
         }
 
         [Fact]
         public void CancelChangesReloadsTheFile()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 manager.LoadTheme(sandbox.UserTheme("Mine"));
                 uint original = manager.CurrentVisualization.Zones["Head"].FirstAction.Color1Argb;
                 editZoneColor(manager, "Head", RED);
@@ -170,16 +159,14 @@ namespace GalraLix.Tests.Editor
 
                 Assert.Equal(original, manager.CurrentVisualization.Zones["Head"].FirstAction.Color1Argb);
                 Assert.False(manager.IsModified);
-            }
+            });
         }
 
         [Fact]
         public void CloseWithUnsavedChangesDropsThem()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 string file = sandbox.UserTheme("Mine");
                 manager.LoadTheme(file);
                 editZoneColor(manager, "Sides", RED);
@@ -190,16 +177,14 @@ namespace GalraLix.Tests.Editor
                 Assert.True(manager.Empty);
                 Assert.False(manager.IsModified);
                 Assert.NotEqual(RED, ThemeFile.Load(file).Visualizations[0].Zones["Sides"].FirstAction.Color1Argb);
-            }
+            });
         }
 
         [Fact]
         public void BasicModeSavesOneActionAZone()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 manager.LoadTheme(predefined("Cyberel Nebula"));
                 Assert.Equal(WorkingMode.Advanced, manager.ThemeMode);
                 Assert.Contains(manager.CurrentVisualization.Zones, zone => zone.Actions.Count > 1);
@@ -213,16 +198,14 @@ namespace GalraLix.Tests.Editor
                 ThemeData saved = ThemeFile.Load(file);
                 Assert.Equal(WorkingMode.Basic, saved.Mode);
                 Assert.All(saved.Visualizations[0].Zones, zone => Assert.True(zone.Actions.Count <= 1 && !zone.Loop));
-            }
+            });
         }
 
         [Fact]
         public void DeviceSelectionAndDevicesInTheTheme()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 manager.LoadTheme(sandbox.UserTheme("Mine"));
 
                 Assert.Equal(1, manager.CurrentDeviceID);
@@ -239,16 +222,14 @@ namespace GalraLix.Tests.Editor
                 Visualization added = manager.GetVisualization("Andromeda", VisualizationType.Type1);
                 Assert.Equal(device.DeviceID, added.DeviceID);
                 Assert.All(added.Zones, zone => Assert.NotNull(zone.FirstAction));
-            }
+            });
         }
 
         [Fact]
         public void ApplicationVisualizationsAddAndRemove()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 manager.LoadTheme(sandbox.UserTheme("Mine"));
 
                 var game = new Visualization(manager.GetNextVisualizationID(), "Game", VisualizationType.Application, @"C:\Games\game.exe", manager.CurrentDeviceID, "Andromeda");
@@ -267,16 +248,14 @@ namespace GalraLix.Tests.Editor
                 Assert.True(tree.Branches[2].Visualizations.Remove(manager.CurrentVisualization));
                 manager.RemoveVisualization(manager.CurrentVisualization);
                 Assert.Null(manager.GetVisualizationsCopyForModel("Andromeda")["Andromeda", "Game"]);
-            }
+            });
         }
 
         [Fact]
         public void ZoneActionsAddAndRemove()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 manager.LoadTheme(sandbox.UserTheme("Mine"));
                 manager.ThemeMode = WorkingMode.Advanced;
                 Zones zones = manager.CurrentVisualization.Zones;
@@ -296,16 +275,14 @@ namespace GalraLix.Tests.Editor
                 Assert.True(manager.IsModified);
                 manager.SaveTheme(manager.Theme, manager.ThemeName);
                 Assert.Single(ThemeFile.Load(manager.Theme).Visualizations[0].Zones["Head"].Actions);
-            }
+            });
         }
 
         [Fact]
         public void TempoIsStoredWithinTheModelsRange()
         {
-            using (var sandbox = new ThemesSandbox())
-            using (var devices = ObjectFactory.NewGalraLixDeviceRepository())
+            withManager((sandbox, manager) =>
             {
-                EditorThemeManagerClass manager = newManager(devices);
                 manager.LoadTheme(sandbox.UserTheme("Mine"));
                 var settings = new ModelSettings("Andromeda");
 
@@ -316,7 +293,7 @@ namespace GalraLix.Tests.Editor
                 Assert.Equal(500, ThemeFile.Load(manager.Theme).Tempo);
                 Assert.InRange(500, settings.MinimumTempo, settings.MaximumTempo);
                 Assert.True(settings.SupportTempo);
-            }
+            });
         }
     }
 }
