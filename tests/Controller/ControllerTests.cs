@@ -1,0 +1,312 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GarriVel.GalraLix.Controller;
+using GarriVel.GalraLix.Controller.Classes;
+using GarriVel.GalraLix.Tools;
+using Microsoft.Win32;
+using Xunit;
+
+namespace GalraLix.Tests.Controller
+{
+    /// <summary>
+    /// The controller as its start builds it, on a stand-in machine, with its settings, themes and model data in
+    /// a scratch folder (previous registry values put back afterwards) and the lights stand-in logging to a file.
+    /// The scratch model data marks the Head zone as a status (fixed) zone and supports brightness.
+    /// </summary>
+    public sealed class ControllerSandbox : IDisposable
+    {
+        public const string Green = "0x0F000F00", Red = "0x0F0F0000", Blue = "0x0F00040F", Black = "0x0F000000";
+        private static readonly string[] values = { "Disabled", "GoDarkModeActive", "EnableAPIAccess", "IncludeFixedZonesInGoDark", "DimLigths",
+                                                    "MyDocumentsPath", "ModelsPath", "PredefinedThemesPath", "StartupPath" };
+        private readonly object[] saved;
+        private readonly object savedActive;
+        private readonly IDisposable machine;
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "galralix-controller-" + Guid.NewGuid().ToString("N"));
+        public ControllerMainForm Form;
+
+        public ControllerSandbox(string machineName = "CyberelX51")
+        {
+            machine = TestEnvironment.Machine(machineName);
+            string tools = Path.Combine(TestEnvironment.RootDir, "CyberelGalraLixTools");
+            Directory.CreateDirectory(Path.Combine(Dir, "Models"));
+            File.WriteAllText(Path.Combine(Dir, "Models", "Andromeda.xml"), File.ReadAllText(Path.Combine(tools, "Models", "Andromeda.xml"))
+                .Replace("<Zone Name=\"Head\"", "<Zone Fixed=\"true\" Name=\"Head\"").Replace("SupportChangeBrightness=\"false\"", "SupportChangeBrightness=\"true\""));
+            using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
+            {
+                saved = values.Select(name => key.GetValue(name)).ToArray();
+                foreach (string name in values.Take(5))
+                    key.DeleteValue(name, false);
+                key.SetValue("MyDocumentsPath", Path.Combine(Dir, "user"));
+                key.SetValue("ModelsPath", Path.Combine(Dir, "Models"));
+                key.SetValue("PredefinedThemesPath", Path.Combine(tools, "PredefinedThemes"));
+                key.SetValue("StartupPath", Dir);
+            }
+            using (var key = Registry.CurrentUser.CreateSubKey(ThemeManager.ACTIVE_THEME_KEY))
+                savedActive = key.GetValue("Theme");
+            Directory.CreateDirectory(Path.Combine(Dir, "user"));
+            // The active theme: green, red while "sleep" has the focus.
+            string theme = Path.Combine(Dir, "user", "Mine.ath");
+            string zones = string.Join("", new[] { "Head", "Front", "Sides" }.Select(zone => "<Zone Name=\"" + zone + "\"><Action Type=\"Color\" Color1=\"{0}\" Color2=\"#FF000000\" /></Zone>"));
+            File.WriteAllText(theme, "<Theme Mode=\"Advanced\" Tempo=\"200\">" +
+                "<Visualization ID=\"1\" Name=\"Main\" Type=\"Type1\" Application=\"\" DeviceID=\"1\" Model=\"Andromeda\">" + string.Format(zones, "#FF00FF00") + "</Visualization>" +
+                "<Visualization ID=\"2\" Name=\"Sleep\" Type=\"Application\" Application=\"sleep.exe\" DeviceID=\"1\" Model=\"Andromeda\">" + string.Format(zones, "#FFFF0000") + "</Visualization></Theme>");
+            new ThemeManager(null).SetThemeAsActive(theme);
+            Environment.SetEnvironmentVariable("GALRALIX_LIGHTS_LOG", Path.Combine(Dir, "lights.log"));
+        }
+
+        public void Set(string name, object value)
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
+                key.SetValue(name, value);
+        }
+
+        /// <summary>Builds the form and runs its Load as the program's start does.</summary>
+        public ControllerMainForm Start()
+        {
+            Form = new ControllerMainForm();
+            Invoke("load", null, EventArgs.Empty);
+            // The watchdog sets its run flag when it starts: closing before that would leave it running.
+            Thread watchdog = Field<Thread>("watchDogEnableControllerThread");
+            WaitFor(() => (watchdog.ThreadState & System.Threading.ThreadState.WaitSleepJoin) != 0);
+            return Form;
+        }
+
+        public object Invoke(string method, params object[] args)
+        {
+            return typeof(ControllerMainForm).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, args);
+        }
+
+        public T Field<T>(string name)
+        {
+            return (T)typeof(ControllerMainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
+        }
+
+        public MenuItem Item(string name)
+        {
+            return Field<MenuItem>(name);
+        }
+
+        /// <summary>The lights log's lines from the given one on.</summary>
+        public string[] Lights(int from = 0)
+        {
+            string path = Path.Combine(Dir, "lights.log");
+            return File.Exists(path) ? File.ReadAllLines(path).Skip(from).ToArray() : new string[0];
+        }
+
+        /// <summary>True when, from line "from" on, the three zones (Head, Front, Sides) were last set to these colours.</summary>
+        public bool Shows(int from, string head, string front, string sides)
+        {
+            string[] lines = Lights(from);
+            return lines.Length >= 3 && lines.Skip(lines.Length - 3).SequenceEqual(new[]
+            {
+                "SetLightColor(0x1, " + head + ")", "SetLightColor(0x2, " + front + ")", "SetLightColor(0x4, " + sides + ")"
+            });
+        }
+
+        public static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                Thread.Sleep(100);
+            return condition();
+        }
+
+        public void Dispose()
+        {
+            if (Form != null && !Form.IsDisposed)
+            {
+                Invoke("closingApplication");
+                Form.Dispose();
+            }
+            Environment.SetEnvironmentVariable("GALRALIX_LIGHTS_LOG", null);
+            using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
+            {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    if (saved[i] == null) key.DeleteValue(values[i], false); else key.SetValue(values[i], saved[i]);
+                }
+            }
+            Registry.CurrentUser.DeleteSubKeyTree(ThemeManager.ACTIVE_THEME_KEY, false);
+            if (savedActive != null)
+            {
+                using (var key = Registry.CurrentUser.CreateSubKey(ThemeManager.ACTIVE_THEME_KEY)) key.SetValue("Theme", savedActive);
+            }
+            machine.Dispose();
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    public class ControllerTests
+    {
+        private const string G = ControllerSandbox.Green, R = ControllerSandbox.Red, B = ControllerSandbox.Blue, K = ControllerSandbox.Black;
+
+        [Theory]
+        [InlineData(null)]
+        [InlineData("Disabled")]
+        [InlineData("GoDarkModeActive")]
+        public void StartShowsTrayIconAndRestoresStoredState(string stored)
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                if (stored != null)
+                    sandbox.Set(stored, 1);
+                sandbox.Start();
+
+                Assert.True(GalraLixTrayIcon.Icon.Visible);
+                Assert.NotNull(GalraLixTrayIcon.Icon.ContextMenu);
+                Assert.Equal(stored == null, sandbox.Field<bool>("monitoringEnabled"));
+                if (stored == null)
+                    Assert.True(sandbox.Shows(0, G, G, G));
+                else if (stored == "Disabled")
+                    Assert.Empty(sandbox.Lights());
+                else
+                    Assert.True(sandbox.Shows(0, G, K, K)); // Head is a status zone: kept lit
+                Assert.Equal(stored == "Disabled", ApplicationSettings.Disabled);
+                Assert.Equal(stored == "GoDarkModeActive", ApplicationSettings.GoDarkModeActive);
+            }
+        }
+
+        [Fact]
+        public void DisablingShowsDefaultLightsAndEnablingTheThemeAgain()
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                sandbox.Start();
+                sandbox.Item("enableMenuItem").PerformClick();
+                Assert.True(sandbox.Shows(0, B, B, B)); // the first predefined theme
+                Assert.True(ApplicationSettings.Disabled);
+
+                int mark = sandbox.Lights().Length;
+                sandbox.Item("enableMenuItem").PerformClick();
+                Assert.True(sandbox.Shows(mark, G, G, G));
+                Assert.False(ApplicationSettings.Disabled);
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void GoDarkBlacksZonesAndGoLightRestoresTheme(bool includeFixedZones)
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                sandbox.Set("IncludeFixedZonesInGoDark", includeFixedZones ? 1 : 0);
+                sandbox.Start();
+                MenuItem goDark = sandbox.Item("goDarkGoLigthMenuItem");
+                goDark.PerformClick();
+                Assert.True(sandbox.Shows(0, includeFixedZones ? K : G, K, K));
+                Assert.True(ApplicationSettings.GoDarkModeActive);
+                Assert.False(sandbox.Item("apiMenuItem").Enabled);
+
+                int mark = sandbox.Lights().Length;
+                goDark.PerformClick();
+                Assert.True(sandbox.Shows(mark, G, G, G));
+                Assert.False(ApplicationSettings.GoDarkModeActive);
+                Assert.True(sandbox.Item("apiMenuItem").Enabled);
+            }
+        }
+
+        [Fact]
+        public void QuickChangeColourBecomesTheActiveTheme()
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                sandbox.Start();
+                int mark = sandbox.Lights().Length;
+                MenuItem red = sandbox.Item("quickChangeMenuItem").MenuItems[0];
+                Assert.Equal("#FFFF0000", ((ColorData)red.Tag).RealColor);
+                red.PerformClick();
+
+                Assert.True(ControllerSandbox.WaitFor(() => sandbox.Shows(mark, R, R, R)));
+                Assert.True(new ThemeManager(null).IsQuickChangeThemeActive);
+                Assert.True(File.Exists(Path.Combine(sandbox.Dir, "user", "Quick Change.ath")));
+            }
+        }
+
+        [Fact]
+        public void ApiAccessAndStatusZonesTogglesPersist()
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                sandbox.Start();
+                Assert.True(sandbox.Item("keepFixedZonesOnMenuItem").Visible);
+                sandbox.Item("apiMenuItem").PerformClick();
+                sandbox.Item("keepFixedZonesOnMenuItem").PerformClick();
+                Assert.False(ApplicationSettings.EnableAPIAccess);
+                Assert.True(ApplicationSettings.IncludeFixedZonesInGoDark);
+            }
+        }
+
+        [Fact]
+        public void LaunchedApplicationWithItsVisualizationSwitchesTheLights()
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                sandbox.Start();
+                int mark = sandbox.Lights().Length;
+                Process.Start("sleep", "2").Dispose();
+                Assert.True(ControllerSandbox.WaitFor(() => sandbox.Shows(mark, R, R, R)));
+            }
+        }
+
+        [Fact]
+        public void DimLightsItemsOnlyOnLaptopsWithTheirStoredChecks()
+        {
+            using (var desktop = new ControllerSandbox())
+            {
+                desktop.Start();
+                Assert.Null(desktop.Item("dimLigthsOnBattery"));
+            }
+            using (var laptop = new ControllerSandbox("M18xR2"))
+            {
+                laptop.Set("DimLigths", (int)DimLigths.ALWAYS_BATTERY_ONLY);
+                laptop.Start();
+                Assert.True(laptop.Item("dimLigthsOnBattery").Checked);
+                Assert.True(laptop.Item("dimLigthsOnBattery").Enabled);
+                Assert.False(laptop.Item("keepDimLigthsAlways").Checked);
+
+                laptop.Item("keepDimLigthsAlways").PerformClick();
+                Assert.False(laptop.Item("dimLigthsOnBattery").Enabled);
+                Assert.Equal(DimLigths.BATTERY_ALWAYS_IN_BOTH, ApplicationSettings.DimLigths);
+            }
+        }
+
+        [Fact]
+        public void ExitJoinsWatchdogAndLeavesTheLightsAsStored()
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                sandbox.Start();
+                Thread watchdog = sandbox.Field<Thread>("watchDogEnableControllerThread");
+                int mark = sandbox.Lights().Length;
+                sandbox.Invoke("trayIcon_ExitGalraLix", null, EventArgs.Empty);
+
+                Assert.False(watchdog.IsAlive);
+                Assert.Empty(sandbox.Lights(mark));
+                Assert.False(ApplicationSettings.Disabled);
+                sandbox.Form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void OpenEditorStartsTheEditorProgram()
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                // The editor (WPF) does not run here: a script in its place records that it was started.
+                string editor = Path.Combine(sandbox.Dir, "TorteRia.exe");
+                File.WriteAllText(editor, "#!/bin/sh\necho \"$0\" > \"$(dirname \"$0\")/started\"\n");
+                Process.Start("chmod", "+x \"" + editor + "\"").WaitForExit();
+                sandbox.Start();
+                GalraLixTrayIcon.Icon.ContextMenu.MenuItems[0].PerformClick();
+
+                string started = Path.Combine(sandbox.Dir, "started");
+                Assert.True(ControllerSandbox.WaitFor(() => File.Exists(started) && File.ReadAllText(started).Trim() == editor));
+            }
+        }
+    }
+}
