@@ -1,10 +1,10 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Windows.Forms;
 using GarriVel.GalraLix.Controller;
 using GarriVel.GalraLix.Controller.Classes;
 using GarriVel.GalraLix.Tools;
@@ -27,7 +27,7 @@ namespace GalraLix.Tests.Controller
         private readonly object savedActive;
         private readonly IDisposable machine;
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "galralix-controller-" + Guid.NewGuid().ToString("N"));
-        public ControllerMainForm Form;
+        public object Form;
 
         public ControllerSandbox(string machineName = "CyberelX51")
         {
@@ -66,9 +66,9 @@ namespace GalraLix.Tests.Controller
         }
 
         /// <summary>Builds the form and runs its Load as the program's start does.</summary>
-        public ControllerMainForm Start()
+        public object Start()
         {
-            Form = new ControllerMainForm();
+            Form = Activator.CreateInstance(typeof(ControllerMainForm));
             Invoke("load", null, EventArgs.Empty);
             // The watchdog sets its run flag when it starts: closing before that would leave it running.
             Thread watchdog = Field<Thread>("watchDogEnableControllerThread");
@@ -86,9 +86,25 @@ namespace GalraLix.Tests.Controller
             return (T)typeof(ControllerMainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
         }
 
-        public MenuItem Item(string name)
+        // The tests reach the form's WinForms members by reflection (the test build has no WinForms reference).
+        public object Item(string name)
         {
-            return Field<MenuItem>(name);
+            return Field<object>(name);
+        }
+
+        public static T Get<T>(object target, string property)
+        {
+            return (T)target.GetType().GetProperty(property).GetValue(target);
+        }
+
+        public static void Click(object menuItem)
+        {
+            menuItem.GetType().GetMethod("PerformClick").Invoke(menuItem, null);
+        }
+
+        public static object TrayIcon
+        {
+            get { return typeof(GalraLixTrayIcon).GetProperty("Icon").GetValue(null); }
         }
 
         /// <summary>The lights log's lines from the given one on.</summary>
@@ -117,10 +133,10 @@ namespace GalraLix.Tests.Controller
 
         public void Dispose()
         {
-            if (Form != null && !Form.IsDisposed)
+            if (Form != null && !Get<bool>(Form, "IsDisposed"))
             {
                 Invoke("closingApplication");
-                Form.Dispose();
+                ((IDisposable)Form).Dispose();
             }
             Environment.SetEnvironmentVariable("GALRALIX_LIGHTS_LOG", null);
             using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
@@ -156,8 +172,8 @@ namespace GalraLix.Tests.Controller
                     sandbox.Set(stored, 1);
                 sandbox.Start();
 
-                Assert.True(GalraLixTrayIcon.Icon.Visible);
-                Assert.NotNull(GalraLixTrayIcon.Icon.ContextMenu);
+                Assert.True(ControllerSandbox.Get<bool>(ControllerSandbox.TrayIcon, "Visible"));
+                Assert.NotNull(ControllerSandbox.Get<object>(ControllerSandbox.TrayIcon, "ContextMenu"));
                 Assert.Equal(stored == null, sandbox.Field<bool>("monitoringEnabled"));
                 if (stored == null)
                     Assert.True(sandbox.Shows(0, G, G, G));
@@ -176,12 +192,12 @@ namespace GalraLix.Tests.Controller
             using (var sandbox = new ControllerSandbox())
             {
                 sandbox.Start();
-                sandbox.Item("enableMenuItem").PerformClick();
+                ControllerSandbox.Click(sandbox.Item("enableMenuItem"));
                 Assert.True(sandbox.Shows(0, B, B, B)); // the first predefined theme
                 Assert.True(ApplicationSettings.Disabled);
 
                 int mark = sandbox.Lights().Length;
-                sandbox.Item("enableMenuItem").PerformClick();
+                ControllerSandbox.Click(sandbox.Item("enableMenuItem"));
                 Assert.True(sandbox.Shows(mark, G, G, G));
                 Assert.False(ApplicationSettings.Disabled);
             }
@@ -196,17 +212,17 @@ namespace GalraLix.Tests.Controller
             {
                 sandbox.Set("IncludeFixedZonesInGoDark", includeFixedZones ? 1 : 0);
                 sandbox.Start();
-                MenuItem goDark = sandbox.Item("goDarkGoLigthMenuItem");
-                goDark.PerformClick();
+                object goDark = sandbox.Item("goDarkGoLigthMenuItem");
+                ControllerSandbox.Click(goDark);
                 Assert.True(sandbox.Shows(0, includeFixedZones ? K : G, K, K));
                 Assert.True(ApplicationSettings.GoDarkModeActive);
-                Assert.False(sandbox.Item("apiMenuItem").Enabled);
+                Assert.False(ControllerSandbox.Get<bool>(sandbox.Item("apiMenuItem"), "Enabled"));
 
                 int mark = sandbox.Lights().Length;
-                goDark.PerformClick();
+                ControllerSandbox.Click(goDark);
                 Assert.True(sandbox.Shows(mark, G, G, G));
                 Assert.False(ApplicationSettings.GoDarkModeActive);
-                Assert.True(sandbox.Item("apiMenuItem").Enabled);
+                Assert.True(ControllerSandbox.Get<bool>(sandbox.Item("apiMenuItem"), "Enabled"));
             }
         }
 
@@ -217,9 +233,9 @@ namespace GalraLix.Tests.Controller
             {
                 sandbox.Start();
                 int mark = sandbox.Lights().Length;
-                MenuItem red = sandbox.Item("quickChangeMenuItem").MenuItems[0];
-                Assert.Equal("#FFFF0000", ((ColorData)red.Tag).RealColor);
-                red.PerformClick();
+                object red = ControllerSandbox.Get<IList>(sandbox.Item("quickChangeMenuItem"), "MenuItems")[0];
+                Assert.Equal("#FFFF0000", ControllerSandbox.Get<ColorData>(red, "Tag").RealColor);
+                ControllerSandbox.Click(red);
 
                 Assert.True(ControllerSandbox.WaitFor(() => sandbox.Shows(mark, R, R, R)));
                 Assert.True(new ThemeManager(null).IsQuickChangeThemeActive);
@@ -233,9 +249,9 @@ namespace GalraLix.Tests.Controller
             using (var sandbox = new ControllerSandbox())
             {
                 sandbox.Start();
-                Assert.True(sandbox.Item("keepFixedZonesOnMenuItem").Visible);
-                sandbox.Item("apiMenuItem").PerformClick();
-                sandbox.Item("keepFixedZonesOnMenuItem").PerformClick();
+                Assert.True(ControllerSandbox.Get<bool>(sandbox.Item("keepFixedZonesOnMenuItem"), "Visible"));
+                ControllerSandbox.Click(sandbox.Item("apiMenuItem"));
+                ControllerSandbox.Click(sandbox.Item("keepFixedZonesOnMenuItem"));
                 Assert.False(ApplicationSettings.EnableAPIAccess);
                 Assert.True(ApplicationSettings.IncludeFixedZonesInGoDark);
             }
@@ -265,12 +281,13 @@ namespace GalraLix.Tests.Controller
             {
                 laptop.Set("DimLigths", (int)DimLigths.ALWAYS_BATTERY_ONLY);
                 laptop.Start();
-                Assert.True(laptop.Item("dimLigthsOnBattery").Checked);
-                Assert.True(laptop.Item("dimLigthsOnBattery").Enabled);
-                Assert.False(laptop.Item("keepDimLigthsAlways").Checked);
+                object onBattery = laptop.Item("dimLigthsOnBattery"), always = laptop.Item("keepDimLigthsAlways");
+                Assert.True(ControllerSandbox.Get<bool>(onBattery, "Checked"));
+                Assert.True(ControllerSandbox.Get<bool>(onBattery, "Enabled"));
+                Assert.False(ControllerSandbox.Get<bool>(always, "Checked"));
 
-                laptop.Item("keepDimLigthsAlways").PerformClick();
-                Assert.False(laptop.Item("dimLigthsOnBattery").Enabled);
+                ControllerSandbox.Click(always);
+                Assert.False(ControllerSandbox.Get<bool>(onBattery, "Enabled"));
                 Assert.Equal(DimLigths.BATTERY_ALWAYS_IN_BOTH, ApplicationSettings.DimLigths);
             }
         }
@@ -288,7 +305,7 @@ namespace GalraLix.Tests.Controller
                 Assert.False(watchdog.IsAlive);
                 Assert.Empty(sandbox.Lights(mark));
                 Assert.False(ApplicationSettings.Disabled);
-                sandbox.Form.Dispose();
+                ((IDisposable)sandbox.Form).Dispose();
             }
         }
 
@@ -302,7 +319,8 @@ namespace GalraLix.Tests.Controller
                 File.WriteAllText(editor, "#!/bin/sh\necho \"$0\" > \"$(dirname \"$0\")/started\"\n");
                 Process.Start("chmod", "+x \"" + editor + "\"").WaitForExit();
                 sandbox.Start();
-                GalraLixTrayIcon.Icon.ContextMenu.MenuItems[0].PerformClick();
+                object contextMenu = ControllerSandbox.Get<object>(ControllerSandbox.TrayIcon, "ContextMenu");
+                ControllerSandbox.Click(ControllerSandbox.Get<IList>(contextMenu, "MenuItems")[0]);
 
                 string started = Path.Combine(sandbox.Dir, "started");
                 Assert.True(ControllerSandbox.WaitFor(() => File.Exists(started) && File.ReadAllText(started).Trim() == editor));
