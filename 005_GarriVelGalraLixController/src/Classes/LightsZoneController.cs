@@ -7,8 +7,6 @@ namespace GarriVel.GalraLix.Controller.Classes {
     using System.Windows.Forms;
     using GarriVel.CommandCenter.RemotingService.Domain;
     using GarriVel.GalraLix.Communication;
-    using GarriVel.GalraLix.DeviceDiscovery;
-    using GarriVel.GalraLix.DeviceDiscovery.Classes;
     using GarriVel.GalraLix.Tools;
     using GarriVel.GalraLix.Tools.Classes.Repositories;
     using GarriVel.MasterIOBoard.Communication;
@@ -34,7 +32,6 @@ namespace GarriVel.GalraLix.Controller.Classes {
         private readonly GalraLixDeviceRepository devices;
         private readonly ControllerThemeManager themeManager;
         private readonly ModelSettings modelSettings;
-        private readonly DeviceWatcher deviceWatcher;
         private readonly ManualResetEvent stopListening = new ManualResetEvent(false);
         private Thread notificationsThread;
         private volatile bool monitoring;
@@ -49,7 +46,6 @@ namespace GarriVel.GalraLix.Controller.Classes {
             devices = ObjectFactory.NewGalraLixDeviceRepository();
             themeManager = new ControllerThemeManager(devices);
             modelSettings = new ModelSettings(devices.MainDevice == null ? null : devices.MainDevice.Model);
-            deviceWatcher = DeviceWatcherFactory.NewDeviceWatcher();
         }
 
         /// <summary>Full path of the theme shown (empty before one is loaded).</summary>
@@ -90,8 +86,7 @@ namespace GarriVel.GalraLix.Controller.Classes {
             stopListening.Reset();
             notificationsThread = new Thread(listenNotifications) { IsBackground = true, Name = "LightsZoneController notifications" };
             notificationsThread.Start();
-            deviceWatcher.DevicesChanged += deviceWatcher_DevicesChanged;
-            deviceWatcher.Start();
+            devices.DevicesAddedRemoved += devices_DevicesAddedRemoved;
         }
 
         /// <summary>Loads the active theme (a predefined one when none is set) and shows it; false when no device shows it.</summary>
@@ -115,11 +110,11 @@ namespace GarriVel.GalraLix.Controller.Classes {
         }
 
         public void PauseDevicesMonitoring() {
-            deviceWatcher.Pause();
+            devices.PauseMonitoring();
         }
 
         public void ResumeDevicesMonitoring() {
-            deviceWatcher.Resume();
+            devices.ResumeMonitoring();
         }
 
         public void SendCurrentVisualization() {
@@ -199,8 +194,7 @@ namespace GarriVel.GalraLix.Controller.Classes {
                 notificationsThread.Join();
                 notificationsThread = null;
             }
-            deviceWatcher.DevicesChanged -= deviceWatcher_DevicesChanged;
-            deviceWatcher.Stop();
+            devices.DevicesAddedRemoved -= devices_DevicesAddedRemoved;
             devices.Dispose();
         }
 
@@ -348,7 +342,7 @@ namespace GarriVel.GalraLix.Controller.Classes {
 
         // A device that comes back gets the lights shown now; with no device left the controller turns off (its
         // watchdog turns it on again).
-        private void deviceWatcher_DevicesChanged(object sender, EventArgs e) {
+        private void devices_DevicesAddedRemoved() {
             if (!monitoring) {
                 return;
             }
