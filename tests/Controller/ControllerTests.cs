@@ -118,10 +118,18 @@ namespace GalraLix.Tests.Controller
         public bool Shows(int from, string head, string front, string sides)
         {
             string[] lines = Lights(from);
-            return lines.Length >= 3 && lines.Skip(lines.Length - 3).SequenceEqual(new[]
-            {
-                "SetLightColor(0x1, " + head + ")", "SetLightColor(0x2, " + front + ")", "SetLightColor(0x4, " + sides + ")"
-            });
+            return lines.Length >= 3 && lines.Skip(lines.Length - 3).SequenceEqual(Zones(head, front, sides));
+        }
+
+        /// <summary>True when, from line "from" on, all three zones were set to this colour at some time.</summary>
+        public bool Showed(int from, string color)
+        {
+            return string.Join("\n", Lights(from)).Contains(string.Join("\n", Zones(color, color, color)));
+        }
+
+        private static string[] Zones(string head, string front, string sides)
+        {
+            return new[] { "SetLightColor(0x1, " + head + ")", "SetLightColor(0x2, " + front + ")", "SetLightColor(0x4, " + sides + ")" };
         }
 
         public static bool WaitFor(Func<bool> condition)
@@ -265,7 +273,8 @@ namespace GalraLix.Tests.Controller
                 sandbox.Start();
                 int mark = sandbox.Lights().Length;
                 Process.Start("sleep", "2").Dispose();
-                Assert.True(ControllerSandbox.WaitFor(() => sandbox.Shows(mark, R, R, R)));
+                // Other programs launched meanwhile switch back to the main visualization: look for the switch itself.
+                Assert.True(ControllerSandbox.WaitFor(() => sandbox.Showed(mark, R)));
             }
         }
 
