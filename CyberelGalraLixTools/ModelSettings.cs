@@ -28,8 +28,6 @@ namespace GarriVel.GalraLix.Tools
     {
         private XElement data;
 
-        public string Model { get; private set; }
-        public bool IsKnownModel { get { return data != null; } }
         public int DefaultTempo { get { return number("DefaultTempo", 100); } }
         public int MinimumTempo { get { return number("MinimumTempo", 100); } }
         public int MaximumTempo { get { return number("MaximumTempo", 100); } }
@@ -57,7 +55,6 @@ namespace GarriVel.GalraLix.Tools
 
         public void ReadModelDataFor(string model)
         {
-            Model = model;
             data = null;
             string file = Path.Combine(ApplicationSettings.ModelsPath, (model ?? "") + ".xml");
             if (!string.IsNullOrEmpty(model) && File.Exists(file))
