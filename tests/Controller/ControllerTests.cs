@@ -8,49 +8,34 @@ using System.Threading;
 using GarriVel.GalraLix.Controller;
 using GarriVel.GalraLix.Controller.Classes;
 using GarriVel.GalraLix.Tools;
-using Microsoft.Win32;
+using GalraLix.Tests.Themes;
 using Xunit;
 
 namespace GalraLix.Tests.Controller
 {
     /// <summary>
     /// The controller as its start builds it, on a stand-in machine, with its settings, themes and model data in
-    /// a scratch folder (previous registry values put back afterwards) and the lights stand-in logging to a file.
+    /// a scratch folder (a themes sandbox) and the lights stand-in logging to a file.
     /// The scratch model data marks the Head zone as a status (fixed) zone and supports brightness.
     /// </summary>
     public sealed class ControllerSandbox : IDisposable
     {
         public const string Green = "0x0F000F00", Red = "0x0F0F0000", Blue = "0x0F00040F", Black = "0x0F000000";
-        private static readonly string[] values = { "Disabled", "GoDarkModeActive", "EnableAPIAccess", "IncludeFixedZonesInGoDark", "DimLigths",
-                                                    "MyDocumentsPath", "ModelsPath", "PredefinedThemesPath", "StartupPath" };
-        private readonly object[] saved;
-        private readonly object savedActive;
-        private readonly IDisposable machine;
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "galralix-controller-" + Guid.NewGuid().ToString("N"));
+        private readonly ThemesSandbox themes;
         public object Form;
 
         public ControllerSandbox(string machineName = "CyberelX51")
         {
-            machine = TestEnvironment.Machine(machineName);
+            themes = new ThemesSandbox(machineName);
             string tools = Path.Combine(TestEnvironment.RootDir, "CyberelGalraLixTools");
             Directory.CreateDirectory(Path.Combine(Dir, "Models"));
             File.WriteAllText(Path.Combine(Dir, "Models", "Andromeda.xml"), File.ReadAllText(Path.Combine(tools, "Models", "Andromeda.xml"))
                 .Replace("<Zone Name=\"Head\"", "<Zone Fixed=\"true\" Name=\"Head\"").Replace("SupportChangeBrightness=\"false\"", "SupportChangeBrightness=\"true\""));
-            using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
-            {
-                saved = values.Select(name => key.GetValue(name)).ToArray();
-                foreach (string name in values.Take(5))
-                    key.DeleteValue(name, false);
-                key.SetValue("MyDocumentsPath", Path.Combine(Dir, "user"));
-                key.SetValue("ModelsPath", Path.Combine(Dir, "Models"));
-                key.SetValue("PredefinedThemesPath", Path.Combine(tools, "PredefinedThemes"));
-                key.SetValue("StartupPath", Dir);
-            }
-            using (var key = Registry.CurrentUser.CreateSubKey(ThemeManager.ACTIVE_THEME_KEY))
-                savedActive = key.GetValue("Theme");
-            Directory.CreateDirectory(Path.Combine(Dir, "user"));
+            Set("ModelsPath", Path.Combine(Dir, "Models"));
+            Set("PredefinedThemesPath", Path.Combine(tools, "PredefinedThemes"));
+            Set("StartupPath", Dir);
             // The active theme: green, red while "sleep" has the focus.
-            string theme = Path.Combine(Dir, "user", "Mine.ath");
+            string theme = Path.Combine(themes.UserDir, "Mine.ath");
             string zones = string.Join("", new[] { "Head", "Front", "Sides" }.Select(zone => "<Zone Name=\"" + zone + "\"><Action Type=\"Color\" Color1=\"{0}\" Color2=\"#FF000000\" /></Zone>"));
             File.WriteAllText(theme, "<Theme Mode=\"Advanced\" Tempo=\"200\">" +
                 "<Visualization ID=\"1\" Name=\"Main\" Type=\"Type1\" Application=\"\" DeviceID=\"1\" Model=\"Andromeda\">" + string.Format(zones, "#FF00FF00") + "</Visualization>" +
@@ -59,10 +44,14 @@ namespace GalraLix.Tests.Controller
             Environment.SetEnvironmentVariable("GALRALIX_LIGHTS_LOG", Path.Combine(Dir, "lights.log"));
         }
 
+        public string Dir
+        {
+            get { return themes.Dir; }
+        }
+
         public void Set(string name, object value)
         {
-            using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
-                key.SetValue(name, value);
+            themes.Set(name, value);
         }
 
         /// <summary>Builds the form and runs its Load as the program's start does.</summary>
@@ -147,20 +136,7 @@ namespace GalraLix.Tests.Controller
                 ((IDisposable)Form).Dispose();
             }
             Environment.SetEnvironmentVariable("GALRALIX_LIGHTS_LOG", null);
-            using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    if (saved[i] == null) key.DeleteValue(values[i], false); else key.SetValue(values[i], saved[i]);
-                }
-            }
-            Registry.CurrentUser.DeleteSubKeyTree(ThemeManager.ACTIVE_THEME_KEY, false);
-            if (savedActive != null)
-            {
-                using (var key = Registry.CurrentUser.CreateSubKey(ThemeManager.ACTIVE_THEME_KEY)) key.SetValue("Theme", savedActive);
-            }
-            machine.Dispose();
-            Directory.Delete(Dir, true);
+            themes.Dispose();
         }
     }
 
@@ -182,6 +158,7 @@ namespace GalraLix.Tests.Controller
 
                 Assert.True(ControllerSandbox.Get<bool>(ControllerSandbox.TrayIcon, "Visible"));
                 Assert.NotNull(ControllerSandbox.Get<object>(ControllerSandbox.TrayIcon, "ContextMenu"));
+                Assert.Null(sandbox.Item("dimLigthsOnBattery")); // a desktop
                 Assert.Equal(stored == null, sandbox.Field<bool>("monitoringEnabled"));
                 if (stored == null)
                     Assert.True(sandbox.Shows(0, G, G, G));
@@ -211,18 +188,17 @@ namespace GalraLix.Tests.Controller
             }
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void GoDarkBlacksZonesAndGoLightRestoresTheme(bool includeFixedZones)
+        // Starting dark (above) keeps the status zone lit; here the setting asks to include it.
+        [Fact]
+        public void GoDarkBlacksZonesAndGoLightRestoresTheme()
         {
             using (var sandbox = new ControllerSandbox())
             {
-                sandbox.Set("IncludeFixedZonesInGoDark", includeFixedZones ? 1 : 0);
+                sandbox.Set("IncludeFixedZonesInGoDark", 1);
                 sandbox.Start();
                 object goDark = sandbox.Item("goDarkGoLigthMenuItem");
                 ControllerSandbox.Click(goDark);
-                Assert.True(sandbox.Shows(0, includeFixedZones ? K : G, K, K));
+                Assert.True(sandbox.Shows(0, K, K, K));
                 Assert.True(ApplicationSettings.GoDarkModeActive);
                 Assert.False(ControllerSandbox.Get<bool>(sandbox.Item("apiMenuItem"), "Enabled"));
 
@@ -279,13 +255,8 @@ namespace GalraLix.Tests.Controller
         }
 
         [Fact]
-        public void DimLightsItemsOnlyOnLaptopsWithTheirStoredChecks()
+        public void DimLightsItemsOnALaptopWithTheirStoredChecks()
         {
-            using (var desktop = new ControllerSandbox())
-            {
-                desktop.Start();
-                Assert.Null(desktop.Item("dimLigthsOnBattery"));
-            }
             using (var laptop = new ControllerSandbox("M18xR2"))
             {
                 laptop.Set("DimLigths", (int)DimLigths.ALWAYS_BATTERY_ONLY);

@@ -10,24 +10,27 @@ using Xunit;
 namespace GalraLix.Tests.Themes
 {
     /// <summary>
-    /// Makes this a Cyberel X51 and points the product's settings (user themes folder, predefined folder, active theme) at a
-    /// scratch folder and puts the previous registry values back afterwards.
+    /// Makes this a stand-in machine (a Cyberel X51 unless named), points the product's settings (user themes folder,
+    /// active theme) at a scratch folder, starts from the stored states' defaults and puts the previous registry values
+    /// back afterwards.
     /// </summary>
     public sealed class ThemesSandbox : IDisposable
     {
-        private static readonly string[] values = { "MyDocumentsPath", "PredefinedThemesPath", "StartupPath", "ModelsPath", "GoDarkModeActive", "EnableAPIAccess" };
+        private static readonly string[] values = { "MyDocumentsPath", "PredefinedThemesPath", "StartupPath", "ModelsPath", "GoDarkModeActive", "EnableAPIAccess",
+                                                    "Disabled", "IncludeFixedZonesInGoDark", "DimLigths" };
         private readonly object[] saved;
         private readonly object savedActive;
-        private readonly IDisposable machine = TestEnvironment.Machine("CyberelX51");
+        private readonly IDisposable machine;
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "galralix-themes-" + Guid.NewGuid().ToString("N"));
 
-        public ThemesSandbox()
+        public ThemesSandbox(string machineName = "CyberelX51")
         {
+            machine = TestEnvironment.Machine(machineName);
             using (var key = Registry.CurrentUser.CreateSubKey(ApplicationSettings.REGISTRY_KEY))
             {
                 saved = values.Select(name => key.GetValue(name)).ToArray();
+                foreach (string name in values) key.DeleteValue(name, false);
                 key.SetValue("MyDocumentsPath", UserDir);
-                foreach (string name in new[] { "PredefinedThemesPath", "StartupPath", "ModelsPath" }) key.DeleteValue(name, false);
             }
             using (var key = Registry.CurrentUser.CreateSubKey(ThemeManager.ACTIVE_THEME_KEY))
             {
