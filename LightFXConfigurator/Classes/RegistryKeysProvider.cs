@@ -1,6 +1,7 @@
 namespace LightFXConfigurator.Classes
 {
     using System.Collections.Generic;
+    using System.Linq;
     using Microsoft.Win32;
 
     /// <summary>
@@ -9,13 +10,14 @@ namespace LightFXConfigurator.Classes
     /// </summary>
     public static class RegistryKeysProvider
     {
+        internal static readonly RegistryKey[] Roots =
+        {
+            Registry.ClassesRoot, Registry.CurrentUser, Registry.LocalMachine, Registry.Users, Registry.CurrentConfig
+        };
+
         public static List<string> GetRegistryKeys()
         {
-            return new List<string>
-            {
-                Registry.ClassesRoot.Name, Registry.CurrentUser.Name, Registry.LocalMachine.Name,
-                Registry.Users.Name, Registry.CurrentConfig.Name
-            };
+            return Roots.Select(x => x.Name).ToList();
         }
     }
 }

@@ -13,8 +13,7 @@ namespace LightFXConfigurator.Classes.Registration
     {
         public bool Exist(AppFXConfiguration configuration)
         {
-            RegistryKey root = new[] { Registry.ClassesRoot, Registry.CurrentUser, Registry.LocalMachine, Registry.Users, Registry.CurrentConfig }
-                .FirstOrDefault(x => x.Name == configuration.RegistryKey);
+            RegistryKey root = RegistryKeysProvider.Roots.FirstOrDefault(x => x.Name == configuration.RegistryKey);
             if (root == null || string.IsNullOrEmpty(configuration.SubKey))
                 return false;
             using (RegistryKey key = root.OpenSubKey(configuration.SubKey))
