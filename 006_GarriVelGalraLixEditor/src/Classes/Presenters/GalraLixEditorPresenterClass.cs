@@ -32,6 +32,7 @@ using GarriVel.GalraLix.Editor.Properties;
 using LightFXConfigurator;
 using LightFXConfigurator.Classes.Data;
 using Utils = GarriVel.GalraLix.Tools.Utils;
+using ObjectFactory = GarriVel.GalraLix.Tools.Classes.ObjectFactory;
 using Color = System.Windows.Media.Color;
 
 namespace GarriVel.GalraLix.Editor.Classes.Presenters
