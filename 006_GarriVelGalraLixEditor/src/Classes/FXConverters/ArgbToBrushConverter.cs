@@ -18,8 +18,8 @@ namespace GarriVel.GalraLix.Editor.Classes.FXConverters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Color color = ((SolidColorBrush)value).Color;
-            return (uint)color.A << 24 | (uint)color.R << 16 | (uint)color.G << 8 | color.B;
+            // One-way only (the colours are edited through the picker).
+            return null;
         }
     }
 }
