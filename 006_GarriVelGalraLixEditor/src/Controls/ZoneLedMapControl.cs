@@ -20,7 +20,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         private readonly Border independentLed = new Border { Width = 40, Height = 40, Margin = new Thickness(4), BorderBrush = Brushes.DimGray, BorderThickness = new Thickness(2), Visibility = Visibility.Collapsed };
         private readonly List<ZoneTile> tiles = new List<ZoneTile>();
         private Zones zones;
-        private string model = "";
+        private bool supportsKeypad;
 
         public event Action<string> GroupClicked;
         public event System.Action IndependendtLedClicked;
@@ -37,8 +37,8 @@ namespace GarriVel.GalraLix.Editor.Controls
 
         public void InitModel(string modelName)
         {
-            model = modelName ?? "";
-            independentLed.Visibility = new ModelSettings(model).SupportKeypad ? Visibility.Visible : Visibility.Collapsed;
+            supportsKeypad = new ModelSettings(modelName).SupportKeypad;
+            independentLed.Visibility = supportsKeypad ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public void InitData(Zones zoneList)
@@ -74,7 +74,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         public void PaintIndependentLed(Color color, bool show)
         {
             independentLed.Background = new SolidColorBrush(color);
-            if (show && new ModelSettings(model).SupportKeypad)
+            if (show && supportsKeypad)
             {
                 independentLed.Visibility = Visibility.Visible;
             }
