@@ -50,11 +50,9 @@ namespace GarriVel.GalraLix.Editor.Tools
                     case 0:
                         return;
                     case 1:
-                        controllerLoaded.Reset();
                         raise(UpdateControllerLoadedArrived);
                         break;
                     case 2:
-                        quickChangeActiveThemeSet.Reset();
                         raise(UpdateQuickChangeActiveThemeSetArrived);
                         break;
                 }
