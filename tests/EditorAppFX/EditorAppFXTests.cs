@@ -160,25 +160,15 @@ namespace GalraLix.Tests.EditorAppFX
         }
 
         [Fact]
-        public void EditedColours_AreSavedToTheUsersFile()
+        public void EditedColours_AreSavedToTheUsersFile_AndCancelReloadsThem()
         {
             AppFXConfiguration configuration = select("AlarmX.exe");
             configuration.Events[0].Colors[1].Value = 0xFF00FF00;
             Assert.True(save("AlarmX.exe", configuration));
+            configuration.Events[0].Colors[1].Value = 0xFF654321;  // not saved: cancel reads the user's file again
 
             Assert.Equal(new[] { 0xFFFF0000, 0xFF00FF00 }, colors(select("AlarmX.exe"), 0));
             Assert.Equal(new[] { 0xFFFF0000, 0xFF000000 }, colors(original("AlarmX.exe"), 0));  // the registration keeps the original
-        }
-
-        [Fact]
-        public void Cancel_ReloadsTheSavedConfiguration()
-        {
-            AppFXConfiguration configuration = select("AlarmX.exe");
-            configuration.Events[1].Colors[0].Value = 0xFF123456;
-            save("AlarmX.exe", configuration);
-            configuration.Events[1].Colors[0].Value = 0xFF654321;  // not saved
-
-            Assert.Equal(new[] { 0xFF123456u }, colors(select("AlarmX.exe"), 1));
         }
 
         [Fact]
