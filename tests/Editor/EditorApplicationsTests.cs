@@ -2,12 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using GarriVel.GalraLix.Editor.Classes;
-using GarriVel.GalraLix.Tools;
 using Xunit;
 
 namespace GalraLix.Tests.Editor
 {
-    /// <summary>The application visualizations' pieces beneath the views: the program picker's list and the visualizations tree.</summary>
+    /// <summary>The program picker's list beneath the application visualizations' views.</summary>
     public class EditorApplicationsTests
     {
         [Fact]
@@ -33,24 +32,6 @@ namespace GalraLix.Tests.Editor
             {
                 Directory.Delete(dir, true);
             }
-        }
-
-        [Fact]
-        public void ApplicationVisualizationsFormTheThirdBranch()
-        {
-            var visualizations = new Visualizations
-            {
-                new Visualization(1, "Andromeda", VisualizationType.Type1, "", 1, "Andromeda"),
-                new Visualization(2, "Game", VisualizationType.Application, "game.exe", 1, "Andromeda")
-            };
-
-            var tree = new VisualizationsTree(visualizations);
-
-            Assert.Equal(3, tree.Branches.Count);
-            Assert.Equal(BranchType.Native, tree.Branches[0].BranchType);
-            Assert.Equal("Andromeda", tree.Branches[0].Visualizations.Single().Name);
-            Assert.Empty(tree.Branches[1].Visualizations);
-            Assert.Equal("Game", tree.Branches[2].Visualizations.Single().Name);
         }
     }
 }

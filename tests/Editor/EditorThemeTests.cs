@@ -245,6 +245,10 @@ namespace GalraLix.Tests.Editor
                 Assert.Equal(@"C:\Games\game.exe", ThemeFile.Load(manager.Theme).Visualizations.Get("Andromeda", "Game").ApplicationName);
 
                 var tree = new GarriVel.GalraLix.Editor.Classes.VisualizationsTree(manager.GetVisualizationsCopyForModel("Andromeda"));
+                Assert.Equal(3, tree.Branches.Count);
+                Assert.Equal(BranchType.Native, tree.Branches[0].BranchType);
+                Assert.Equal(VisualizationType.Type1, tree.Branches[0].Visualizations.Single().Type);
+                Assert.Empty(tree.Branches[1].Visualizations);
                 Assert.True(tree.Branches[2].Visualizations.Remove(manager.CurrentVisualization));
                 manager.RemoveVisualization(manager.CurrentVisualization);
                 Assert.Null(manager.GetVisualizationsCopyForModel("Andromeda")["Andromeda", "Game"]);
