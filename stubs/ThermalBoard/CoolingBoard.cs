@@ -99,11 +99,6 @@ namespace ThermalBoard
             update(s => s[CONTROL] = code);
         }
 
-        public static int ReadControlSensor()
-        {
-            return readState()[CONTROL];
-        }
-
         private static int[] readState()
         {
             lock (sync)
