@@ -49,7 +49,8 @@ namespace GarriVel.CommandCenter.Tools.Classes
         {
             foreach (RequiredAppArgs application in applications)
             {
-                if (!File.Exists(application.FileName) || isRunning(application.FileName))
+                if (!File.Exists(application.FileName)
+                    || ApplicationInstances.IsApplicationInstanceRunning(Path.GetFileNameWithoutExtension(application.FileName)))
                 {
                     continue;
                 }
@@ -64,11 +65,6 @@ namespace GarriVel.CommandCenter.Tools.Classes
                     Thread.Sleep(application.StartupDelay);
                 }
             }
-        }
-
-        private static bool isRunning(string fileName)
-        {
-            return Process.GetProcessesByName(Path.GetFileNameWithoutExtension(fileName)).Length > 0;
         }
     }
 }
