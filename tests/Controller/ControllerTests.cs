@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using GarriVel.GalraLix.Controller;
 using GarriVel.GalraLix.Controller.Classes;
+using GarriVel.GalraLix.SupportService.Classes;
 using GarriVel.GalraLix.Tools;
 using GalraLix.Tests.Themes;
 using Xunit;
@@ -207,6 +208,24 @@ namespace GalraLix.Tests.Controller
                 Assert.True(sandbox.Shows(mark, G, G, G));
                 Assert.False(ApplicationSettings.GoDarkModeActive);
                 Assert.True(ControllerSandbox.Get<bool>(sandbox.Item("apiMenuItem"), "Enabled"));
+            }
+        }
+
+        [Fact]
+        public void GoDarkAndGoLightFromTheSupportServiceReachTheController()
+        {
+            using (var sandbox = new ControllerSandbox())
+            {
+                var service = new GalraLixSupportProcessorServiceClass();
+                sandbox.Start();
+                service.GoDark();
+                Assert.True(ControllerSandbox.WaitFor(() => ApplicationSettings.GoDarkModeActive));
+                Assert.True(sandbox.Shows(0, G, K, K));
+
+                int mark = sandbox.Lights().Length;
+                service.GoLight();
+                Assert.True(ControllerSandbox.WaitFor(() => sandbox.Shows(mark, G, G, G)));
+                Assert.False(ApplicationSettings.GoDarkModeActive);
             }
         }
 
