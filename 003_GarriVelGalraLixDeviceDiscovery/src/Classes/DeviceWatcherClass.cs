@@ -13,7 +13,7 @@ namespace GarriVel.GalraLix.DeviceDiscovery.Classes
     /// uninstalled raises Changed (both in one poll: AddedRemoved | Changed). Start takes the first state silently;
     /// Pause stops polling, Resume polls at once (reporting what changed meanwhile) and goes on.
     /// </summary>
-    public class DeviceWatcherClass : DeviceWatcher, IDisposable
+    public class DeviceWatcherClass : DeviceWatcher
     {
         private readonly Func<IEnumerable<GalraLixCapableDevice>> devicesProvider;
         private readonly int pollingInterval;
@@ -66,11 +66,6 @@ namespace GarriVel.GalraLix.DeviceDiscovery.Classes
             {
                 timer?.Change(0, pollingInterval);
             }
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         private void tick(object state)
