@@ -81,6 +81,7 @@ namespace GarriVel.CommandCenter.RemotingService.Domain
             }
         }
 
+        // The hosted watcher's proxy; StartHookService's first call to it falls back to a local watcher when the service does not answer.
         private static void connect()
         {
             try
@@ -91,7 +92,6 @@ namespace GarriVel.CommandCenter.RemotingService.Domain
                     ChannelServices.RegisterChannel(channel, false);
                 }
                 watcher = (ApplicationLaunchWatcherClass)Activator.GetObject(typeof(ApplicationLaunchWatcherClass), WATCHER_URL);
-                position = watcher.LaunchCount;
             }
             catch (Exception)
             {
