@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace GarriVel.MasterIOBoard.Communication
 {
     /// <summary>
@@ -7,29 +5,13 @@ namespace GarriVel.MasterIOBoard.Communication
     /// </summary>
     public interface LightsAPI
     {
-        bool IsConnected { get; }
-
         DeviceStatus Status { get; }
 
-        bool IsWritingFirmware { get; }
-
-        DeviceStatus OpenDevice();
-
-        DeviceStatus SendResetCommand(ResetModifiers resetModifier);
-
         bool SendCommand(byte[] command);
-
-        bool SendCommand(byte[] command, int timeout);
-
-        bool SendStartCommand(bool overridePowerStatus);
-
-        bool SendTimingCommand(int timing);
 
         bool ReadModel(out string response);
 
         bool GetFirmwareVersion(out int version);
-
-        bool WriteModel(string modelName);
 
         bool WriteStart(DataID id);
 
@@ -37,16 +19,10 @@ namespace GarriVel.MasterIOBoard.Communication
 
         bool ClearVisualization(DataID id);
 
-        bool WriteFirmware(string romFile, bool percent);
-
-        List<uint> ReadLedColorDefaults();
-
         DeviceStatus ForceConnection();
 
         void EnteringIntoS3();
 
         void ResumingFromS3();
-
-        bool SetDimligths(DimLigthsMode mode, int brightness);
     }
 }
