@@ -1,5 +1,5 @@
 using System;
-using System.Management;
+using GarriVel.Tools.Classes;
 
 namespace GarriVel.Tools
 {
@@ -10,16 +10,7 @@ namespace GarriVel.Tools
     {
         public ushort PCSystemType
         {
-            get
-            {
-                ushort type = 0;
-                var wmiClass = new ManagementClass("Win32_ComputerSystem");
-                foreach (ManagementObject objMO in wmiClass.GetInstances())
-                {
-                    type = Convert.ToUInt16(objMO["PCSystemType"]);
-                }
-                return type;
-            }
+            get { return Convert.ToUInt16(WMIModelReader.ComputerSystemValue("PCSystemType", 0)); }
         }
     }
 }

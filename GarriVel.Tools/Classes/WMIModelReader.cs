@@ -14,13 +14,21 @@ namespace GarriVel.Tools.Classes
 
         public string ReadRaw()
         {
-            string model = "";
+            return ComputerSystemValue("Model", "").ToString();
+        }
+
+        /// <summary>
+        /// A property of the last Win32_ComputerSystem instance; noInstance when WMI lists none.
+        /// </summary>
+        internal static object ComputerSystemValue(string property, object noInstance)
+        {
+            object value = noInstance;
             var wmiClass = new ManagementClass("Win32_ComputerSystem");
             foreach (ManagementObject objMO in wmiClass.GetInstances())
             {
-                model = objMO["Model"].ToString();
+                value = objMO[property];
             }
-            return model;
+            return value;
         }
     }
 }
