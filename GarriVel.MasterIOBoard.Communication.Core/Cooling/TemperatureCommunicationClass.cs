@@ -12,8 +12,6 @@ namespace GarriVel.MasterIOBoard.Communication.Core
     {
         public TemperatureCommunicationClass()
         {
-            EnableInstalledSensorStatus = true;
-            EnablePumpStatus = true;
             QueryIntstalledSensor();
             QuerySmartDevice();
         }
@@ -28,8 +26,8 @@ namespace GarriVel.MasterIOBoard.Communication.Core
             get { return Connected ? CommunicationErrors.NO_ERROR : CommunicationErrors.ERROR_NO_COMMUNICATION; }
         }
 
-        public bool EnableInstalledSensorStatus { get; set; }
-        public bool EnablePumpStatus { get; set; }
+        public bool EnableInstalledSensorStatus => true;
+        public bool EnablePumpStatus => true;
         public List<SensorID> InstalledSensors { get; private set; }
         public List<FanID> InstalledFans { get; private set; }
         public List<FanID> WritableFans { get; private set; }

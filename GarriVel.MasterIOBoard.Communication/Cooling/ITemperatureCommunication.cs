@@ -17,8 +17,8 @@ namespace GarriVel.MasterIOBoard.Communication.Cooling
     {
         bool Connected { get; }
         CommunicationErrors Error { get; }
-        bool EnableInstalledSensorStatus { get; set; }
-        bool EnablePumpStatus { get; set; }
+        bool EnableInstalledSensorStatus { get; }
+        bool EnablePumpStatus { get; }
         List<SensorID> InstalledSensors { get; }
         List<FanID> InstalledFans { get; }
         List<FanID> WritableFans { get; }
