@@ -89,8 +89,6 @@ namespace System.Management
             this.items = items;
         }
 
-        public int Count => items.Count;
-
         public IEnumerator GetEnumerator()
         {
             return items.GetEnumerator();
