@@ -177,8 +177,7 @@ namespace GarriVel.GalraLix.Tools
             }
             foreach (Zone zone in CurrentVisualization.Zones.Where(zone => zone.HasPseudoAction()))
             {
-                zone.FirstAction.Color1 = acColor;
-                zone.FirstAction.Color2 = dcColor;
+                zone.SetColorsToFirstAction(acColor, dcColor);
             }
             IsModified = true;
         }
