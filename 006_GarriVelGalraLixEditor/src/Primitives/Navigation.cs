@@ -87,19 +87,10 @@ namespace GarriVel.GalraLix.Editor.Primitives
             DependencyProperty.Register("IsOpened", typeof(bool), typeof(ExpandableBorder),
                                         new PropertyMetadata(true, (d, e) => ((ExpandableBorder)d).Visibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Collapsed));
 
-        public static readonly DependencyProperty ExpandDirectionProperty =
-            DependencyProperty.Register("ExpandDirection", typeof(ExpandDirection), typeof(ExpandableBorder), new PropertyMetadata(ExpandDirection.Height));
-
         public bool IsOpened
         {
             get { return (bool)GetValue(IsOpenedProperty); }
             set { SetValue(IsOpenedProperty, value); }
-        }
-
-        public ExpandDirection ExpandDirection
-        {
-            get { return (ExpandDirection)GetValue(ExpandDirectionProperty); }
-            set { SetValue(ExpandDirectionProperty, value); }
         }
     }
 
