@@ -1,6 +1,6 @@
 namespace GarriVel.MasterIOBoard.Communication.Core
 {
-    public partial class ObjectFactory
+    public class ObjectFactory
     {
         public ConnectionController NewConnectionController(LightsAPI api)
         {

@@ -1,6 +1,6 @@
 namespace GarriVel.CommandCenter.Tools.Classes
 {
-    public static partial class ObjectFactory
+    public static class ObjectFactory
     {
         public static ModelProvider NewModelProvider()
         {
