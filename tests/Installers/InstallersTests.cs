@@ -11,7 +11,7 @@ namespace GalraLix.Tests.Installers
         private const string Clsid = @"CLSID\{0DBCA9B6-3003-4299-B78D-DD6800FE06E8}";
         private const string AppId = @"AppID\{F7EF3689-2FC3-4946-BD70-BF684ED37308}";
 
-        internal static string RunMain(Type program, params string[] args)
+        private static string RunMain(Type program, params string[] args)
         {
             var output = new StringWriter();
             var previous = Console.Out;
