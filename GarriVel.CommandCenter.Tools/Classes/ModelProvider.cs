@@ -1,5 +1,3 @@
-using GarriVel.Tools.Classes;
-
 namespace GarriVel.CommandCenter.Tools.Classes
 {
     /// <summary>
