@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using GarriVel.GalraLix.Controller;
 using GarriVel.GalraLix.Controller.Classes;
 using GarriVel.GalraLix.SupportService.Classes;
@@ -23,7 +23,7 @@ namespace GalraLix.Tests.Controller
     {
         public const string Green = "0x0F000F00", Red = "0x0F0F0000", Blue = "0x0F00040F", Black = "0x0F000000";
         private readonly ThemesSandbox themes;
-        public object Form;
+        public ControllerMainForm Form;
 
         public ControllerSandbox(string machineName = "CyberelX51")
         {
@@ -56,9 +56,9 @@ namespace GalraLix.Tests.Controller
         }
 
         /// <summary>Builds the form and runs its Load as the program's start does.</summary>
-        public object Start()
+        public ControllerMainForm Start()
         {
-            Form = Activator.CreateInstance(typeof(ControllerMainForm));
+            Form = new ControllerMainForm();
             Invoke("load", null, EventArgs.Empty);
             // The watchdog sets its run flag when it starts: closing before that would leave it running.
             Thread watchdog = Field<Thread>("watchDogEnableControllerThread");
@@ -74,27 +74,6 @@ namespace GalraLix.Tests.Controller
         public T Field<T>(string name)
         {
             return (T)typeof(ControllerMainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
-        }
-
-        // The tests reach the form's WinForms members by reflection (the test build has no WinForms reference).
-        public object Item(string name)
-        {
-            return Field<object>(name);
-        }
-
-        public static T Get<T>(object target, string property)
-        {
-            return (T)target.GetType().GetProperty(property).GetValue(target);
-        }
-
-        public static void Click(object menuItem)
-        {
-            menuItem.GetType().GetMethod("PerformClick").Invoke(menuItem, null);
-        }
-
-        public static object TrayIcon
-        {
-            get { return typeof(GalraLixTrayIcon).GetProperty("Icon").GetValue(null); }
         }
 
         /// <summary>The lights log's lines from the given one on.</summary>
@@ -131,7 +110,7 @@ namespace GalraLix.Tests.Controller
 
         public void Dispose()
         {
-            if (Form != null && !Get<bool>(Form, "IsDisposed"))
+            if (Form != null && !Form.IsDisposed)
             {
                 Invoke("closingApplication");
                 ((IDisposable)Form).Dispose();
@@ -157,9 +136,9 @@ namespace GalraLix.Tests.Controller
                     sandbox.Set(stored, 1);
                 sandbox.Start();
 
-                Assert.True(ControllerSandbox.Get<bool>(ControllerSandbox.TrayIcon, "Visible"));
-                Assert.NotNull(ControllerSandbox.Get<object>(ControllerSandbox.TrayIcon, "ContextMenu"));
-                Assert.Null(sandbox.Item("dimLigthsOnBattery")); // a desktop
+                Assert.True(GalraLixTrayIcon.Icon.Visible);
+                Assert.NotNull(GalraLixTrayIcon.Icon.ContextMenu);
+                Assert.Null(sandbox.Field<MenuItem>("dimLigthsOnBattery")); // a desktop
                 Assert.Equal(stored == null, sandbox.Field<bool>("monitoringEnabled"));
                 if (stored == null)
                     Assert.True(sandbox.Shows(0, G, G, G));
@@ -178,12 +157,12 @@ namespace GalraLix.Tests.Controller
             using (var sandbox = new ControllerSandbox())
             {
                 sandbox.Start();
-                ControllerSandbox.Click(sandbox.Item("enableMenuItem"));
+                sandbox.Field<MenuItem>("enableMenuItem").PerformClick();
                 Assert.True(sandbox.Shows(0, B, B, B)); // the first predefined theme
                 Assert.True(ApplicationSettings.Disabled);
 
                 int mark = sandbox.Lights().Length;
-                ControllerSandbox.Click(sandbox.Item("enableMenuItem"));
+                sandbox.Field<MenuItem>("enableMenuItem").PerformClick();
                 Assert.True(sandbox.Shows(mark, G, G, G));
                 Assert.False(ApplicationSettings.Disabled);
             }
@@ -197,17 +176,17 @@ namespace GalraLix.Tests.Controller
             {
                 sandbox.Set("IncludeFixedZonesInGoDark", 1);
                 sandbox.Start();
-                object goDark = sandbox.Item("goDarkGoLigthMenuItem");
-                ControllerSandbox.Click(goDark);
+                MenuItem goDark = sandbox.Field<MenuItem>("goDarkGoLigthMenuItem");
+                goDark.PerformClick();
                 Assert.True(sandbox.Shows(0, K, K, K));
                 Assert.True(ApplicationSettings.GoDarkModeActive);
-                Assert.False(ControllerSandbox.Get<bool>(sandbox.Item("apiMenuItem"), "Enabled"));
+                Assert.False(sandbox.Field<MenuItem>("apiMenuItem").Enabled);
 
                 int mark = sandbox.Lights().Length;
-                ControllerSandbox.Click(goDark);
+                goDark.PerformClick();
                 Assert.True(sandbox.Shows(mark, G, G, G));
                 Assert.False(ApplicationSettings.GoDarkModeActive);
-                Assert.True(ControllerSandbox.Get<bool>(sandbox.Item("apiMenuItem"), "Enabled"));
+                Assert.True(sandbox.Field<MenuItem>("apiMenuItem").Enabled);
             }
         }
 
@@ -236,9 +215,9 @@ namespace GalraLix.Tests.Controller
             {
                 sandbox.Start();
                 int mark = sandbox.Lights().Length;
-                object red = ControllerSandbox.Get<IList>(sandbox.Item("quickChangeMenuItem"), "MenuItems")[0];
-                Assert.Equal("#FFFF0000", ControllerSandbox.Get<ColorData>(red, "Tag").RealColor);
-                ControllerSandbox.Click(red);
+                MenuItem red = sandbox.Field<MenuItem>("quickChangeMenuItem").MenuItems[0];
+                Assert.Equal("#FFFF0000", ((ColorData)red.Tag).RealColor);
+                red.PerformClick();
 
                 Assert.True(ControllerSandbox.WaitFor(() => sandbox.Shows(mark, R, R, R)));
                 Assert.True(new ThemeManager(null).IsQuickChangeThemeActive);
@@ -252,9 +231,9 @@ namespace GalraLix.Tests.Controller
             using (var sandbox = new ControllerSandbox())
             {
                 sandbox.Start();
-                Assert.True(ControllerSandbox.Get<bool>(sandbox.Item("keepFixedZonesOnMenuItem"), "Visible"));
-                ControllerSandbox.Click(sandbox.Item("apiMenuItem"));
-                ControllerSandbox.Click(sandbox.Item("keepFixedZonesOnMenuItem"));
+                Assert.True(sandbox.Field<MenuItem>("keepFixedZonesOnMenuItem").Visible);
+                sandbox.Field<MenuItem>("apiMenuItem").PerformClick();
+                sandbox.Field<MenuItem>("keepFixedZonesOnMenuItem").PerformClick();
                 Assert.False(ApplicationSettings.EnableAPIAccess);
                 Assert.True(ApplicationSettings.IncludeFixedZonesInGoDark);
             }
@@ -280,13 +259,13 @@ namespace GalraLix.Tests.Controller
             {
                 laptop.Set("DimLigths", (int)DimLigths.ALWAYS_BATTERY_ONLY);
                 laptop.Start();
-                object onBattery = laptop.Item("dimLigthsOnBattery"), always = laptop.Item("keepDimLigthsAlways");
-                Assert.True(ControllerSandbox.Get<bool>(onBattery, "Checked"));
-                Assert.True(ControllerSandbox.Get<bool>(onBattery, "Enabled"));
-                Assert.False(ControllerSandbox.Get<bool>(always, "Checked"));
+                MenuItem onBattery = laptop.Field<MenuItem>("dimLigthsOnBattery"), always = laptop.Field<MenuItem>("keepDimLigthsAlways");
+                Assert.True(onBattery.Checked);
+                Assert.True(onBattery.Enabled);
+                Assert.False(always.Checked);
 
-                ControllerSandbox.Click(always);
-                Assert.False(ControllerSandbox.Get<bool>(onBattery, "Enabled"));
+                always.PerformClick();
+                Assert.False(onBattery.Enabled);
                 Assert.Equal(DimLigths.BATTERY_ALWAYS_IN_BOTH, ApplicationSettings.DimLigths);
             }
         }
@@ -318,8 +297,7 @@ namespace GalraLix.Tests.Controller
                 File.WriteAllText(editor, "#!/bin/sh\necho \"$0\" > \"$(dirname \"$0\")/started\"\n");
                 Process.Start("chmod", "+x \"" + editor + "\"").WaitForExit();
                 sandbox.Start();
-                object contextMenu = ControllerSandbox.Get<object>(ControllerSandbox.TrayIcon, "ContextMenu");
-                ControllerSandbox.Click(ControllerSandbox.Get<IList>(contextMenu, "MenuItems")[0]);
+                GalraLixTrayIcon.Icon.ContextMenu.MenuItems[0].PerformClick();
 
                 string started = Path.Combine(sandbox.Dir, "started");
                 Assert.True(ControllerSandbox.WaitFor(() => File.Exists(started) && File.ReadAllText(started).Trim() == editor));
