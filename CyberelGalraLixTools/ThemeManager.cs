@@ -75,7 +75,7 @@ namespace GarriVel.GalraLix.Tools
             set { SetThemeTempo(value); }
         }
 
-        public Visualization CurrentVisualization { get; set; }
+        public virtual Visualization CurrentVisualization { get; set; }
 
         /// <summary>The user theme the controller's quick-change colours write and activate.</summary>
         public static string QuickChangeThemeFullName
@@ -137,7 +137,7 @@ namespace GarriVel.GalraLix.Tools
         }
 
         /// <summary>Holds the file's theme. A theme for other models is held too (WrongModelError); nothing is held on OtherError.</summary>
-        public LoadingThemeResult LoadTheme(string themeFileName)
+        public virtual LoadingThemeResult LoadTheme(string themeFileName)
         {
             ThemeData theme;
             LoadingThemeResult result = readTheme(themeFileName, out theme);
@@ -181,7 +181,7 @@ namespace GarriVel.GalraLix.Tools
         }
 
         /// <summary>A new unsaved theme with the main visualization of every present device model, its zones without actions.</summary>
-        public bool CreateNewTheme(WorkingMode mode, int tempo)
+        public virtual bool CreateNewTheme(WorkingMode mode, int tempo)
         {
             data = new ThemeData(mode, tempo);
             foreach (string model in presentModels())
@@ -246,7 +246,7 @@ namespace GarriVel.GalraLix.Tools
             return data == null || data.Visualizations.Count == 0 ? 1 : data.Visualizations.Max(v => v.ID) + 1;
         }
 
-        public void AddVisualization(Visualization visualization)
+        public virtual void AddVisualization(Visualization visualization)
         {
             data.Visualizations.Add(visualization);
         }
@@ -274,7 +274,7 @@ namespace GarriVel.GalraLix.Tools
         }
 
         /// <summary>The model's zones as its data defines them, without actions.</summary>
-        public Zones GetDefaultZones(string model)
+        public virtual Zones GetDefaultZones(string model)
         {
             return new ModelSettings(model).CreateZones();
         }

@@ -47,7 +47,7 @@ namespace GarriVel.GalraLix.Tools
         /// (GetVisualizationsCopyForModel), so one given here stands for the theme's own with its
         /// model and ID, which is the one made current and edited.
         /// </summary>
-        public new Visualization CurrentVisualization
+        public override Visualization CurrentVisualization
         {
             get { return base.CurrentVisualization; }
             set
@@ -57,33 +57,24 @@ namespace GarriVel.GalraLix.Tools
             }
         }
 
-        public new LoadingThemeResult LoadTheme(string themeFileName)
+        public override LoadingThemeResult LoadTheme(string themeFileName)
         {
             LoadingThemeResult result = base.LoadTheme(themeFileName);
             watchZones();
             return result;
         }
 
-        public new LoadingThemeResult LoadActiveTheme()
-        {
-            return LoadTheme(ActiveThemeFullName);
-        }
-
-        public new bool CreateNewTheme(WorkingMode mode, int tempo)
+        public override bool CreateNewTheme(WorkingMode mode, int tempo)
         {
             bool created = base.CreateNewTheme(mode, tempo);
             if (created)
             {
-                foreach (Zone zone in data.Visualizations.SelectMany(v => v.Zones))
-                {
-                    addFirstAction(zone);
-                }
                 watchZones();
             }
             return created;
         }
 
-        public new Zones GetDefaultZones(string model)
+        public override Zones GetDefaultZones(string model)
         {
             Zones zones = base.GetDefaultZones(model);
             foreach (Zone zone in zones)
@@ -93,7 +84,7 @@ namespace GarriVel.GalraLix.Tools
             return zones;
         }
 
-        public new void AddVisualization(Visualization visualization)
+        public override void AddVisualization(Visualization visualization)
         {
             base.AddVisualization(visualization);
             watch(visualization);
