@@ -28,6 +28,9 @@ namespace GalraLix.Tests.Installers
             return output.ToString();
         }
 
+        // The form both programs parse: "<anything># <supportDir># <targetDir>".
+        private static readonly string[] Dirs = { "x#", "/opt/support/#", "/opt/target/" };
+
         private static Type programOf(string assembly, string type)
         {
             return Assembly.Load(assembly).GetType(type, true);
@@ -55,22 +58,22 @@ namespace GalraLix.Tests.Installers
             Registry.ClassesRoot.DeleteSubKeyTree(Clsid, false);
             Registry.ClassesRoot.DeleteSubKeyTree(AppId, false);
 
-            string output = RunMain(install, "x", "#/opt/support/", "#/opt/target/");
+            string output = RunMain(install, Dirs);
             Assert.Contains("Running: ", output);
             Assert.Null(Registry.ClassesRoot.OpenSubKey(Clsid));
 
             Registry.ClassesRoot.CreateSubKey(Clsid).Close();
             Registry.ClassesRoot.CreateSubKey(AppId).Close();
-            RunMain(install, "x", "#/opt/support/", "#/opt/target/");
+            RunMain(install, Dirs);
             using (var key = Registry.ClassesRoot.OpenSubKey(Clsid))
             {
                 Assert.Equal("{F7EF3689-2FC3-4946-BD70-BF684ED37308}", key.GetValue("AppID"));
-                Assert.NotNull(key.GetValue("LocalizedString"));
+                Assert.Equal("@/opt/target/GalraLix.Communication.Andromeda.dll,-100", key.GetValue("LocalizedString"));
             }
             using (var key = Registry.ClassesRoot.OpenSubKey(AppId))
                 Assert.Equal("GalraLix.Communication.Andromeda", key.GetValue(null));
 
-            output = RunMain(uninstall, "x", "#/opt/support/", "#/opt/target/");
+            output = RunMain(uninstall, Dirs);
             Assert.Contains("Running: ", output);
             Assert.Null(Registry.ClassesRoot.OpenSubKey(Clsid));
             Assert.Null(Registry.ClassesRoot.OpenSubKey(AppId));
@@ -81,9 +84,9 @@ namespace GalraLix.Tests.Installers
         {
             var install = programOf("InstallServiceAndCOM", "InstallServiceAndCOM.Program");
             using (TestEnvironment.Machine("CyberelX51"))
-                Assert.Contains("GalraLixWindowsService.exe", RunMain(install, "x", "#/opt/support/", "#/opt/target/"));
+                Assert.Contains("Installutil.exe \"/opt/target/GalraLixWindowsService.exe\"", RunMain(install, Dirs));
             using (TestEnvironment.Machine(null))
-                Assert.DoesNotContain("GalraLixWindowsService.exe", RunMain(install, "x", "#/opt/support/", "#/opt/target/"));
+                Assert.DoesNotContain("GalraLixWindowsService.exe", RunMain(install, Dirs));
         }
 
         [Fact]
