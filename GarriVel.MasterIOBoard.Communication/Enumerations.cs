@@ -12,8 +12,7 @@ namespace GarriVel.MasterIOBoard.Communication
     public enum DataID
     {
         POWERON,
-        BATTERY,
-        STANDBY
+        BATTERY
     }
 
     public enum ResetModifiers

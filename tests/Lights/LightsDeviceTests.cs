@@ -45,7 +45,7 @@ namespace GalraLix.Tests.Lights
                 Assert.True(device.WriteVisualization(DataID.POWERON, blue));
                 Assert.True(device.WriteVisualization(DataID.BATTERY, red));
                 Assert.True(device.ClearVisualization(DataID.BATTERY));
-                Assert.False(device.WriteVisualization(DataID.STANDBY, red));
+                Assert.False(device.WriteVisualization((DataID)2, red)); // a DataID other than POWERON and BATTERY
                 Assert.True(device.SetVisualization(red));
 
                 Assert.Equal(new[]
