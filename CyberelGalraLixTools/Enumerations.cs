@@ -71,13 +71,15 @@ namespace GarriVel.GalraLix.Tools
     public enum DevicesPresenceStatus
     {
         None = 0,
+        // A device of the system: the dominant device is one both connected and in the theme.
         Available = 1,
+        Connected = 1,
         Disconnected = 2,
         Hidden = 4,
         PhysicallyNotConnected = 8,
+        // Added to the theme (UpdateDevicesInTheme) or found in it (SetDeviceAsPresentInTheme).
         PresentInTheme = 16,
-        Present = 32,
-        Connected = 32,
+        Present = 16,
         Normal = 64,
         NoDevice = 128,
         Missing = 256,
