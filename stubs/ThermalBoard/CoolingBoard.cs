@@ -116,7 +116,12 @@ namespace ThermalBoard
             {
                 int[] s = readState();
                 change(s);
-                File.WriteAllText(stateFile, string.Join(" ", s));
+                string temporary = stateFile + "." + Guid.NewGuid().ToString("N") + ".tmp";
+                File.WriteAllText(temporary, string.Join(" ", s));
+                if (File.Exists(stateFile))
+                    File.Replace(temporary, stateFile, null);
+                else
+                    File.Move(temporary, stateFile);
             }
         }
     }

@@ -58,8 +58,13 @@ namespace GarriVel.ThermalControls.Domain.Profiles.Repositories.Settings
         public static void Write(ProfilesDocument document)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            using (var stream = File.Create(FilePath))
+            string temporary = FilePath + "." + Guid.NewGuid().ToString("N") + ".tmp";
+            using (var stream = File.Create(temporary))
                 serializer.Serialize(stream, document);
+            if (File.Exists(FilePath))
+                File.Replace(temporary, FilePath, null);
+            else
+                File.Move(temporary, FilePath);
         }
     }
 }
