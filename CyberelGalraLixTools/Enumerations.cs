@@ -14,8 +14,10 @@ namespace GarriVel.GalraLix.Tools
     }
 
     /// <summary>
-    /// Theme modes (Basic: one action a zone, also called Monitoring and GalraLix; Advanced: action
-    /// lists, also called Lighting) and the colour picker's display modes.
+    /// Theme modes (Basic: one action a zone, also called Monitoring and GalraLix, and INTERNAL where
+    /// the colour picker edits in place; Advanced: action lists, also called Lighting, EXTERNAL where
+    /// the picker is an OK/Cancel popup, and Viewer where the visualizations tree selects from code)
+    /// and the colour picker's other display modes.
     /// </summary>
     public enum WorkingMode
     {
@@ -24,11 +26,11 @@ namespace GarriVel.GalraLix.Tools
         GalraLix = 0,
         Advanced = 1,
         Lighting = 1,
-        INTERNAL = 2,
-        EXTERNAL = 3,
+        INTERNAL = 0,
+        EXTERNAL = 1,
         Simple = 4,
         PPS = 5,
-        Viewer = 6
+        Viewer = 1
     }
 
     public enum ActionEnum
@@ -58,12 +60,12 @@ namespace GarriVel.GalraLix.Tools
         Infinite = 3
     }
 
-    /// <summary>Type1: the model's main visualization; Application: one for a program; Custom (Monitoring): one the user added.</summary>
+    /// <summary>Type1: the model's main visualization; Application (also Custom and Monitoring): one for a program, which the user adds and removes.</summary>
     public enum VisualizationType
     {
         Type1 = 0,
-        Custom = 1,
-        Monitoring = 1,
+        Custom = 2,
+        Monitoring = 2,
         Application = 2
     }
 

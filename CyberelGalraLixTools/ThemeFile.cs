@@ -49,21 +49,30 @@ namespace GarriVel.GalraLix.Tools
 
         public static void Save(ThemeData theme, string path)
         {
-            new XElement("Theme", new XAttribute("Mode", theme.Mode), new XAttribute("Tempo", theme.Tempo),
+            new XElement("Theme", new XAttribute("Mode", name(theme.Mode, "Basic", "Advanced")), new XAttribute("Tempo", theme.Tempo),
                          theme.Visualizations.Select(toElement)).Save(path);
         }
 
         private static XElement toElement(Visualization v)
         {
-            return new XElement("Visualization", new XAttribute("ID", v.ID), new XAttribute("Name", v.Name ?? ""), new XAttribute("Type", v.Type),
+            return new XElement("Visualization", new XAttribute("ID", v.ID), new XAttribute("Name", v.Name ?? ""), new XAttribute("Type", name(v.Type, "Type1", "Application")),
                                 new XAttribute("Application", v.ApplicationName ?? ""), new XAttribute("DeviceID", v.DeviceID), new XAttribute("Model", v.Model ?? ""),
                                 v.Zones.Select(z => new XElement("Zone", new XAttribute("Name", z.Name), new XAttribute("Loop", z.Loop), z.Actions.Select(toElement))));
         }
 
         private static XElement toElement(Action a)
         {
-            return new XElement("Action", new XAttribute("Type", a.Type), new XAttribute("Color1", Utils.ToArgbString(a.Color1Argb)),
-                                new XAttribute("Color2", Utils.ToArgbString(a.Color2Argb)), new XAttribute("Tempo", a.Tempo), new XAttribute("Duration", a.Duration));
+            return new XElement("Action", new XAttribute("Type", name(a.Type, "Color", "Morph", "Pulse", "PlayPowerStatus")), new XAttribute("Color1", Utils.ToArgbString(a.Color1Argb)),
+                                new XAttribute("Color2", Utils.ToArgbString(a.Color2Argb)), new XAttribute("Tempo", a.Tempo), new XAttribute("Duration", name(a.Duration, "Normal", "Long")));
+        }
+
+        /// <summary>
+        /// The file's name for a value that has several spellings: the first of the given names that means it,
+        /// else the runtime's name (values with one spelling).
+        /// </summary>
+        private static string name<T>(T value, params string[] names)
+        {
+            return names.FirstOrDefault(n => Enum.Parse(typeof(T), n).Equals(value)) ?? value.ToString();
         }
 
         private static T parse<T>(XElement element, string name)

@@ -188,6 +188,11 @@ namespace GalraLix.Tests.Editor
                 manager.LoadTheme(predefined("Cyberel Nebula"));
                 Assert.Equal(WorkingMode.Advanced, manager.ThemeMode);
                 Assert.Contains(manager.CurrentVisualization.Zones, zone => zone.Actions.Count > 1);
+                string advanced = Path.Combine(sandbox.UserDir, "Advanced.ath");
+                manager.SaveTheme(advanced, "Advanced");
+                string text = File.ReadAllText(advanced);
+                Assert.All(new[] { "Mode=\"Advanced\"", "Type=\"Type1\"", "Type=\"Color\"", "Type=\"Morph\"", "Type=\"Pulse\"", "Duration=\"Normal\"" },
+                           name => Assert.Contains(name, text));
 
                 manager.ThemeMode = WorkingMode.Basic;
                 Assert.True(manager.IsModified);
@@ -197,6 +202,7 @@ namespace GalraLix.Tests.Editor
 
                 ThemeData saved = ThemeFile.Load(file);
                 Assert.Equal(WorkingMode.Basic, saved.Mode);
+                Assert.Contains("Mode=\"Basic\"", File.ReadAllText(file));
                 Assert.All(saved.Visualizations[0].Zones, zone => Assert.True(zone.Actions.Count <= 1 && !zone.Loop));
             });
         }

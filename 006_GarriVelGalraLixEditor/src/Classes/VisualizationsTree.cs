@@ -24,8 +24,9 @@ namespace GarriVel.GalraLix.Editor.Classes
     }
 
     /// <summary>
-    /// The visualizations of one model in three branches: 0 the model's own (Type1), 1 the user's
-    /// custom ones, 2 the application ones (where added applications go).
+    /// The visualizations of one model in three branches: 0 the model's own (Type1), 1 the custom
+    /// branch, empty since Custom is the same type as Application, kept so that 2 stays the
+    /// application branch (where added applications go), each visualization listed once.
     /// </summary>
     public class VisualizationsTree
     {
@@ -37,7 +38,7 @@ namespace GarriVel.GalraLix.Editor.Classes
             Branches = new List<BranchItem>
             {
                 new BranchItem(ApplicationSettings.ProductName.ToUpper(), BranchType.Native, all.Where(v => v.Type == VisualizationType.Type1)),
-                new BranchItem("CUSTOM", BranchType.None, all.Where(v => v.Type == VisualizationType.Custom)),
+                new BranchItem("CUSTOM", BranchType.None, Enumerable.Empty<Visualization>()),
                 new BranchItem(Resources.Applications.ToUpper(), BranchType.None, all.Where(v => v.Type == VisualizationType.Application))
             };
         }

@@ -566,12 +566,15 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             {
                 case DevicesPresenceStatus.Disconnected:
                 case DevicesPresenceStatus.Hidden:
+                case DevicesPresenceStatus.Hidden | DevicesPresenceStatus.PresentInTheme:
+                case DevicesPresenceStatus.Available | DevicesPresenceStatus.PresentInTheme:
                     if (Enum.IsDefined(typeof(DeviceModels), modelSelected))
                         selectDevice(modelSelected);
                     else
                         selectUnsupportedModel();
                     break;
                 case DevicesPresenceStatus.PhysicallyNotConnected:
+                case DevicesPresenceStatus.PresentInTheme:
                     if (themeOperations.ShouldRemoveDeviceFromTheme() == MsgBoxResult.Ok)
                     {
                         editorManagement.RemoveDeviceFromTheme(devicesPresenter.DeviceList[modelSelected]);
