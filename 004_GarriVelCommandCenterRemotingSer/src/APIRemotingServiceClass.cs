@@ -29,12 +29,12 @@ namespace GarriVel.CommandCenter.RemotingService
                 return;
 
             BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
-            serverProvider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+            serverProvider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
 
             Hashtable properties = new Hashtable();
             properties.Add("port", 45520);
             properties.Add("name", "RemotingService_" + DateTime.Now.Ticks);
-            properties.Add("typeFilterLevel", System.Runtime.Serialization.Formatters.TypeFilterLevel.Full);
+            properties.Add("typeFilterLevel", System.Runtime.Serialization.Formatters.TypeFilterLevel.Low);
             properties.Add("rejectRemoteRequests", true);
             server = new TcpServerChannel(properties, serverProvider);
 
