@@ -109,6 +109,7 @@ namespace GarriVel.GalraLix.Editor.Classes
                 OnPropertyChanged("IsMorph");
                 OnPropertyChanged("IsPulse");
                 OnPropertyChanged("IsColor");
+                OnPropertyChanged("IsNormalAction");
                 OnPropertyChanged("IsPlayPowerStatus");
             }
             if (e.PropertyName == "Color1" || e.PropertyName == "Color2" || e.PropertyName == "Type")

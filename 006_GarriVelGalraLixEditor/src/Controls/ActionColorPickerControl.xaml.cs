@@ -171,14 +171,15 @@ namespace GarriVel.GalraLix.Editor.Controls
         }
 
         /// <summary>
-        /// Precondition: the list just read holds at least one bank. The first bank's colour is
-        /// always reported with an empty name and isFirstBank true.
+        /// When the list just read holds a bank, the first bank's colour is reported with an
+        /// empty name and isFirstBank true.
         /// </summary>
         void readBankColorAndSelectLastBankSelected()
         {
             readAndSelectBank();
 
-            onKeypadColorChanged("", banks[0].Color.Color.ToString(), true);
+            if (banks.Count > 0)
+                onKeypadColorChanged("", banks[0].Color.Color.ToString(), true);
         }
 
         /// <summary>
@@ -225,6 +226,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             if (data == null)
                 return;
 
+            IsShowingKeypad = false;
             canLaunchEvents = false;
 
             // Copied field by field, so later edits to data do not reach the backup.
@@ -589,7 +591,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             animation.RepeatBehavior = RepeatBehavior.Forever;
             // Speed ratio 2 halves every duration. ACCharging goes from 1 s to 0.5 s each way,
             // Sleep from 2 s to 1 s, and LowBattery from 0.5 s to 0.25 s.
-            animation.SetSpeedRatio(this, 2);
+            animation.SpeedRatio = 2;
             // Started once, not controllable, and repeats forever whether or not the PPS stack is
             // shown.
             animation.Begin(this, false);
@@ -624,11 +626,14 @@ namespace GarriVel.GalraLix.Editor.Controls
         void processCancelClick()
         {
             // Restores onto the same object, so callers holding this action see the old values
-            // again.
-            action.Type = backupAction.Type;
-            action.Color1 = backupAction.Color1;
-            action.Color2 = backupAction.Color2;
-            action.Duration = backupAction.Duration;
+            // again. The keypad view has no action to restore.
+            if (action != null)
+            {
+                action.Type = backupAction.Type;
+                action.Color1 = backupAction.Color1;
+                action.Color2 = backupAction.Color2;
+                action.Duration = backupAction.Duration;
+            }
 
             onButtonPressed(false);
             Visibility = Visibility.Hidden;

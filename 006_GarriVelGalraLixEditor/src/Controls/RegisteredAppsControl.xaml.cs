@@ -30,6 +30,8 @@ namespace GarriVel.GalraLix.Editor.Controls
             // shown.
             textBlockMissingAppsInfo.Visibility = list.Count == 0 ? Visibility.Visible : Visibility.Hidden;
 
+            // A new list clears the ListBox's selection, and the accepted selection with it.
+            selectedIndex = -1;
             listBoxAppInfo.ItemsSource = list;
         }
 

@@ -65,8 +65,10 @@ namespace GarriVel.GalraLix.Editor.Controls
                 return;
             }
 
-            // Every new non-empty list makes its first option the default.
+            // Every new non-empty list makes its first option the default; the list is shown
+            // again even when the index was 0 already and no change callback runs.
             DefaultOptionIndex = 0;
+            selectOptionAsDefault(0);
         }
 
         private void selectOptionAsDefault(int index)

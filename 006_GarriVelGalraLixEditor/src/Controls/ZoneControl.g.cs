@@ -208,7 +208,7 @@ namespace GarriVel.GalraLix.Editor.Controls {
             if (zone == null)
                 return false;
             int index = zones.IndexOf(zone);
-            return (index != -1) && zoneViews[index].Selected;
+            return (index != -1) && zoneViews[zone.ZoneID].Selected;
         }
 
         private void onSelectedZoneChanged(List<String> zoneNames) {

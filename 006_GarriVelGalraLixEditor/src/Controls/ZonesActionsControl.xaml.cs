@@ -679,15 +679,15 @@ namespace GarriVel.GalraLix.Editor.Controls
         private void initClipboardAndCommands()
         {
             this.clipboardHelper = new ClipboardHelperClass();
-            CommandManager.RegisterClassCommandBinding(typeof(ZonesActionsControl), new CommandBinding(
+            this.CommandBindings.Add(new CommandBinding(
                                                                                         ApplicationCommands.Cut,
                                                                                         onExecutedCut,
                                                                                         onCanExecuteCut));
-            CommandManager.RegisterClassCommandBinding(typeof(ZonesActionsControl), new CommandBinding(
+            this.CommandBindings.Add(new CommandBinding(
                                                                                         ApplicationCommands.Copy,
                                                                                         onExecutedCopy,
                                                                                         onCanExecuteCopy));
-            CommandManager.RegisterClassCommandBinding(typeof(ZonesActionsControl), new CommandBinding(
+            this.CommandBindings.Add(new CommandBinding(
                                                                                         ApplicationCommands.Paste,
                                                                                         onExecutedPaste,
                                                                                         onCanExecutePaste));

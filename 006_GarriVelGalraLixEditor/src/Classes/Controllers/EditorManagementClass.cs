@@ -282,11 +282,10 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
             try
             {
                 // Clearing comes before the name-changed event so that listeners reading ThemeName
-                // see the cleared state.
+                // and IsThemeLoaded see the cleared state.
                 this.themeManager.Clear();
-                this.onThemeNameChanged();
-
                 this.IsThemeLoaded = false;
+                this.onThemeNameChanged();
 
                 closed = true;
             }
@@ -368,14 +367,14 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
             try
             {
                 result = this.themeManager.CreateNewTheme(mode, tempo);
+                // IsThemeLoaded follows the result, so a failed creation also marks no theme as
+                // loaded. If CreateNewTheme throws, this line is skipped and the previous value
+                // stays. It is set before the name-changed event, so listeners read the new name.
+                this.IsThemeLoaded = result;
                 if (result)
                 {
                     this.onThemeNameChanged();
                 }
-                // IsThemeLoaded follows the result, so a failed creation also marks no theme as
-                // loaded. If CreateNewTheme throws, this line is skipped and the previous value
-                // stays.
-                this.IsThemeLoaded = result;
             }
             catch (Exception ex)
             {

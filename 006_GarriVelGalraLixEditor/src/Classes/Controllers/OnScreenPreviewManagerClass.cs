@@ -25,6 +25,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
         private Visualization visualization;
         private PreviewDoneEventHandler previewDone;
         private bool abort;
+        private bool playAgain;
 
         public event PreviewDoneEventHandler PreviewDone
         {
@@ -59,7 +60,8 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
 
         /// <summary>
         /// If a preview is already running, only the visualization is swapped and the running
-        /// preview continues from the current iteration with the new zones.
+        /// preview continues from the current iteration with the new zones. If it is ending
+        /// (aborted or over), the new one starts once the worker has completed.
         /// </summary>
         public void PlayPreview(Visualization visualizationToPlay)
         {
@@ -68,6 +70,10 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
             if (!this.worker.IsBusy)
             {
                 this.worker.RunWorkerAsync();
+            }
+            else if (this.abort)
+            {
+                this.playAgain = true;
             }
         }
 
@@ -97,6 +103,12 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
             // zero.
             this.abort = false;
             this.iteration = 0;
+            if (this.playAgain)
+            {
+                this.playAgain = false;
+                this.worker.RunWorkerAsync();
+                return;
+            }
             this.onPreviewDone();
         }
 

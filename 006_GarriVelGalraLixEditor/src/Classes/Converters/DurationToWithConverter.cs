@@ -20,9 +20,8 @@ namespace GarriVel.GalraLix.Editor.Classes.Converters
         {
 			int converted = SHORT_WIDTH; 
 
-			// Only a boxed int is matched; a DurationEnum value fails this test and gets the short
-			// width.
-			if (value is int)
+			// A DurationEnum value unboxes to its int; any other type gets the short width.
+			if (value is int || value is DurationEnum)
 			{
 				// 1 gives 86 and 2 gives 120; 0 and any other int keep the short 40.
 				if ((int)value == 1)  // LONGPRESS

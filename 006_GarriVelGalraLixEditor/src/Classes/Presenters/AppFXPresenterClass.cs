@@ -349,6 +349,9 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             control.SetData(list);
             control.SetText(selectedType == LFX_ApplicationType.FX_Application ? Resources.MissingApps : Resources.MissingGames);
             progressBarPresenter.CloseProgressBar();
+            // A read that failed on the worker is reported, so the list is not taken as complete.
+            if (e.Error != null)
+                MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), e.Error.Message);
         }
 
         private void progressChanged(object sender, ProgressChangedEventArgs e)

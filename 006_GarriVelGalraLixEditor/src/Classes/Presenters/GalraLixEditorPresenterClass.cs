@@ -982,9 +982,11 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         {
             Cursor preCursor = view.Cursor;
             view.Cursor = Cursors.Wait;
-            AutoResetEvent waitHandle = new AutoResetEvent(false);
-            waitHandle.Reset();
-            waitHandle.WaitOne(milliseconds, false);
+            using (AutoResetEvent waitHandle = new AutoResetEvent(false))
+            {
+                waitHandle.Reset();
+                waitHandle.WaitOne(milliseconds, false);
+            }
             view.Cursor = preCursor;
         }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interactivity;
@@ -20,6 +21,11 @@ namespace AppFXConfigurator.Classes.Behaviors
 		#endregion
 
 		/// <summary>
+		/// Пункты, выделенные до нажатия
+		/// </summary>
+		private IList selectedBeforePress = new ArrayList();
+
+		/// <summary>
 		/// Событие прицепилось
 		/// </summary>
 		protected override void OnAttached()
@@ -28,6 +34,7 @@ namespace AppFXConfigurator.Classes.Behaviors
 			// The true flag also receives MouseUp events the ListBox has already marked handled,
 			// since the list itself handles clicks.
 			AssociatedObject.AddHandler(UIElement.MouseUpEvent, new RoutedEventHandler(handler), true);
+			AssociatedObject.AddHandler(UIElement.PreviewMouseDownEvent, new RoutedEventHandler(pressed), true);
 		}
 		/// <summary>
 		/// Событие открепилось
@@ -37,7 +44,17 @@ namespace AppFXConfigurator.Classes.Behaviors
 			// A new delegate to the same method compares equal, so this removes the handler added
 			// in OnAttached.
 			AssociatedObject.RemoveHandler(UIElement.MouseUpEvent, new RoutedEventHandler(handler));
+			AssociatedObject.RemoveHandler(UIElement.PreviewMouseDownEvent, new RoutedEventHandler(pressed));
 			base.OnDetaching();
+		}
+
+		/// <summary>
+		/// Запомнить выделение до нажатия
+		/// </summary>
+		private void pressed(object s, RoutedEventArgs e)
+		{
+			// The list itself selects the pressed item on mouse-down, before MouseUp arrives.
+			selectedBeforePress = new ArrayList(AssociatedObject.SelectedItems);
 		}
 
 		/// <summary>
@@ -60,9 +77,9 @@ namespace AppFXConfigurator.Classes.Behaviors
 			if (container == null)
 				return;
 
-			// With AllowUnselect, on by default, a second click on a selected item clears the
-			// selection; otherwise clicks only select.
-			container.IsSelected = AllowUnselect ? !container.IsSelected : true;
+			// With AllowUnselect, on by default, a click on an item that was selected before the
+			// press clears it; otherwise clicks only select.
+			container.IsSelected = AllowUnselect ? !selectedBeforePress.Contains(item) : true;
 		}
 	}
 }

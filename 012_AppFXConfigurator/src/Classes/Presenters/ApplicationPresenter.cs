@@ -56,17 +56,18 @@ namespace AppFXConfigurator.Classes.Presenters
 			if (!AskAndSave())
 				return;
 
-			// The chosen name is stored before loading succeeds, so a failed load still leaves it
-			// as the target of a later Save.
-			fileName = SelectFileNameForOpening(".afx", Properties.Resources.FilterValue);
-			if (string.IsNullOrEmpty(fileName))
+			// The chosen name is stored only once loading succeeds, so a cancelled dialog or a
+			// failed load keeps the current file as the target of a later Save.
+			var name = SelectFileNameForOpening(".afx", Properties.Resources.FilterValue);
+			if (string.IsNullOrEmpty(name))
 				return;
 
 			try
 			{
 				// A null result from the deserializer becomes an empty configuration inside
 				// initConfigurationClass.
-				initConfigurationClass(deserializeConfigurationFile());
+				initConfigurationClass(deserializeConfigurationFile(name));
+				fileName = name;
 				// Cleared after the swap because loading may raise change events that would mark
 				// the new data dirty.
 				isDirty = false;
@@ -298,11 +299,12 @@ namespace AppFXConfigurator.Classes.Presenters
 		/// <summary>
 		/// Десериализовать конфигурацию
 		/// </summary>
+		/// <param name="name">Имя файла</param>
 		/// <returns>Объект конфигурации</returns>
-		private ConfFile deserializeConfigurationFile()
+		private ConfFile deserializeConfigurationFile(string name)
 		{
 			var deserelializer = new LightFXConfigurator.Classes.Serialization.ConfigFileDeserializer();
-			return deserelializer.Deserialize(fileName);
+			return deserelializer.Deserialize(name);
 		}
 		/// <summary>
 		/// Инициализация класса конфигурации
