@@ -43,6 +43,7 @@ namespace GarriVel.GalraLix.Controller {
         private LightsZoneController lightZoneController;
 
         private bool monitoringEnabled;
+        private readonly object enableSync = new object();
         public static volatile bool DisabledByUser = false;
         public static volatile bool DisabledByEvent = false;
         
@@ -210,37 +211,39 @@ namespace GarriVel.GalraLix.Controller {
         }
 
         private void enableGalraLix() {
-            // Called from the UI thread, the watchdog thread and controller events; a second call
-            // while monitoring does nothing.
-            if (monitoringEnabled) {
-                return;
-            }
-            try {
-                enableMenuItem.Enabled = false;
-                goDarkGoLigthMenuItem.Enabled = false;
-                if (ApplicationSettings.GoDarkModeActive) {
-                    setDarkenedState(false);
+            // Called from the UI thread, the watchdog thread and controller events, one at a time;
+            // a second call while monitoring does nothing.
+            lock (enableSync) {
+                if (monitoringEnabled) {
+                    return;
                 }
-                if (ApplicationSettings.Disabled) {
-                    setDisabledState(false);
-                }
-                lightZoneController.StartMonitoring();
-                lightZoneController.ResumeDevicesMonitoring();
-                Trace.WriteLine("DETECTIONS STARTED...");
-                // Monitoring counts as enabled only when a theme could be made active. Otherwise
-                // the icon shows off, the enable item stays disabled and the watchdog will retry.
-                monitoringEnabled = lightZoneController.EstablishThemeActive();
-                updateEnableMenuAndGoDarkMenuItems();
-                if (!monitoringEnabled) {
-                    setTrayIconAndTooltip(ImagesLoader.AlienOFFIcon, ApplicationSettings.ProductName);
-                } else {
-                    setTrayIconAndTooltip(ImagesLoader.AlienONIcon, ApplicationSettings.ProductName + ": " + Path.GetFileName(lightZoneController.ActiveTheme));
-                    enableMenuItem.Enabled = true;
-                }
+                try {
+                    enableMenuItem.Enabled = false;
+                    goDarkGoLigthMenuItem.Enabled = false;
+                    if (ApplicationSettings.GoDarkModeActive) {
+                        setDarkenedState(false);
+                    }
+                    if (ApplicationSettings.Disabled) {
+                        setDisabledState(false);
+                    }
+                    lightZoneController.StartMonitoring();
+                    lightZoneController.ResumeDevicesMonitoring();
+                    Trace.WriteLine("DETECTIONS STARTED...");
+                    // Monitoring counts as enabled only when a theme could be made active. Otherwise
+                    // the icon shows off, the enable item stays disabled and the watchdog will retry.
+                    monitoringEnabled = lightZoneController.EstablishThemeActive();
+                    updateEnableMenuAndGoDarkMenuItems();
+                    if (!monitoringEnabled) {
+                        setTrayIconAndTooltip(ImagesLoader.AlienOFFIcon, ApplicationSettings.ProductName);
+                    } else {
+                        setTrayIconAndTooltip(ImagesLoader.AlienONIcon, ApplicationSettings.ProductName + ": " + Path.GetFileName(lightZoneController.ActiveTheme));
+                        enableMenuItem.Enabled = true;
+                    }
 
-                goDarkGoLigthMenuItem.Enabled = true;
-            } catch (Exception e) {
-                LogManager.LogException(e);
+                    goDarkGoLigthMenuItem.Enabled = true;
+                } catch (Exception e) {
+                    LogManager.LogException(e);
+                }
             }
         }
 
@@ -476,10 +479,12 @@ namespace GarriVel.GalraLix.Controller {
                         trayIconOperations.ShowBalloon(controllerCommunicationError, ToolTipIcon.Error);
                     }
                 }
-                // closingApplication sets this event to cut the 15-second wait short so the loop
-                // can see continueWatching as false.
+                // closingApplication clears continueWatching and sets this event to cut the
+                // 15-second wait short; a Set that came before the Reset is seen in the flag.
                 wachDogWait.Reset();
-                wachDogWait.WaitOne(15000);
+                if (continueWatching) {
+                    wachDogWait.WaitOne(15000);
+                }
             }
             LogManager.Log(LogLevel.DEBUG, "WatchDogEnableControllerThread",
                                             "Closing the thread. " + DateTime.Now);
@@ -515,11 +520,13 @@ namespace GarriVel.GalraLix.Controller {
             Utils.GetColorComponents(((ColorData)menuItem.Tag).ColorToShow, out a, out r, out g, out b);
             // Inset one pixel on the top and left edges.
             Rectangle rectangle = new Rectangle(e.Bounds.X + 1, e.Bounds.Y + 1, e.Bounds.Width - 1, e.Bounds.Height - 1);
-            e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(a, r, g, b)), rectangle);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(a, r, g, b))) {
+                e.Graphics.FillRectangle(brush, rectangle);
+            }
             // Highlight applies only when the state equals one of these exact flag combinations.
             // It paints over the whole swatch.
             if (e.State == (DrawItemState.Selected | DrawItemState.NoAccelerator) || e.State == (DrawItemState.HotLight | DrawItemState.NoAccelerator)) {
-                e.Graphics.FillRectangle(new SolidBrush(Color.CornflowerBlue), rectangle);
+                e.Graphics.FillRectangle(Brushes.CornflowerBlue, rectangle);
             }
             e.DrawFocusRectangle();
         }

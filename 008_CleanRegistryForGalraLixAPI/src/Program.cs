@@ -54,6 +54,7 @@ namespace CleanRegistryForGalraLixAPI
 
                 if (rk != null)
                 {
+                    rk.Close();
                     root.DeleteSubKeyTree(key);
                 }
             }

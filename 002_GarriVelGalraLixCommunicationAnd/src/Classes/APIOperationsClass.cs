@@ -125,6 +125,8 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
             }
 
             int state = convertDataIDToState(id);
+            if (state == -1)
+                return false;
             return (api.SetLightColorDataForPState(7, 0xFF000000, state) == 0);
         }
 
@@ -158,6 +160,9 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
 
         public void Dispose()
         {
+            if (IsConnected)
+                api.Release();
+            IsConnected = false;
         }
 
         private void initialize()

@@ -42,8 +42,8 @@ namespace GarriVel.GalraLix.SupportService.Classes
                 if (key != null)
                 {
                     activeTheme = (string)key.GetValue("Theme");
+                    key.Close();
                 }
-                // Closing CurrentUser leaves the opened subkey itself open.
                 Registry.CurrentUser.Close();
 
                 // A missing key, missing value or path to a file that no longer exists all yield
