@@ -18,7 +18,7 @@ namespace GarriVel.ThermalControls.Controller
         static AppData()
         {
             // Settings live in the per-user roaming application data folder. Files missing there
-            // are copied once from defaults in the current working directory. Existing files are
+            // are copied once from defaults in the program's own folder. Existing files are
             // never overwritten.
             _appDataFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "GarriVel\\CommandCenter\\Plugins\\Thermal\\1.0.0.0");
             _gadgetSettingsFilePath = Path.Combine(AppData.AppDataFolderPath, "GadgetSettings.xml");
@@ -28,12 +28,12 @@ namespace GarriVel.ThermalControls.Controller
             if (File.Exists(_pluginSettingsFilePath) == false)
             {
                 System.IO.Directory.CreateDirectory(_appDataFolderPath);
-                System.IO.File.Copy("PluginSettings.xml", _pluginSettingsFilePath);
+                System.IO.File.Copy(Path.Combine(ApplicationSettings.StartupPath, "PluginSettings.xml"), _pluginSettingsFilePath);
             }
             if (File.Exists(_gadgetSettingsFilePath) == false)
             {
                 System.IO.Directory.CreateDirectory(_appDataFolderPath);
-                System.IO.File.Copy("GadgetSettings.xml", _gadgetSettingsFilePath);
+                System.IO.File.Copy(Path.Combine(ApplicationSettings.StartupPath, "GadgetSettings.xml"), _gadgetSettingsFilePath);
             }            
         }
         /// <summary>

@@ -271,6 +271,30 @@ namespace GalraLix.Tests.ThermalController
             }
         }
 
+        [Fact]
+        public void FirstRunCopiesTheDefaultSettingsFromTheProgramFolder()
+        {
+            // the defaults are installed beside the program, which the auto-start runs from another folder
+            string[] defaults = { "PluginSettings.xml", "GadgetSettings.xml" };
+            foreach (string name in defaults)
+                File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), "<Settings />");
+            string workingDir = Environment.CurrentDirectory, config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                foreach (string name in defaults)
+                    Assert.True(File.Exists(Path.Combine(AppData.AppDataFolderPath, name)));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingDir;
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+                foreach (string name in defaults)
+                    File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name));
+            }
+        }
+
         // As Main.initProfileManager joins it.
         private static ProfileManagerClass newProfileManager()
         {
