@@ -182,8 +182,8 @@ namespace GarriVel.ThermalControls.Controller.Controls {
             _rec.Width = (_numRects / 2 + ShadowGrow) * 2;
             _rec.Height = (_numRects / 2 + ShadowGrow) * 2;
             // 180 / _numRects is integer division, so softness 7 gives 25 rather than 25.7; a
-            // softness of 0 throws DivideByZeroException.
-            _inc = 180 / _numRects;
+            // softness of 0 draws no rects, so its step is never used.
+            _inc = 180 / Math.Max(_numRects, 1);
             // Cached values change what OnRender draws, so a redraw is requested.
             InvalidateVisual();
         }
