@@ -798,6 +798,12 @@ namespace GarriVel.ThermalControls.Controller
         /// </summary>
         private void arrangeGadgetsLayoutOnGadgetsAddedOrRemoved()
         {
+            // As in trayIcon_ArrangeGadgets, no layout leaves each gadget where it was placed.
+            if (this.defaultGadgetsLayout == GadgetsLayout.None)
+            {
+                return;
+            }
+
             GadgetsReader gadgetsReader = new GadgetsReader();
             var gadgets = gadgetsReader.Read();
 
