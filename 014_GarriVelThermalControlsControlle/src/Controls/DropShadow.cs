@@ -150,8 +150,8 @@ namespace GarriVel.ThermalControls.Controller.Controls {
                     i = 0;
                 }
 
-                //Remember the current alpha value
-                prevAlpha = alpha;
+                //Remember the current target alpha value (the previous one plus this delta)
+                prevAlpha += alpha;
 
                 //Decrement the corners of the rect to correspond to the smaller rect
                 cx--;
