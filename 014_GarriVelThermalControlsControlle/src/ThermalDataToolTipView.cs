@@ -14,7 +14,7 @@ namespace GarriVel.ThermalControls.Controller {
         bool IsFansVisible { get; set; }
         bool IsDefaultToolTipVisible { get; set; }
         /// <summary>
-        /// The flag decides whether the default tooltip title is shown after the refresh.
+        /// A true flag shows the default tooltip title after the refresh, as no readings do.
         /// </summary>
         void Refresh(bool showDefaultToolTipTitle);
     }

@@ -136,6 +136,9 @@ namespace GarriVel.ThermalControls.Controller.Views
             // Presenter must be assigned before calling this, otherwise it throws
             // NullReferenceException.
             Presenter.Refresh();
+            // The presenter shows the title when there are no readings; the caller can ask for it too.
+            if ( showDefaultToolTipTitle )
+                IsDefaultToolTipVisible = true;
         }
     }
 }
