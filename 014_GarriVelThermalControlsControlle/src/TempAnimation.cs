@@ -13,6 +13,14 @@ namespace GarriVel.ThermalControls.Controller
         }
 
         /// <summary>
+        /// Clones and frozen copies, from which the clocks are built, are TempAnimations too.
+        /// </summary>
+        protected override Freezable CreateInstanceCore()
+        {
+            return new TempAnimation();
+        }
+
+        /// <summary>
         /// Keeps the previous and current clock progress, from 0 to 1, on each frame. It then
         /// returns the normal DoubleAnimation value unchanged.
         /// </summary>
