@@ -244,7 +244,7 @@ namespace UninstallServiceAndCOM
         /// <summary>
         /// Runs a tool hidden and blocks until it exits, so each step finishes before the next
         /// starts; the exit code is not read and any start failure, such as a missing executable,
-        /// is swallowed after the command line has been printed.
+        /// is printed after the command line and the uninstall goes on.
         /// </summary>
         private static void runProcessAndWaitForExit(string fileName, string arguments)
         {
@@ -267,8 +267,9 @@ namespace UninstallServiceAndCOM
                 process.Start();
                 process.WaitForExit();
             }
-            catch
+            catch (Exception ex)
             {
+                Console.WriteLine(ex.Message);
             }
         }
     }

@@ -38,7 +38,7 @@ namespace InstallServiceAndCOM
             catch (Exception ex)
             {
                 // Only the argument parsing and the service install step can reach this handler,
-                // because each child process already swallows its own exceptions.
+                // because each child process already catches and prints its own exceptions.
                 Console.WriteLine(ex.Message);
             }
         }
@@ -66,8 +66,8 @@ namespace InstallServiceAndCOM
             // Add dependencies to GAC
             fileName = string.Format("{0}gacutil.exe", supportDir);
             // The /f switch makes gacutil overwrite an assembly of the same version already in the
-            // cache, so the installer can rerun safely. A failing gacutil step is not detected and
-            // the steps after it still run.
+            // cache, so the installer can rerun safely. A failing gacutil step is not detected (one
+            // that cannot start is only printed) and the steps after it still run.
             arguments = string.Format("/i \"{0}GalraLix.Communication.Core.dll\" /f", targetDir);
             runProcessAndWaitForExit(fileName, arguments);
 
@@ -306,8 +306,9 @@ namespace InstallServiceAndCOM
                 // writes and GAC entries depend on earlier ones.
                 process.WaitForExit();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine(ex.Message);
             }
         }
 

@@ -60,6 +60,9 @@ namespace GalraLix.Tests.Installers
 
             string output = RunMain(install, Dirs);
             Assert.Contains("Running: ", output);
+            // a tool that is not there is reported, and the steps go on
+            string notFound = new System.ComponentModel.Win32Exception(2).Message;
+            Assert.Contains(notFound, output);
             Assert.Null(Registry.ClassesRoot.OpenSubKey(Clsid));
 
             Registry.ClassesRoot.CreateSubKey(Clsid).Close();
@@ -75,6 +78,7 @@ namespace GalraLix.Tests.Installers
 
             output = RunMain(uninstall, Dirs);
             Assert.Contains("Running: ", output);
+            Assert.Contains(notFound, output);
             Assert.Null(Registry.ClassesRoot.OpenSubKey(Clsid));
             Assert.Null(Registry.ClassesRoot.OpenSubKey(AppId));
         }
