@@ -266,6 +266,7 @@ namespace UninstallServiceAndCOM
                 var process = new Process { StartInfo = startInfo };
                 process.Start();
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception ex)
             {

@@ -305,6 +305,7 @@ namespace InstallServiceAndCOM
                 // Waiting for each tool to exit keeps the steps in order, since later registry
                 // writes and GAC entries depend on earlier ones.
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception ex)
             {
