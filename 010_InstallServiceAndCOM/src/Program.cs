@@ -281,7 +281,7 @@ namespace InstallServiceAndCOM
             {
                 return;
             }
-            key.CreateSubKey(subKey);
+            key.CreateSubKey(subKey).Close();
             key.Close();
             setRegistryValue(string.Format(@"{0}\{1}", keyName, subKey), valueName, value, type);
         }
