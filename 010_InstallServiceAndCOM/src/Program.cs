@@ -326,10 +326,12 @@ namespace InstallServiceAndCOM
             runProcessAndWaitForExit(fileName, arguments);
             try
             {
-                var serviceController = new System.ServiceProcess.ServiceController("GalraLixWindowsService");
-                // Start throws if the service did not install or is already running. That
-                // exception is ignored, so the installer finishes either way.
-                serviceController.Start();
+                using (var serviceController = new System.ServiceProcess.ServiceController("GalraLixWindowsService"))
+                {
+                    // Start throws if the service did not install or is already running. That
+                    // exception is ignored, so the installer finishes either way.
+                    serviceController.Start();
+                }
             }
             catch {}
         }
