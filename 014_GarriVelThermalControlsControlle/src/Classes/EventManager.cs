@@ -108,6 +108,16 @@ namespace GarriVel.ThermalControls.Controller.Classes
             {
                 refreshProfileControllerEvent.CloseHandle();
             }
+
+            if (enableProfilesInControllerEvent != null)
+            {
+                enableProfilesInControllerEvent.CloseHandle();
+            }
+
+            if (disableProfilesInControllerEvent != null)
+            {
+                disableProfilesInControllerEvent.CloseHandle();
+            }
         }
 
         public void StopMonitoring()
