@@ -52,120 +52,91 @@ namespace UninstallServiceAndCOM
             // and return.
             var gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
 
-            var argumentString54 = "/u GarriVel.MasterIOBoard.Communication.PID0x513";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString54);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.MasterIOBoard.Communication.PID0x513");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString157 = "/u GarriVel.MasterIOBoard.Communication.PID0x518";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString157);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.MasterIOBoard.Communication.PID0x518");
 
             gacUtilFileName = supportDir + "gacutil.exe";
-            var argumentString150 = "/u GarriVel.MasterIOBoard.Communication";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString150);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.MasterIOBoard.Communication");
 
             gacUtilFileName = supportDir + "gacutil.exe";
-            var argumentString153 = "/u GarriVel.MasterIOBoard.Communication.Core";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString153);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.MasterIOBoard.Communication.Core");
 
             gacUtilFileName = supportDir + "gacutil.exe";
-            var argumentString151 = "/u ThermalControls.Domain";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString151);
+            runProcessAndWaitForExit(gacUtilFileName, "/u ThermalControls.Domain");
 
             gacUtilFileName = supportDir + "gacutil.exe";
-            var argumentString152 = "/u ICSharpCode.UAC";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString152);
+            runProcessAndWaitForExit(gacUtilFileName, "/u ICSharpCode.UAC");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString = "/u GarriVelTools";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVelTools");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString1 = "/u GarriVel.Keypad.Domain";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString1);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.Keypad.Domain");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString2 = "/u GarriVel.CommandCenter.Tools";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString2);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.CommandCenter.Tools");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString3 = "/u GarriVel.CommandCenter.RemotingService.Domain";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString3);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.CommandCenter.RemotingService.Domain");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString4 = "/u GarriVel.CommandCenter.RemotingService";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString4);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GarriVel.CommandCenter.RemotingService");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString5 = "/u LightFX";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString5);
+            runProcessAndWaitForExit(gacUtilFileName, "/u LightFX");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString6 = "/u CyberelGalraLixTools";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString6);
+            runProcessAndWaitForExit(gacUtilFileName, "/u CyberelGalraLixTools");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString7 = "/u CyberelGalraLixModelResources";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString7);
+            runProcessAndWaitForExit(gacUtilFileName, "/u CyberelGalraLixModelResources");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString8 = "/u GalraLix.DeviceDiscovery";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString8);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.DeviceDiscovery");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString10 = "/u GalraLix.Communication.Andromeda";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString10);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.Andromeda");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString9 = "/u GalraLix.Communication.XPS";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString9);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.XPS");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString61 = "/u GalraLix.Communication.PID0x522";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString61);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x522");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString60 = "/u GalraLix.Communication.PID0x521";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString60);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x521");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString59 = "/u GalraLix.Communication.PID0x520";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString59);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x520");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString56 = "/u GalraLix.Communication.PID0x518";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString56);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x518");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString55 = "/u GalraLix.Communication.PID0x516";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString55);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x516");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString58 = "/u GalraLix.Communication.PID0x515";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString58);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x515");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString57 = "/u GalraLix.Communication.PID0x514";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString57);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x514");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString54_1 = "/u GalraLix.Communication.PID0x513";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString54_1);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x513");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString11 = "/u GalraLix.Communication.PID0x512";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString11);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x512");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString12 = "/u GalraLix.Communication.PID0x511";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString12);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.PID0x511");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString13 = "/u GalraLix.Communication";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString13);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication");
 
             gacUtilFileName = string.Format("{0}gacutil.exe", supportDir);
-            var argumentString14 = "/u GalraLix.Communication.Core";
-            runProcessAndWaitForExit(gacUtilFileName, argumentString14);
+            runProcessAndWaitForExit(gacUtilFileName, "/u GalraLix.Communication.Core");
 
             //COM Interface
             var fileName = REGASM32;
