@@ -142,16 +142,16 @@ namespace UninstallServiceAndCOM
             var fileName = REGASM32;
             // The 32-bit regasm always runs, so registrations made under the 32-bit registry view
             // are cleared even on a 64-bit system.
-            var argumentString15 = string.Format(@"/unregister ""{0}LightFX.dll""", targetDir);
-            runProcessAndWaitForExit(fileName, argumentString15);
+            var argumentString = string.Format(@"/unregister ""{0}LightFX.dll""", targetDir);
+            runProcessAndWaitForExit(fileName, argumentString);
 
             // The 64-bit regasm runs only when this process itself is 64-bit; a 32-bit process on
             // a 64-bit system skips it.
             if (IntPtr.Size == 8)
             {
                 fileName = REGASM64;
-                argumentString15 = string.Format(@"/unregister ""{0}LightFX.dll""", targetDir);
-                runProcessAndWaitForExit(fileName, argumentString15);
+                argumentString = string.Format(@"/unregister ""{0}LightFX.dll""", targetDir);
+                runProcessAndWaitForExit(fileName, argumentString);
             }
         }
 
