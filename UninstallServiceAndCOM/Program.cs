@@ -21,11 +21,11 @@ namespace UninstallServiceAndCOM
 
                 // Expected input is "<anything>#<sep><supportDir>#<sep><targetDir>": index 0 is
                 // ignored and fewer than two '#' throws IndexOutOfRange, caught below.
-                var arrArgs = resultant.Trim().Split('#');
+                var fields = resultant.Trim().Split('#');
                 // Substring(1) drops the first character after each '#', which is the space added
                 // when args were joined, e.g. "x# C:\S\# C:\T\" gives "C:\S\".
-                string supportDir = arrArgs[1].Substring(1);
-                string targetDir = arrArgs[2].Substring(1);
+                string supportDir = fields[1].Substring(1);
+                string targetDir = fields[2].Substring(1);
 
                 // IntPtr.Size is 8 only in a 64-bit process, so the service is removed with the
                 // Framework64 installutil there and the 32-bit one otherwise.
