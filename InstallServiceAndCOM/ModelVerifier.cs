@@ -23,12 +23,12 @@ namespace InstallServiceAndCOM
         {
             string model = "";
             var wmiClass = new ManagementClass("Win32_ComputerSystem");
-            foreach (ManagementObject objMO in wmiClass.GetInstances())
+            foreach (ManagementObject computerSystem in wmiClass.GetInstances())
             {
                 // Removes spaces, hyphens and the R1/R2 revision suffixes. If there are several
                 // instances, the last one wins, and an empty result means no instance was
                 // returned.
-                model = objMO["Model"].ToString().Replace(" ", "").Replace("-", "").Replace("R1", "").Replace("R2", "");
+                model = computerSystem["Model"].ToString().Replace(" ", "").Replace("-", "").Replace("R1", "").Replace("R2", "");
             }
             
             return model;
