@@ -50,11 +50,11 @@ namespace CleanRegistryForGalraLixAPI
             {
                 // Opening for write returns null when the key is absent, so a missing key is
                 // skipped, and a denied write access throws here before any delete is tried.
-                RegistryKey rk = root.OpenSubKey(key, true);
+                RegistryKey subKey = root.OpenSubKey(key, true);
 
-                if (rk != null)
+                if (subKey != null)
                 {
-                    rk.Close();
+                    subKey.Close();
                     root.DeleteSubKeyTree(key);
                 }
             }
