@@ -17,9 +17,7 @@ namespace GarriVel.GalraLix.SupportService.Classes
 
                 if (themeManager.IsValidTheme(fullName) == LoadingThemeResult.Ok)
                 {
-                    var setActiveThemeResult = themeManager.SetThemeAsActive(fullName);
-
-                    if (setActiveThemeResult)
+                    if (themeManager.SetThemeAsActive(fullName))
                     {
                         // Notifies listeners only after the theme was actually made active, so
                         // they never reload a theme that was rejected.
