@@ -21,14 +21,14 @@ namespace GarriVel.GalraLix.RemotingService
         {
             if (isRunning) return;
 
-            var c3_sinkProvider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low };
-            var c3_props = new Hashtable();
-            c3_props.Add("port", 45521);
-            c3_props.Add("name", "RemotingService_" + DateTime.Now.Ticks);
-            c3_props.Add("typeFilterLevel", System.Runtime.Serialization.Formatters.TypeFilterLevel.Low);
-            c3_props.Add("rejectRemoteRequests", true);
+            var sinkProvider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low };
+            var properties = new Hashtable();
+            properties.Add("port", 45521);
+            properties.Add("name", "RemotingService_" + DateTime.Now.Ticks);
+            properties.Add("typeFilterLevel", System.Runtime.Serialization.Formatters.TypeFilterLevel.Low);
+            properties.Add("rejectRemoteRequests", true);
 
-            server = new TcpServerChannel(c3_props, c3_sinkProvider);
+            server = new TcpServerChannel(properties, sinkProvider);
 
             ChannelServices.RegisterChannel(server, false);
 
