@@ -358,16 +358,16 @@ namespace GarriVel.GalraLix.Controller {
             ushort pcSystemType = pcSyteTypeReader.PCSystemType;
             // System types other than 1 and 2 leave 0, which matches neither device type, so the
             // laptop-only dim items are not added.
-            LightFX.LFX_DeviceType y = 0;
+            LightFX.LFX_DeviceType deviceType = 0;
             switch (pcSystemType) {
                 case SYSTEM_TYPE_DESKTOP:
-                    y = LightFX.LFX_DeviceType.DEVTYPE_CYBERELDESKTOP;
+                    deviceType = LightFX.LFX_DeviceType.DEVTYPE_CYBERELDESKTOP;
                     break;
                 case SYSTEM_TYPE_LAPTOP:
-                    y = LightFX.LFX_DeviceType.DEVTYPE_CYBERELLAPTOP;
+                    deviceType = LightFX.LFX_DeviceType.DEVTYPE_CYBERELLAPTOP;
                     break;
             }
-            return y;
+            return deviceType;
         }
 
         private void configureTrayIconContextMenu() {
