@@ -354,8 +354,8 @@ namespace GarriVel.GalraLix.Controller {
         private LightFX.LFX_DeviceType detectChassisType() {
             const ushort SYSTEM_TYPE_DESKTOP = 1;
             const ushort SYSTEM_TYPE_LAPTOP = 2;
-            PCSystemTypeReader pcSyteTypeReader = GarriVel.Tools.Classes.ObjectFactory.NewPCSystemTypeReader();
-            ushort pcSystemType = pcSyteTypeReader.PCSystemType;
+            PCSystemTypeReader pcSystemTypeReader = GarriVel.Tools.Classes.ObjectFactory.NewPCSystemTypeReader();
+            ushort pcSystemType = pcSystemTypeReader.PCSystemType;
             // System types other than 1 and 2 leave 0, which matches neither device type, so the
             // laptop-only dim items are not added.
             LightFX.LFX_DeviceType deviceType = 0;
