@@ -50,7 +50,7 @@ namespace GarriVel.GalraLix.Controller {
         //Variables for watch dog timer thread, wait & pulse mechanisms
         private volatile bool continueWatching;
         private Thread watchDogEnableControllerThread = null;
-        private readonly AutoResetEvent wachDogWait = new AutoResetEvent(false);
+        private readonly AutoResetEvent watchDogWait = new AutoResetEvent(false);
         private volatile int attemptCount = 0;
         public static volatile bool QuickChangeEnabledByEvent = true;
 
@@ -481,9 +481,9 @@ namespace GarriVel.GalraLix.Controller {
                 }
                 // closingApplication clears continueWatching and sets this event to cut the
                 // 15-second wait short; a Set that came before the Reset is seen in the flag.
-                wachDogWait.Reset();
+                watchDogWait.Reset();
                 if (continueWatching) {
-                    wachDogWait.WaitOne(15000);
+                    watchDogWait.WaitOne(15000);
                 }
             }
             LogManager.Log(LogLevel.DEBUG, "WatchDogEnableControllerThread",
@@ -551,7 +551,7 @@ namespace GarriVel.GalraLix.Controller {
             // The watchdog is stopped and joined before the lights are disabled so it cannot
             // re-enable them during shutdown.
             continueWatching = false;
-            wachDogWait.Set();
+            watchDogWait.Set();
             if (watchDogEnableControllerThread != null) {
                 watchDogEnableControllerThread.Join();//This will release the thread when closing the application
             }
