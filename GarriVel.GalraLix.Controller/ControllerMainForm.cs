@@ -411,7 +411,7 @@ namespace GarriVel.GalraLix.Controller {
                 new MenuItem("-"), //Separator
                 new MenuItem(exitMenuItemName, trayIcon_ExitGalraLix) //End
             });
-            contextMenu.Popup += contentMenu_Popup;
+            contextMenu.Popup += contextMenu_Popup;
             if (lightZoneController.SupportsGoDark()) {
                 contextMenu.MenuItems.Add(2, goDarkGoLigthMenuItem);
                 contextPosition++;
@@ -700,7 +700,7 @@ namespace GarriVel.GalraLix.Controller {
             lightZoneController.ProcessLostGotFocus(e.Application);
         }
 
-        private void contentMenu_Popup(object sender, EventArgs e) {
+        private void contextMenu_Popup(object sender, EventArgs e) {
             updateQuickChangeMenuItem();
         }
         #endregion
