@@ -304,7 +304,7 @@ namespace GarriVel.GalraLix.Controller {
             // The enable item is hidden when the active theme is a basic theme.
             enableMenuItem.Visible = !lightZoneController.ActiveThemeIsBasicTheme;
             goDarkGoLigthMenuItem.Text = ApplicationSettings.GoDarkModeActive ? Resources.GoLight : Resources.GoDark;
-            keepFixedZonesOnMenuItem.Visible = lightZoneController.ThemHasFixedZones();
+            keepFixedZonesOnMenuItem.Visible = lightZoneController.ThemeHasFixedZones();
         }
 
         private void updateQuickChangeMenuItem() {

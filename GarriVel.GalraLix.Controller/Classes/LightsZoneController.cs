@@ -144,7 +144,7 @@ namespace GarriVel.GalraLix.Controller.Classes {
             }
         }
 
-        public bool ThemHasFixedZones() {
+        public bool ThemeHasFixedZones() {
             lock (sync) {
                 return !themeManager.Empty && themeManager.Data.Visualizations.Any(visualization => visualization.Zones.Any(zone => zone.Fixed));
             }
