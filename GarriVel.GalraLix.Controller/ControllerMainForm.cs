@@ -256,7 +256,7 @@ namespace GarriVel.GalraLix.Controller {
                 // The default visualization is sent before StopMonitoring turns off device light
                 // setups.
                 if (sendDefault) {
-                    lightZoneController.SetDefaultVizualization();
+                    lightZoneController.SetDefaultVisualization();
                 }
                 // While closing, the persisted Disabled flag is kept as it was.
                 if (!closing) {

@@ -124,7 +124,7 @@ namespace GarriVel.GalraLix.Controller.Classes {
         }
 
         /// <summary>The default lights: the main visualization of the first predefined theme that fits the devices.</summary>
-        public void SetDefaultVizualization() {
+        public void SetDefaultVisualization() {
             lock (sync) {
                 ThemeManager defaults = new ThemeManager(devices);
                 if (predefinedThemes().Any(theme => defaults.LoadTheme(theme) == LoadingThemeResult.Valid)) {
