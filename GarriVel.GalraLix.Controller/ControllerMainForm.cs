@@ -475,8 +475,7 @@ namespace GarriVel.GalraLix.Controller {
 
                     //Show communication error
                     if (attemptCount == ATTEMPTS_TO_ENABLE_CONTROLLER && lightZoneController.IsChassisPresent) {
-                        String controllerCommunicationError = Resources.ControllerCommunicationError;
-                        trayIconOperations.ShowBalloon(controllerCommunicationError, ToolTipIcon.Error);
+                        trayIconOperations.ShowBalloon(Resources.ControllerCommunicationError, ToolTipIcon.Error);
                     }
                 }
                 // closingApplication clears continueWatching and sets this event to cut the
@@ -539,8 +538,7 @@ namespace GarriVel.GalraLix.Controller {
 
         private static void editorMenuItemClick() {
             try {
-                Process galraLixProcess = ObjectFactory.NewGalraLixProcess();
-                galraLixProcess.Start();
+                ObjectFactory.NewGalraLixProcess().Start();
             } catch (Exception e) {
                 LogManager.Log(LogLevel.ERROR, "Launching editor.", e.Message + " " + DateTime.Now);
             }
@@ -557,8 +555,7 @@ namespace GarriVel.GalraLix.Controller {
             }
             watchDogEnableControllerThread = null;
 
-            String shutdown = Resources.Shutdown;
-            trayIconOperations.ShowBalloon(shutdown, ToolTipIcon.Info);
+            trayIconOperations.ShowBalloon(Resources.Shutdown, ToolTipIcon.Info);
 
             if (monitoringEnabled) {
                 // closing = true leaves the persisted Disabled setting untouched, so the next
