@@ -33,7 +33,7 @@ namespace GarriVel.GalraLix.Controller {
 
         private MenuItem enableMenuItem;
         private MenuItem quickChangeMenuItem;
-        private MenuItem goDarkGoLigthMenuItem;
+        private MenuItem goDarkGoLightMenuItem;
         private MenuItem apiMenuItem;
         private MenuItem keepFixedZonesOnMenuItem;
         private MenuItem dimLigthsOnBattery;
@@ -158,7 +158,7 @@ namespace GarriVel.GalraLix.Controller {
         private void goDark(bool showMsg) {
             try {
                 enableMenuItem.Enabled = false;
-                goDarkGoLigthMenuItem.Enabled = false;
+                goDarkGoLightMenuItem.Enabled = false;
                 string uiMode = string.Format("{0}", UIModeServiceProvider.IsFullMode ? " (" + Resources.GoDarkModeInfo + ")" : "");
                 setTrayIconAndTooltip(ImagesLoader.AlienOFFIcon, string.Format("{0}{1}", ApplicationSettings.ProductName, uiMode));
 
@@ -180,7 +180,7 @@ namespace GarriVel.GalraLix.Controller {
                 // The enable item stays disabled in dark mode; only Go Light leads back out.
                 enableMenuItem.Enabled = false;
 
-                goDarkGoLigthMenuItem.Enabled = true;
+                goDarkGoLightMenuItem.Enabled = true;
                 updateEnableMenuAndGoDarkMenuItems();
                 if (showMsg) {
                     trayIconOperations.ShowBalloon(Resources.DarkenedInfo, ToolTipIcon.Info);
@@ -219,7 +219,7 @@ namespace GarriVel.GalraLix.Controller {
                 }
                 try {
                     enableMenuItem.Enabled = false;
-                    goDarkGoLigthMenuItem.Enabled = false;
+                    goDarkGoLightMenuItem.Enabled = false;
                     if (ApplicationSettings.GoDarkModeActive) {
                         setDarkenedState(false);
                     }
@@ -240,7 +240,7 @@ namespace GarriVel.GalraLix.Controller {
                         enableMenuItem.Enabled = true;
                     }
 
-                    goDarkGoLigthMenuItem.Enabled = true;
+                    goDarkGoLightMenuItem.Enabled = true;
                 } catch (Exception e) {
                     LogManager.LogException(e);
                 }
@@ -250,7 +250,7 @@ namespace GarriVel.GalraLix.Controller {
         private void DisableGalraLixEvents(bool closing, bool showMsg, bool sendDefault) {
             try {
                 enableMenuItem.Enabled = false;
-                goDarkGoLigthMenuItem.Enabled = false;
+                goDarkGoLightMenuItem.Enabled = false;
                 string uiMode = string.Format("{0}", UIModeServiceProvider.IsFullMode ? " (" + Resources.DisabledMode + ")" : "");
                 setTrayIconAndTooltip(ImagesLoader.AlienOFFIcon, string.Format("{0}{1}", ApplicationSettings.ProductName, uiMode));
                 // The default visualization is sent before StopMonitoring turns off device light
@@ -268,7 +268,7 @@ namespace GarriVel.GalraLix.Controller {
                 monitoringEnabled = false;
 
                 enableMenuItem.Enabled = true;
-                goDarkGoLigthMenuItem.Enabled = true;
+                goDarkGoLightMenuItem.Enabled = true;
                 updateEnableMenuAndGoDarkMenuItems();
                 if (showMsg) {
                     trayIconOperations.ShowBalloon(Resources.DisabledInfo, ToolTipIcon.Info);
@@ -303,7 +303,7 @@ namespace GarriVel.GalraLix.Controller {
             enableMenuItem.Text = (monitoringEnabled) ? Resources.DisableGalraLixEvents : Resources.EnableGalraLixEvents;
             // The enable item is hidden when the active theme is a basic theme.
             enableMenuItem.Visible = !lightZoneController.ActiveThemeIsBasicTheme;
-            goDarkGoLigthMenuItem.Text = ApplicationSettings.GoDarkModeActive ? Resources.GoLight : Resources.GoDark;
+            goDarkGoLightMenuItem.Text = ApplicationSettings.GoDarkModeActive ? Resources.GoLight : Resources.GoDark;
             keepFixedZonesOnMenuItem.Visible = lightZoneController.ThemeHasFixedZones();
         }
 
@@ -392,7 +392,7 @@ namespace GarriVel.GalraLix.Controller {
             quickChangeMenuItem = new MenuItem(quickChangeMenuItemName, quickChangeColorMenuItems);
             // With no main device or no color list the submenu is empty and hidden.
             quickChangeMenuItem.Visible = quickChangeColorMenuItems.Length > 0;
-            goDarkGoLigthMenuItem = new MenuItem(goDarkMenuItemName, trayIcon_GoDarkGoLigthItem) {
+            goDarkGoLightMenuItem = new MenuItem(goDarkMenuItemName, trayIcon_GoDarkGoLightItem) {
                 Enabled = !ApplicationSettings.GoDarkModeActive
             };
             apiMenuItem = new MenuItem(apiMenuItemName, trayIcon_APIItem);
@@ -413,7 +413,7 @@ namespace GarriVel.GalraLix.Controller {
             });
             contextMenu.Popup += contextMenu_Popup;
             if (lightZoneController.SupportsGoDark()) {
-                contextMenu.MenuItems.Add(2, goDarkGoLigthMenuItem);
+                contextMenu.MenuItems.Add(2, goDarkGoLightMenuItem);
                 contextPosition++;
             }
             setAPIAccessState(ApplicationSettings.GoDarkModeActive);
@@ -672,7 +672,7 @@ namespace GarriVel.GalraLix.Controller {
             quickChangeColorClick(((ColorData)menuItem.Tag).RealColor);
         }
 
-        private void trayIcon_GoDarkGoLigthItem(object sender, EventArgs e) {
+        private void trayIcon_GoDarkGoLightItem(object sender, EventArgs e) {
             goDarkClick();
         }
 

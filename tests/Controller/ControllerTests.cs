@@ -176,7 +176,7 @@ namespace GalraLix.Tests.Controller
             {
                 sandbox.Set("IncludeFixedZonesInGoDark", 1);
                 sandbox.Start();
-                MenuItem goDark = sandbox.Field<MenuItem>("goDarkGoLigthMenuItem");
+                MenuItem goDark = sandbox.Field<MenuItem>("goDarkGoLightMenuItem");
                 goDark.PerformClick();
                 Assert.True(sandbox.Shows(0, K, K, K));
                 Assert.True(ApplicationSettings.GoDarkModeActive);
