@@ -34,7 +34,7 @@ namespace AppFXConfigurator.Classes.Presenters
 		/// <summary>
 		/// Игнорировать событие изменения данных
 		/// </summary>
-		private bool donNotProcessDataWasChangeEvent;
+		private bool doNotProcessDataWasChangeEvent;
 
 		/// <summary>
 		/// Конструктор (инциализировать)
@@ -317,10 +317,10 @@ namespace AppFXConfigurator.Classes.Presenters
 
 			// Change events raised while the new configuration is attached are ignored. The
 			// previous configuration's handler is never detached.
-			donNotProcessDataWasChangeEvent = true;
+			doNotProcessDataWasChangeEvent = true;
 			Configuration = configuration;
 			Configuration.DataWasChanged += dataWasChanged;
-			donNotProcessDataWasChangeEvent = false;
+			doNotProcessDataWasChangeEvent = false;
 		}
 		/// <summary>
 		/// Обработка изменения данных
@@ -329,7 +329,7 @@ namespace AppFXConfigurator.Classes.Presenters
 		private void processDataWasChanged(string property)
 		{
 			// Any property change, whatever its name, marks the configuration as needing a save.
-			if (donNotProcessDataWasChangeEvent)
+			if (doNotProcessDataWasChangeEvent)
 				return;
 
 			isDirty = true;
