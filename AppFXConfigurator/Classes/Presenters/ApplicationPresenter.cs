@@ -93,8 +93,7 @@ namespace AppFXConfigurator.Classes.Presenters
 			var result = false;
 			try
 			{
-				var cfs = new LightFXConfigurator.Classes.Serialization.ConfigFileSerializer();
-				result = cfs.Serialize(Configuration, fileName);
+				result = new LightFXConfigurator.Classes.Serialization.ConfigFileSerializer().Serialize(Configuration, fileName);
 				// The dirty flag clears only when the serializer reports success, so a failed save
 				// keeps the prompt on exit.
 				if (result)
@@ -303,8 +302,7 @@ namespace AppFXConfigurator.Classes.Presenters
 		/// <returns>Объект конфигурации</returns>
 		private ConfFile deserializeConfigurationFile(string name)
 		{
-			var deserelializer = new LightFXConfigurator.Classes.Serialization.ConfigFileDeserializer();
-			return deserelializer.Deserialize(name);
+			return new LightFXConfigurator.Classes.Serialization.ConfigFileDeserializer().Deserialize(name);
 		}
 		/// <summary>
 		/// Инициализация класса конфигурации
