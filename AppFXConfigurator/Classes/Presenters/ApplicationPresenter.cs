@@ -127,9 +127,9 @@ namespace AppFXConfigurator.Classes.Presenters
 			if (!isDirty)
 				return true;
 
-			var str = string.Format(Properties.Resources.SaveChangesQuestion,
+			var question = string.Format(Properties.Resources.SaveChangesQuestion,
 				string.IsNullOrEmpty(fileName) ? Properties.Resources.Untitled : fileName);
-			var result = MessageBox.Show(str, Properties.Resources.Title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+			var result = MessageBox.Show(question, Properties.Resources.Title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
 
 			// Yes continues only if the save succeeded; No discards the changes and continues.
 			switch (result)
