@@ -21,7 +21,7 @@ namespace AppFXConfigurator
         int RemoveEvent(Event eventItem);
 
         int InsertCategory();
-        bool IsCategoryInUsed(Category category);
+        bool IsCategoryInUse(Category category);
         int RemoveCategory(Category category);
 
         int InsertColor(Event eventItem);

@@ -148,7 +148,7 @@ namespace AppFXConfigurator
         /// and the list is left unchanged.
         /// </summary>
         private void processRemoveCategory() {
-            if (this.appPresenter.IsCategoryInUsed(this.listboxCategories.SelectedItems[0] as LightFXConfigurator.Classes.Data.Category)) {
+            if (this.appPresenter.IsCategoryInUse(this.listboxCategories.SelectedItems[0] as LightFXConfigurator.Classes.Data.Category)) {
                 MessageBox.Show(Properties.Resources.RemovingCategoryError, Properties.Resources.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
                 return ;
             }

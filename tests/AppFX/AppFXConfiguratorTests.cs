@@ -81,8 +81,8 @@ namespace GalraLix.Tests.AppFX
             // The event's category combo stores the chosen category's ID (SelectedValuePath="ID").
             presenter.Configuration.Events[0].Category = used.ID;
 
-            Assert.True(presenter.IsCategoryInUsed(used));  // the window shows RemovingCategoryError and keeps it
-            Assert.False(presenter.IsCategoryInUsed(free));
+            Assert.True(presenter.IsCategoryInUse(used));  // the window shows RemovingCategoryError and keeps it
+            Assert.False(presenter.IsCategoryInUse(free));
             Assert.Equal(0, presenter.RemoveCategory(free));
             Assert.Equal(-1, presenter.RemoveCategory(used));  // last item gone: nothing left to select
             Assert.Empty(presenter.Configuration.Categories);

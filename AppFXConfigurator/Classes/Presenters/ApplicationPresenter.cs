@@ -199,7 +199,7 @@ namespace AppFXConfigurator.Classes.Presenters
 		/// </summary>
 		/// <param name="category">Категория</param>
 		/// <returns>Категория используется или нет</returns>
-		public bool IsCategoryInUsed(Categ category) => category != null && Configuration.Events.FirstOrDefault(x => x.Category == category.ID) != null;
+		public bool IsCategoryInUse(Categ category) => category != null && Configuration.Events.FirstOrDefault(x => x.Category == category.ID) != null;
 		/// <summary>
 		/// Удалить категорию
 		/// </summary>
