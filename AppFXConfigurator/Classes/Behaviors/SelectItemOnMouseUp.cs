@@ -8,7 +8,7 @@ namespace AppFXConfigurator.Classes.Behaviors
 	/// <summary>
 	/// Поведение для ListBoxItem, которое через событие MouseUp выделяет нажатый пункт
 	/// </summary>
-	public class SelectItemOnMouseUP : Behavior<ListBox>
+	public class SelectItemOnMouseUp : Behavior<ListBox>
 	{
 		#region свойство AllowUnselect
 		/// <summary>
@@ -17,7 +17,7 @@ namespace AppFXConfigurator.Classes.Behaviors
 		public bool AllowUnselect { get { return (bool)GetValue(allowUnselectProperty); } set { SetValue(allowUnselectProperty, value); } }
 		// Using a DependencyProperty as the backing store for AllowUnselect.  This enables animation, styling, binding, etc...
 		private static readonly DependencyProperty allowUnselectProperty = DependencyProperty.Register("AllowUnselect", typeof(bool),
-			typeof(SelectItemOnMouseUP), new PropertyMetadata(true));
+			typeof(SelectItemOnMouseUp), new PropertyMetadata(true));
 		#endregion
 
 		/// <summary>
