@@ -33,7 +33,7 @@ namespace AppFXConfigurator.Classes.Behaviors
 			base.OnAttached();
 			// The true flag also receives MouseUp events the ListBox has already marked handled,
 			// since the list itself handles clicks.
-			AssociatedObject.AddHandler(UIElement.MouseUpEvent, new RoutedEventHandler(handler), true);
+			AssociatedObject.AddHandler(UIElement.MouseUpEvent, new RoutedEventHandler(released), true);
 			AssociatedObject.AddHandler(UIElement.PreviewMouseDownEvent, new RoutedEventHandler(pressed), true);
 		}
 		/// <summary>
@@ -43,7 +43,7 @@ namespace AppFXConfigurator.Classes.Behaviors
 		{
 			// A new delegate to the same method compares equal, so this removes the handler added
 			// in OnAttached.
-			AssociatedObject.RemoveHandler(UIElement.MouseUpEvent, new RoutedEventHandler(handler));
+			AssociatedObject.RemoveHandler(UIElement.MouseUpEvent, new RoutedEventHandler(released));
 			AssociatedObject.RemoveHandler(UIElement.PreviewMouseDownEvent, new RoutedEventHandler(pressed));
 			base.OnDetaching();
 		}
@@ -62,7 +62,7 @@ namespace AppFXConfigurator.Classes.Behaviors
 		/// </summary>
 		/// <param name="s">sender</param>
 		/// <param name="e">Аргументы</param>
-		private void handler(object s, RoutedEventArgs e)
+		private void released(object s, RoutedEventArgs e)
 		{
 			if (!(e.OriginalSource is FrameworkElement))
 				return;
