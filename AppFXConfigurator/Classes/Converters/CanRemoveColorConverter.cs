@@ -25,9 +25,8 @@ namespace AppFXConfigurator.Classes.Converters
 			if (value == null || !(value is int))
 				return null;
 
-			var idx = (int)value;
 			// Removal is allowed whenever something is selected, meaning the index is not -1.
-			return (idx != -1);
+			return ((int)value != -1);
 		}
 		/// <summary>
 		/// Конвертировать обратно
