@@ -57,10 +57,10 @@ namespace GarriVel.ThermalControls.SupportService.Classes
         {
              // Compared before assignment, since setting CurrentProfile first could change what
              // counts as active.
-             bool thermalStateRequest = profile == this.profileRepository.ActiveProfile;
+             bool wasActive = profile == this.profileRepository.ActiveProfile;
              this.profileRepository.CurrentProfile = profile;
              // Promotes the current profile to active only when it was not already the active one.
-             if (!thermalStateRequest)
+             if (!wasActive)
                  this.profileRepository.MakeCurrentAsActive();
              this.profileRepository.SaveProfile();
              this.profileRepository.VentingExecute();
