@@ -93,7 +93,7 @@ namespace GarriVel.GalraLix.Editor.Classes.ObjectFactories
 
         public static BasicAndAdvancedOptionsContainerPresenter NewBasicAndAdvancedOptionsContainerPresenter(BasicAndAdvancedOptionsContainerControl control)
         {
-            return new BasicAndAdvancedOptionsContainerPresenterClasss(control);
+            return new BasicAndAdvancedOptionsContainerPresenterClass(control);
         }
 
         public static VisualizationsPresenter NewVisualizationsPresenter(VisualizationsControl control, EditorManagement editorManagement)

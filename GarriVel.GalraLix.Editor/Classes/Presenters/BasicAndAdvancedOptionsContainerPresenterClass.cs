@@ -11,7 +11,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
     /// Passes clicks from the options container out as presenter events, and exposes the enabled
     /// state and visibility of its buttons. Events with no subscriber are ignored.
     /// </summary>
-    public class BasicAndAdvancedOptionsContainerPresenterClasss : BasicAndAdvancedOptionsContainerPresenter
+    public class BasicAndAdvancedOptionsContainerPresenterClass : BasicAndAdvancedOptionsContainerPresenter
     {
         private readonly BasicAndAdvancedOptionsContainerControl control;
 
@@ -59,7 +59,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             set { control.addActionButton.IsEnabled = value; }
         }
 
-        public BasicAndAdvancedOptionsContainerPresenterClasss(BasicAndAdvancedOptionsContainerControl optionsControl)
+        public BasicAndAdvancedOptionsContainerPresenterClass(BasicAndAdvancedOptionsContainerControl optionsControl)
         {
             control = optionsControl;
             control.SelectAllZonesChanged += selectAllZonesChanged;
