@@ -10,7 +10,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Converters
 	/// Provide support to wpf to convert from Duration enum to width value for controls (to change controls layout)
 	/// </summary>
 	[ValueConversion(typeof(DurationEnum), typeof(int))]
-    public class DurationToWithConverter : IValueConverter
+    public class DurationToWidthConverter : IValueConverter
     {
 		private const int SHORT_WIDTH = 40;
 		private const int LONG_WIDTH = 86;
