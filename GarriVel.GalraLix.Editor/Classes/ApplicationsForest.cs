@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace GarriVel.GalraLix.Editor.Classes
 {
-    public enum ApplictionTreeNodeType
+    public enum ApplicationTreeNodeType
     {
         Folder = 0,
         Application = 1
@@ -16,11 +16,11 @@ namespace GarriVel.GalraLix.Editor.Classes
     /// </summary>
     public class ApplicationTreeNode
     {
-        public ApplictionTreeNodeType Type { get; private set; }
+        public ApplicationTreeNodeType Type { get; private set; }
         public string Name { get; private set; }
         public string FullPath { get; private set; }
 
-        public ApplicationTreeNode(ApplictionTreeNodeType type, string name, string fullPath)
+        public ApplicationTreeNode(ApplicationTreeNodeType type, string name, string fullPath)
         {
             Type = type;
             Name = name;
@@ -51,7 +51,7 @@ namespace GarriVel.GalraLix.Editor.Classes
                 {
                     continue;
                 }
-                Add(new ApplicationTreeNode(ApplictionTreeNodeType.Application, name, file));
+                Add(new ApplicationTreeNode(ApplicationTreeNodeType.Application, name, file));
             }
         }
     }

@@ -116,7 +116,7 @@ namespace GarriVel.GalraLix.Editor.Xaml
             var selectedItem = this.treeviewApplications.SelectedItem;
             var application = selectedItem as ApplicationTreeNode;
 
-            if (application == null || application.Type == ApplictionTreeNodeType.Folder)
+            if (application == null || application.Type == ApplicationTreeNodeType.Folder)
             {
                 var errorMessage = Properties.Resources.ApplicationNotSelectedError;
                 MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), errorMessage);
@@ -138,7 +138,7 @@ namespace GarriVel.GalraLix.Editor.Xaml
             var selectedItem = this.treeviewApplications.SelectedItem;
             var application = selectedItem as ApplicationTreeNode;
 
-            if (application != null && application.Type == ApplictionTreeNodeType.Application)
+            if (application != null && application.Type == ApplicationTreeNodeType.Application)
             {
                 processOkClick();
             }
@@ -158,7 +158,7 @@ namespace GarriVel.GalraLix.Editor.Xaml
                 // dropped.
                 var name = Path.GetFileNameWithoutExtension(commonDialog.FileName);
                 var fileName = Path.GetFileName(commonDialog.FileName);
-                var application = new ApplicationTreeNode(ApplictionTreeNodeType.Application, name, fileName);
+                var application = new ApplicationTreeNode(ApplicationTreeNodeType.Application, name, fileName);
 
                 this.forest.Add(application);
 

@@ -25,7 +25,7 @@ namespace GalraLix.Tests.Editor
                 forest.PopulateForestFrom(Path.Combine(dir, "missing"));
 
                 Assert.Equal(new[] { "Editor", "Space Game" }, forest.Select(node => node.Name).OrderBy(name => name));
-                Assert.All(forest, node => Assert.Equal(ApplictionTreeNodeType.Application, node.Type));
+                Assert.All(forest, node => Assert.Equal(ApplicationTreeNodeType.Application, node.Type));
                 Assert.Equal(Path.Combine(dir, "Games", "Space Game.lnk"), forest.Single(node => node.Name == "Space Game").FullPath);
             }
             finally
