@@ -40,7 +40,7 @@ namespace GarriVel.GalraLix.Editor
         /// </summary>
         int ActionsPerZoneAllowed { get; }
         int CurrentDeviceID { get; }
-        string CurrectDevicePID { get; set; }
+        string CurrentDevicePID { get; set; }
 
         /// <summary>
         /// showError decides whether a failure is reported to the user or only returned.

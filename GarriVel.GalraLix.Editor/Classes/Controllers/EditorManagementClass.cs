@@ -141,7 +141,7 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
             }
         }
 
-        public string CurrectDevicePID
+        public string CurrentDevicePID
         {
             get
             {
