@@ -19,7 +19,7 @@ namespace GarriVel.GalraLix.Editor
         void SetLabel(string text);
         void SetData(Devices devs);
         void SetDeviceAsPresentInTheme(Device device);
-        string GetDominatDevicePresentInTheme();
+        string GetDominantDevicePresentInTheme();
         /// <summary>
         /// Checks one device model against the given presence status in the theme.
         /// </summary>

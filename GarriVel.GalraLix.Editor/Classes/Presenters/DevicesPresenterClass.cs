@@ -135,7 +135,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             {
                 // A device known only from the theme gets only the PresentInTheme flag, never
                 // Connected. That keeps it out of the first pick in
-                // GetDominatDevicePresentInTheme.
+                // GetDominantDevicePresentInTheme.
                 device.Thumbnail = ThumbReader.GetThumbImage(device.Model);
                 device.PresenceStatus = DevicesPresenceStatus.PresentInTheme;
                 DeviceList.Add(device);
@@ -144,7 +144,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             setControlVisibility();
         }
 
-        public string GetDominatDevicePresentInTheme()
+        public string GetDominantDevicePresentInTheme()
         {
             if (DeviceList.Count == 0) return DeviceModels.Default.ToString();
 

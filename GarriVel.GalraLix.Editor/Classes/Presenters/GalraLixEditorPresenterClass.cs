@@ -519,7 +519,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                 devicesPresenter.SetDeviceAsPresentInTheme(device);
             }
 
-            mainDeviceModel = devicesPresenter.GetDominatDevicePresentInTheme();
+            mainDeviceModel = devicesPresenter.GetDominantDevicePresentInTheme();
             editorManagement.SetDevices(deviceRepository);
         }
 
