@@ -39,7 +39,7 @@ namespace GarriVel.GalraLix.Editor
 
         void ChangeThemeModeTo(WorkingMode mode);
         void GroupClicked(string groupID);
-        void IndependendtLedClicked();
+        void IndependentLedClicked();
 
         /// <summary>
         /// showQuestion controls whether the user is asked about unsaved changes.

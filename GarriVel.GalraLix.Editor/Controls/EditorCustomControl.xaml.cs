@@ -557,7 +557,7 @@ namespace GarriVel.GalraLix.Editor.Controls
 
         private void zoneLedMapIndependendtLedClicked()
         {
-            afxEditorPresenter.IndependendtLedClicked();
+            afxEditorPresenter.IndependentLedClicked();
         }
 
         private void buttonSaveAPIClick(object sender, RoutedEventArgs e)

@@ -266,7 +266,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                 basicZonePresenter.SelectZone(zone);
         }
 
-        public void IndependendtLedClicked()
+        public void IndependentLedClicked()
         {
             actionColorPresenter.SetKeypadData();
         }
