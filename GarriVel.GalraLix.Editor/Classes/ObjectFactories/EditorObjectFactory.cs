@@ -36,7 +36,7 @@ namespace GarriVel.GalraLix.Editor.Classes.ObjectFactories
             return new EditorThemeManagerClass(devices);
         }
 
-        public static ThemesRepository NewPredifinedThemesRepository()
+        public static ThemesRepository NewPredefinedThemesRepository()
         {
             return new PredifinedThemesRepositoryClass();
         }
@@ -111,7 +111,7 @@ namespace GarriVel.GalraLix.Editor.Classes.ObjectFactories
             return new TempoPresenterClass();
         }
 
-        public static AppFXPresenter NewAppFXpresenter(RegisteredAppsControl control)
+        public static AppFXPresenter NewAppFXPresenter(RegisteredAppsControl control)
         {
             return new AppFXPresenterClass(control);
         }

@@ -43,7 +43,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         private const int MAXIMUM_ACTIONS_PER_VISUALIZATION = 58;
         #endregion
 
-        private readonly ThemesRepository predefinedThemes = EditorObjectFactory.NewPredifinedThemesRepository();
+        private readonly ThemesRepository predefinedThemes = EditorObjectFactory.NewPredefinedThemesRepository();
         private readonly ThemesRepository userThemes = EditorObjectFactory.NewUserThemesRepository();
         private readonly ThemeOperations themeOperations = EditorObjectFactory.NewThemeOperations();
         private readonly ControllerOperations controllerOperations = EditorObjectFactory.NewControllerOperations();
@@ -450,7 +450,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             
             tempoPresenter = EditorObjectFactory.NewTempoPresenter();
 
-            appFXPresenter = EditorObjectFactory.NewAppFXpresenter(view.registeredApps);
+            appFXPresenter = EditorObjectFactory.NewAppFXPresenter(view.registeredApps);
             appFXPresenter.AppFXSelected += appFXPresenterAppFXSelected;
             appFXPresenter.PermissionToChangeAppFXIsRequested += appFXPresenterPermissionToChangeAppFXIsRequested;
             appFXPresenter.SetAPIDataModified += setAPIDataModified;
