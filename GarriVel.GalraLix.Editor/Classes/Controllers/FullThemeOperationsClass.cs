@@ -15,20 +15,20 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
     /// </summary>
     public class FullThemeOperationsClass : ThemeOperations
     {
-        public const string THEMES_EXTENTION = ".ath";
-        public const string PREDEFINED_THEMES_EXTENTION = ".apt";
+        public const string THEMES_EXTENSION = ".ath";
+        public const string PREDEFINED_THEMES_EXTENSION = ".apt";
 
         #region publics
         public string GetThemeFullPath(DependencyObject startObject)
         {
-            string openThemeFilter = String.Format("*{0}", THEMES_EXTENTION);
-            string openPredifinedThemeFilter = String.Format("*{0}", PREDEFINED_THEMES_EXTENTION);
+            string openThemeFilter = String.Format("*{0}", THEMES_EXTENSION);
+            string openPredefinedThemeFilter = String.Format("*{0}", PREDEFINED_THEMES_EXTENSION);
 
             //show open dialog
             CommonDialog openDlg = new CommonDialog();
-            openDlg.DefaultExtension = THEMES_EXTENTION;
+            openDlg.DefaultExtension = THEMES_EXTENSION;
             openDlg.Filter.Add(new FilterEntry(String.Format("GalraLix Theme ({0})", openThemeFilter), openThemeFilter));
-            openDlg.Filter.Add(new FilterEntry(String.Format("GalraLix Predifined Theme({0})", openPredifinedThemeFilter), openPredifinedThemeFilter));
+            openDlg.Filter.Add(new FilterEntry(String.Format("GalraLix Predifined Theme({0})", openPredefinedThemeFilter), openPredefinedThemeFilter));
             openDlg.InitialDirectory = ApplicationSettings.MyDocumentsPath;
             Window ancestorWindow = (Window)Utils.GetTopAncestor(startObject);
             // Only an explicit false counts as cancel; any other result falls through and returns
