@@ -46,7 +46,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
 
             
             list.ForEach((data) => {
-                setLigthInfo(deviceIndex, data);
+                setLightInfo(deviceIndex, data);
             });
             
             lightFX.LFX_Update();
@@ -65,7 +65,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
             return !list1.Where((data, index) => data != list2[index]).Any();
         }
 
-        private void setLigthInfo(int deviceIndex, PreviewData data)
+        private void setLightInfo(int deviceIndex, PreviewData data)
         {
             // Ignore entries send nothing, so that light keeps whatever it already shows.
             if (data.ActionType == ActionEnum.Ignore) return;

@@ -53,7 +53,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         private bool noApplyMode;
         private string mainDeviceModel;
         private ModelSettings modelSettings;
-        private bool isPredefineTheme;
+        private bool isPredefinedTheme;
         private bool apiConfigWasChanged;
         public bool S3Mode { get; set; }
 
@@ -97,7 +97,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             initializeDevices();
             initializeOnScreenPreviewManager();
             initPresenters();
-            refeshActiveThemeInfo();
+            refreshActiveThemeInfo();
             initializeEventManager();
         }
         public bool SetInitialTheme()
@@ -316,7 +316,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                 editorManagement.CloseTheme();
                 isEnabledControls(false);
                 noApplyMode = false;
-                isPredefineTheme = false;
+                isPredefinedTheme = false;
                 initDeviceData(DevicesPresenceStatus.Disconnected);
                 selectMainDevice();
                 initData(mainDeviceModel);
@@ -464,7 +464,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             appFXConfigurationPresenter.RestoreEvent += appFXConfigurationPresenterRestoreEvent;
         }
 
-        private void refeshActiveThemeInfo()
+        private void refreshActiveThemeInfo()
         {
             if (view != null)
             {
@@ -638,7 +638,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             zoneLedMap.InitModel(modelDevice);
             zoneLedMap.InitData(editorManagement.CurrentVisualization == null ? null : editorManagement.CurrentVisualization.Zones);
             if (modelSettings.SupportKeypad)
-                zoneLedMap.PaintIndependentLed(editorManagement.CurrentVisualization != null ? getColorForFistBank() : Colors.Black, true);
+                zoneLedMap.PaintIndependentLed(editorManagement.CurrentVisualization != null ? getColorForFirstBank() : Colors.Black, true);
             view.buttonAdvancedMode.IsChecked = isWorkingWithAnAdvancedTheme();
             if (visualizationsPresenter != null)
             {
@@ -657,7 +657,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             optionsPresenter.IsEnabled = !(zones == null);
         }
 
-        Color getColorForFistBank()
+        Color getColorForFirstBank()
         {
             var bankDataList = new BankDataListReaderClass().Read();
 
@@ -718,12 +718,12 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                 {
                     return false;
                 }
-                if (isPredefineTheme && MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Resources.SavePredefinedThemeQuestion, MsgBoxIcon.Question, MsgBoxButtons.YesNoCancel) == MsgBoxResult.No)
+                if (isPredefinedTheme && MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Resources.SavePredefinedThemeQuestion, MsgBoxIcon.Question, MsgBoxButtons.YesNoCancel) == MsgBoxResult.No)
                 {
                     return false;
                 }
                 runController();
-                if (!editorManagement.IsNewTheme && !isPredefineTheme && !editorManagement.IsQuickChangeTheme)
+                if (!editorManagement.IsNewTheme && !isPredefinedTheme && !editorManagement.IsQuickChangeTheme)
                 {
                     string themeFullName = editorManagement.ThemeFullName;
                     string themeName = editorManagement.ThemeName;
@@ -743,7 +743,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                     returnValue = saveThemeAs();
                     if (returnValue)
                     {
-                        isPredefineTheme = false;
+                        isPredefinedTheme = false;
                     }
                 }
             }
@@ -764,7 +764,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                                       string.Format("*{0}", ".ath")));
                 dialog.InitialDirectory = ApplicationSettings.MyDocumentsPath;
                 string name = Path.GetFileName(editorManagement.ThemeFullName);
-                if (isPredefineTheme)
+                if (isPredefinedTheme)
                 {
                     name = string.Format(Resources.CopyOf + ".ath", Path.GetFileNameWithoutExtension(name));
                 }
@@ -886,7 +886,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
 
         void prepareOptionsForPredefinedThemes()
         {
-            isPredefineTheme = true;
+            isPredefinedTheme = true;
         }
 
         void selectThemeButtonIfPresentInView(string themeName)
@@ -973,7 +973,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                 editorManagement.SetThemeAsActive(editorManagement.ThemeFullName, themeOperations.ShouldShowMessage());
             }
             selectThemeButtonIfPresentInView(editorManagement.ThemeFullName);
-            refeshActiveThemeInfo();
+            refreshActiveThemeInfo();
             sleep(3000);
             refreshMenuItemsAndButtonsIsEnabledState();
         }
