@@ -123,21 +123,21 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
                 appFXValidator = new AppFXValidatorClass();
 
             int count = 0;
-            IEnumerable<IAppFXData> queryDllFiles = fullList.Where(app => app.AppType == appFXType);
+            IEnumerable<IAppFXData> appFXsOfType = fullList.Where(app => app.AppType == appFXType);
 
-            foreach (IAppFXData appFX in queryDllFiles)
+            foreach (IAppFXData appFX in appFXsOfType)
             {
-                AppFXViewTransferDataClass keyValuePair = null;
+                AppFXViewTransferDataClass transferData = null;
                 AppFXConfiguration configuration = readAppFXConfiguration(appFX.Name);
                 if (configuration != null)
                 {
                     // The row is flagged as missing when the validator says the configured program
                     // no longer exists.
-                    keyValuePair = new AppFXViewTransferDataClass(appFX.Name, configuration.Name, configuration.Image, !appFXValidator.Exist(configuration));                    
+                    transferData = new AppFXViewTransferDataClass(appFX.Name, configuration.Name, configuration.Image, !appFXValidator.Exist(configuration));                    
                 }
                 // Progress is reported even when no configuration was read, so that the bar still
                 // advances. The null state is then skipped by saveData.
-                worker.ReportProgress(++count, keyValuePair);
+                worker.ReportProgress(++count, transferData);
             }
         }
 
@@ -223,12 +223,12 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         public uint[] ReloadEventFromID(int eventID)
         {
             string appFXName = control.GetSelectedAppFXName();
-            uint[] zones;
+            uint[] colors;
             uint keyPair;
-            LFX_Result result = appConfigReader.GetConfigurationEvent(appFXName, eventID, out zones, out keyPair, true);
+            LFX_Result result = appConfigReader.GetConfigurationEvent(appFXName, eventID, out colors, out keyPair, true);
             if (result != LFX_Result.LFX_Success)
                 return null;
-            return zones;
+            return colors;
         }
 
         /// <summary>
