@@ -165,9 +165,9 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             // Fallback when no device is both in the theme and connected. The list is known to be
             // non-empty here, so Min has items to work on.
             DeviceType minDeviceType = DeviceList.Min(x => x.DeviceTypeID);
-            var selectedDevice2 = DeviceList.FirstOrDefault(x => x.DeviceTypeID == minDeviceType);
-            if (selectedDevice2 != null)
-                return selectedDevice2.Model;
+            var fallbackDevice = DeviceList.FirstOrDefault(x => x.DeviceTypeID == minDeviceType);
+            if (fallbackDevice != null)
+                return fallbackDevice.Model;
 
             return DeviceModels.Default.ToString();
         }
