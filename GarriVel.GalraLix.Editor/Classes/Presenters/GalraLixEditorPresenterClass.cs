@@ -893,9 +893,9 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         {
             ItemCollection themeButtonCollection = view.GetThemeButtons();
             
-            foreach (object tmp in themeButtonCollection)
+            foreach (object item in themeButtonCollection)
             {
-                NavigationItem button = tmp as NavigationItem;
+                NavigationItem button = item as NavigationItem;
                 if (button != null && !String.IsNullOrEmpty(button.Tag as string))
                 {
                     button.IsChecked = button.Tag.ToString() == themeName;
@@ -917,9 +917,9 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         {
             ItemCollection themeButtonCollection = view.GetThemeButtons();
 
-            foreach (object tmp in themeButtonCollection)
+            foreach (object item in themeButtonCollection)
             {
-                NavigationItem button = tmp as NavigationItem;
+                NavigationItem button = item as NavigationItem;
                 if (button != null)
                 {
                     button.IsChecked = false;
@@ -1167,19 +1167,19 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         {
             Zone zone = editorManagement.CurrentVisualization.Zones[selectedZone];
             optionsPresenter.IsEnabledRemoveActionButton = zone.IsRemoveAllowed && zone.Actions.Count > 0;
-            int totalActionsAllowedInZone = 0;
+            int actionsCount = 0;
             int actionsPerZoneAllowed = editorManagement.ActionsPerZoneAllowed;
 
             if (actionsPerZoneAllowed == 0)
             {
-                totalActionsAllowedInZone += editorManagement.CurrentVisualization.Zones.Sum(row => row.Actions.Count);
+                actionsCount += editorManagement.CurrentVisualization.Zones.Sum(row => row.Actions.Count);
                 actionsPerZoneAllowed = MAXIMUM_ACTIONS_PER_VISUALIZATION;
             }
             else
             {
-                totalActionsAllowedInZone = zone.Actions.Count;
+                actionsCount = zone.Actions.Count;
             }
-            optionsPresenter.IsEnabledAddActionButton = zone.IsAddAllowed && totalActionsAllowedInZone < actionsPerZoneAllowed;
+            optionsPresenter.IsEnabledAddActionButton = zone.IsAddAllowed && actionsCount < actionsPerZoneAllowed;
 
             zoneActionsPresenter.AllowChangeActions = zone.IsUpdateAllowed;
             zoneActionsPresenter.AllowAddActions = optionsPresenter.IsEnabledAddActionButton;
@@ -1370,10 +1370,10 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             processIterationClicked();
         }
 
-        void advancedSelectedZoneChanged(string zonesSelected)
+        void advancedSelectedZoneChanged(string zoneName)
         {
-            processSelectedZoneChange(new List<string>(new[] { zonesSelected }));
-            refreshActionButtonsStatus(zonesSelected);
+            processSelectedZoneChange(new List<string>(new[] { zoneName }));
+            refreshActionButtonsStatus(zoneName);
         }
 
         void advancedZoneColorChanged(string zoneName, Color newColor)
