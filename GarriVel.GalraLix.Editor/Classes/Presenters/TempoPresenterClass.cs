@@ -7,15 +7,15 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
     {
         public int GetNewTempoValue(ModelSettings modelSettings, int tempo)
         {
-            var tempWindow = new TempoWindow(modelSettings)
+            var tempoWindow = new TempoWindow(modelSettings)
             {
                 Tempo = tempo
             };
 
-            var result = tempWindow.ShowDialog();
+            var result = tempoWindow.ShowDialog();
 
             // Returns the old tempo unless the dialog was confirmed and the value really changed.
-            return result.HasValue && result.Value && tempo != tempWindow.Tempo ? tempWindow.Tempo : tempo;
+            return result.HasValue && result.Value && tempo != tempoWindow.Tempo ? tempoWindow.Tempo : tempo;
         }
     }
 }
