@@ -140,11 +140,11 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
 
         private ApplicationTreeNode getApplicationData()
         {
-            ApplicationsWindows aw = new ApplicationsWindows();
-            bool? dialogResult = aw.ShowDialog();
+            ApplicationsWindows applicationsWindow = new ApplicationsWindows();
+            bool? dialogResult = applicationsWindow.ShowDialog();
             if (dialogResult.HasValue && dialogResult.Value)
             {
-                return aw.ApplicationSelected;
+                return applicationsWindow.ApplicationSelected;
             }
 
             return null;
