@@ -161,7 +161,7 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
         #region Constructors
         public EditorManagementClass(GalraLixDeviceRepository devices)
         {
-            this.themeManager = (EditorThemeManagerClass)EditorObjectFactory.NewEditorThemeController(devices);
+            this.themeManager = EditorObjectFactory.NewEditorThemeController(devices);
             // Only the IsModified property change is forwarded, as ModifiedChanged.
             this.themeManager.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(this.themeManager_PropertyChanged);
         }

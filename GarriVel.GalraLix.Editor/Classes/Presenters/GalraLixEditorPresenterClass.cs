@@ -182,7 +182,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             }
             if (deviceRepository != null)
             {
-                ((IDisposable)deviceRepository).Dispose();
+                deviceRepository.Dispose();
             }
         }
 
