@@ -191,9 +191,7 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
             }
             else if (showError)
             {
-                string message = Resources.UnableApplyThemeError;
-
-                MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), message);
+                MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Resources.UnableApplyThemeError);
             }
 
             return themeActivated;
@@ -227,8 +225,7 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
 
                         if (showMsg)
                         {
-                            string msg = Resources.OpeningWrongModelThemeError;
-                            MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), msg);
+                            MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Resources.OpeningWrongModelThemeError);
                         }
 
                         this.IsThemeLoaded = true;
@@ -242,8 +239,7 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
 
                         if (showMsg)
                         {
-                            string msg = GarriVel.GalraLix.Editor.Properties.Resources.OpenThemeError;
-                            MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), msg);
+                            MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), GarriVel.GalraLix.Editor.Properties.Resources.OpenThemeError);
                         }
 
                         this.IsThemeLoaded = false;
@@ -319,8 +315,7 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
 
                 if (!saved)
                 {
-                    string msg = Resources.SavingThemeError;
-                    MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), msg);
+                    MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Resources.SavingThemeError);
                 }
                 else
                 {
@@ -350,8 +345,7 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
         /// </summary>
         public void SendActiveThemeNotification()
         {
-            NamedEvent configurationUpdatedNamedEvent = new NamedEvent("CONFIGURATION_UPDATED", true, false);
-            configurationUpdatedNamedEvent.Set();
+            new NamedEvent("CONFIGURATION_UPDATED", true, false).Set();
 
         }
 
@@ -407,13 +401,12 @@ namespace  GarriVel.GalraLix.Editor.Classes.Controllers
                 // The ID is taken before construction so the new visualization gets the next free
                 // ID. It is tied to the device that is current at this moment.
                 var id = this.themeManager.GetNextVisualizationID();
-                var modelName = model;
                 var newApplication = new Visualization(id, 
                                                        name, 
                                                        VisualizationType.Monitoring, 
                                                        applicationName,
                                                        this.CurrentDeviceID, 
-                                                       modelName);
+                                                       model);
                 this.themeManager.AddVisualization(newApplication);
 
                 // The flag is set explicitly because adding a visualization does not itself mark

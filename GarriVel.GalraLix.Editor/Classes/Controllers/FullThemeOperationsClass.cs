@@ -46,8 +46,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
         {
             // When force is set the user cannot cancel, so the answer is only save or discard.
             MsgBoxButtons buttons = force ? MsgBoxButtons.YesNo : MsgBoxButtons.YesNoCancel;
-            string saveQuestion = Properties.Resources.SaveChangesQuestion;
-            return MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), saveQuestion, MsgBoxIcon.Question, buttons);
+            return MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Properties.Resources.SaveChangesQuestion, MsgBoxIcon.Question, buttons);
         }
 
         public MsgBoxResult ShouldRemoveDeviceFromTheme()
@@ -70,8 +69,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Controllers
             // Same rule as for closing: force takes away Cancel, so the caller always gets Yes or
             // No.
             MsgBoxButtons buttons = force ? MsgBoxButtons.YesNo : MsgBoxButtons.YesNoCancel;
-            string saveQuestion = Properties.Resources.SaveAPIChangesQuestion;
-            return MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), saveQuestion, MsgBoxIcon.Question, buttons);
+            return MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Properties.Resources.SaveAPIChangesQuestion, MsgBoxIcon.Question, buttons);
         }
 
         public bool ShouldShowMessage()

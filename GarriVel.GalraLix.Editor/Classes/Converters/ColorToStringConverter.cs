@@ -35,9 +35,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Converters
 			// string.
 			Utils.GetColorComponents((string)value, out alpha, out red, out green, out blue);
 
-			var color = Color.FromArgb(alpha, red, green, blue);
-
-			return color;
+			return Color.FromArgb(alpha, red, green, blue);
 		}
 	}
 }

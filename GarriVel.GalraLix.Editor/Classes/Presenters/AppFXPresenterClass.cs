@@ -83,8 +83,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         {
             if (progressBarPresenter == null)
             {
-                var progressBar = ProgressBarFinderClass.FindProgressBar(control);
-                progressBarPresenter = new ProgressBarPresenterClass(progressBar);
+                progressBarPresenter = new ProgressBarPresenterClass(ProgressBarFinderClass.FindProgressBar(control));
             }
             if (imageLoader == null)
                 imageLoader = new ImageLoader();
@@ -237,8 +236,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         /// </summary>
         private void unregisterAppFX(AppFXViewData appFX)
         {
-            AppFXUnregister unregister = new AppFXUnregister();
-            unregister.Unregister(appFX.NameInConfigFile);
+            new AppFXUnregister().Unregister(appFX.NameInConfigFile);
             fullList = new AppFXDiscovery().Discover().ToList();
             if (selectedType == LFX_ApplicationType.FX_Game)
                 gameList = null;
@@ -256,8 +254,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
 
         private string readOriginalConfigFileFromList(string appName)
         {
-            ConfigFileListDeserializer deserializer = new ConfigFileListDeserializer();
-            List<AppFXData> list = deserializer.Deserialize(AppFXListFile);
+            List<AppFXData> list = new ConfigFileListDeserializer().Deserialize(AppFXListFile);
             if (list == null)
                 return "";
             AppFXData data = list.Find(x => x.Name == appName);

@@ -1108,8 +1108,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
         {
             if (bank != "")
             {
-                var bankDataWriter = new BankColorDataWriterClass();
-                bankDataWriter.Write(bank, color);
+                new BankColorDataWriterClass().Write(bank, color);
             }
 
             if (isFirstBank)
@@ -1307,8 +1306,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             prepareButtonsAndMenuForPreview(false);
             refreshMenuItemsAndButtonsIsEnabledState();
             zoneLedMap.ResetZoneGroups();
-            List<string> zoneSelected = new List<string>() { zoneActionsPresenter.SelectedZone.Name };
-            zoneLedMap.SelectZone(zoneSelected);
+            zoneLedMap.SelectZone(new List<string>() { zoneActionsPresenter.SelectedZone.Name });
         }
 
         void basicSelectedZoneChanged(List<string> zoneNames)
