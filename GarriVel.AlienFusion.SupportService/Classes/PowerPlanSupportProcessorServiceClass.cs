@@ -14,12 +14,12 @@ namespace GarriVel.AlienFusion.SupportService.Classes
 
         public void SetActivePowerPlan(Guid id)
         {
-            IPowerPlan ap = powerPlanManager.getPlan(id);
+            IPowerPlan plan = powerPlanManager.getPlan(id);
             // An unknown id is ignored silently, so callers get no error and no change signal.
-            if (ap != null)
+            if (plan != null)
             {
                 // Activate before signalling, so listeners read the new plan when notified.
-                powerPlanManager.activate(ap);
+                powerPlanManager.activate(plan);
                 powerPlanManager.activeChanged();
             }
         }
