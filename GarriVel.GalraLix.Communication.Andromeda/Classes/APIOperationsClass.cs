@@ -65,9 +65,7 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
             if (multiZone < 1 || multiZone > 7) 
                 return true;
 
-            bool result = state == -1 ? (api.SetLightColor(multiZone, color) == 0) : (api.SetLightColorDataForPState(multiZone, color, state) == 0);
-
-            return result;
+            return state == -1 ? (api.SetLightColor(multiZone, color) == 0) : (api.SetLightColorDataForPState(multiZone, color, state) == 0);
         }
 
         public bool SendCommand(byte[] command, int timeout)

@@ -12,8 +12,7 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
             {
                 if (instance == null)
                 {
-                    ObjectFactory factory = new ObjectFactory();
-                    instance = factory.NewGalraLixCapableDevice();
+                    instance = new ObjectFactory().NewGalraLixCapableDevice();
                 }
                 return instance;
             }

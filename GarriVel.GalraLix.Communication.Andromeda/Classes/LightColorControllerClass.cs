@@ -8,11 +8,9 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
 
         public bool SetVisualization(VisualizationData data)
         {
-            bool commandResult = data.Commands.Aggregate(true,
-                                                         (current, cmd) =>
-                                                         current & API.SendCommand(cmd));
-
-            return commandResult;
+            return data.Commands.Aggregate(true,
+                                           (current, cmd) =>
+                                           current & API.SendCommand(cmd));
         }
     }
 }

@@ -39,9 +39,7 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
             GarriVel.MasterIOBoard.Communication.Core.ObjectFactory factory =
                 new GarriVel.MasterIOBoard.Communication.Core.ObjectFactory();
 
-            GalraLixCapableDeviceClass device;
-
-            device = new GalraLixCapableDeviceClass()
+            return new GalraLixCapableDeviceClass()
                          {
                              LightColorController = newLightColorControllerClass(),
                              PersistentDataReader = newPersistentDataReaderClass(),
@@ -50,8 +48,6 @@ namespace GarriVel.GalraLix.Communication.Andromeda.Classes
                              ConnectionController = factory.NewConnectionController(api),
                              ModelProvider = GarriVel.CommandCenter.Tools.Classes.ObjectFactory.NewModelProvider()
                          };
-
-            return device;
 
         }
 
