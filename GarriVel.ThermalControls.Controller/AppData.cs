@@ -12,7 +12,7 @@ namespace GarriVel.ThermalControls.Controller
     /// </summary>
     public static partial class AppData
     {
-        public static System.Threading.Mutex s_oneProcessMutext;
+        public static System.Threading.Mutex s_oneProcessMutex;
 
         //static constructor
         static AppData()

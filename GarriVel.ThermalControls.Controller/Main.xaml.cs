@@ -267,7 +267,7 @@ namespace GarriVel.ThermalControls.Controller
                 return;
             }
 
-            this.deleteGadgetEntryfromRegistry(window.Title);
+            this.deleteGadgetEntryFromRegistry(window.Title);
         }
 
         /// <summary>
@@ -312,10 +312,10 @@ namespace GarriVel.ThermalControls.Controller
         }
 
         /// <summary>
-        /// Deletes the gadget entryfrom registry.
+        /// Deletes the gadget entry from registry.
         /// </summary>
         /// <param name="id">The id.</param>
-        private void deleteGadgetEntryfromRegistry(string id)
+        private void deleteGadgetEntryFromRegistry(string id)
         {
             var cleaner = new GadgetDataCleaner();
             cleaner.Clean(id);

@@ -149,14 +149,14 @@ namespace GarriVel.ThermalControls.Controller.Classes
 
         public List<FanID> GetFansWritable()
         {
-            List<FanID> writablesFans = new List<FanID>();
+            List<FanID> writableFans = new List<FanID>();
 
             // This needs a non-null active profile.
             foreach (FanData fan in ActiveProfile.GetFansWritable())
             {
-                writablesFans.Add(fan.FanID);
+                writableFans.Add(fan.FanID);
             }
-            return writablesFans;
+            return writableFans;
         }
 
         public FanData GetFan(string FanID)

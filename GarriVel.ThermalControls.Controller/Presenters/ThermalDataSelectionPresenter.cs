@@ -19,7 +19,7 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
 
         private readonly ThermalMonitorHolder thermalMonitorHolder = ObjectFactory.NewThermalMonitorHolder();
 
-        private bool initiliazed;
+        private bool initialized;
 
         public ThermalDataSelectionView View { get; set; }      
         public ProfileManager ProfileManager { get; set; }    
@@ -32,10 +32,10 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
         /// untouched.
         /// </summary>
         public void Init() {
-            if (initiliazed == false) {
+            if (initialized == false) {
                 initSensorFanInformation();
             }
-            initiliazed = true;
+            initialized = true;
         }
 
 
