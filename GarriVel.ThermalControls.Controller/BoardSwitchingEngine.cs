@@ -16,7 +16,7 @@ namespace GarriVel.ThermalControls.Controller
         #endregion
         
         /// <summary>
-        /// A null communication is accepted. ChangeSoftware then returns false without recording
+        /// A null communication is accepted. ChangeSensor then returns false without recording
         /// any error.
         /// </summary>
         public BoardSwitchingEngine(ITemperatureCommunication tempCommunication)
@@ -29,7 +29,7 @@ namespace GarriVel.ThermalControls.Controller
         /// </summary>
         /// <param name="sensorType">The sensor to switch to</param>
         /// <returns>true if successful</returns>
-        public bool ChangeSoftware(SensorTypes sensorType)
+        public bool ChangeSensor(SensorTypes sensorType)
         {
             if (this.tempCommunication == null)
                 return false;

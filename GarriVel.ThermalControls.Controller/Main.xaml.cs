@@ -416,11 +416,11 @@ namespace GarriVel.ThermalControls.Controller
             // The handle exists by the time Loaded fires, so the hook can receive power and
             // end-session messages even though this window stays hidden.
             var windowInteropHelper = new System.Windows.Interop.WindowInteropHelper(this);
-            var softwareSource = System.Windows.Interop.HwndSource.FromHwnd(windowInteropHelper.Handle);
+            var hwndSource = System.Windows.Interop.HwndSource.FromHwnd(windowInteropHelper.Handle);
 
-            if (softwareSource != null)
+            if (hwndSource != null)
             {
-                softwareSource.AddHook(new System.Windows.Interop.HwndSourceHook(this.messageProc));
+                hwndSource.AddHook(new System.Windows.Interop.HwndSourceHook(this.messageProc));
             }
         }
 
@@ -1200,9 +1200,9 @@ namespace GarriVel.ThermalControls.Controller
 
             try
             {
-                foreach (var ownedWindows in this.OwnedWindows)
+                foreach (var ownedWindow in this.OwnedWindows)
                 {
-                    var wnd = ownedWindows as Window;
+                    var wnd = ownedWindow as Window;
 
                     if ((wnd != null) && (wnd is GadgetWindow))
                     {

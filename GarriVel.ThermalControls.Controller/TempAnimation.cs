@@ -5,8 +5,8 @@ namespace GarriVel.ThermalControls.Controller
 {
     public class TempAnimation : DoubleAnimation
     {
-        double lastFrameNumber = 0;
-        double currentFrameNumber = 0;
+        double lastProgress = 0;
+        double currentProgress = 0;
 
         public TempAnimation() 
         { 
@@ -26,8 +26,8 @@ namespace GarriVel.ThermalControls.Controller
         /// </summary>
         protected override double GetCurrentValueCore(double defaultOriginValue, double defaultDestinationValue, AnimationClock animationClock)
         {
-            lastFrameNumber = currentFrameNumber;
-            currentFrameNumber = animationClock.CurrentProgress.Value;
+            lastProgress = currentProgress;
+            currentProgress = animationClock.CurrentProgress.Value;
 
             return base.GetCurrentValueCore(defaultOriginValue, defaultDestinationValue, animationClock);
         }

@@ -159,9 +159,9 @@ namespace GarriVel.ThermalControls.Controller.Classes
             return writableFans;
         }
 
-        public FanData GetFan(string FanID)
+        public FanData GetFan(string id)
         {
-            return ActiveProfile.GetFan(FanID);
+            return ActiveProfile.GetFan(id);
         }
 
         public ObservableCollection<Profile> GetProfiles()

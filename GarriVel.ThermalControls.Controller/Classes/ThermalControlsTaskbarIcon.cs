@@ -85,8 +85,8 @@ namespace GarriVel.ThermalControls.Controller.Classes
             // The name must match the embedded resource exactly, e.g. "ThermalControls" becomes
             // "GarriVel.ThermalControls.Controller.Images.ThermalControls.png". A missing resource
             // gives a null stream, and the Bitmap constructor then throws.
-            string uri = string.Format("GarriVel.ThermalControls.Controller.Images.{0}.png", imageName);
-            Bitmap bitmap = new Bitmap(assembly.GetManifestResourceStream(uri));
+            string resourceName = string.Format("GarriVel.ThermalControls.Controller.Images.{0}.png", imageName);
+            Bitmap bitmap = new Bitmap(assembly.GetManifestResourceStream(resourceName));
             return System.Drawing.Icon.FromHandle(bitmap.GetHicon());
         }
 

@@ -11,8 +11,8 @@ namespace GarriVel.ThermalControls.Controller.Converters {
         /// </summary>
         public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> value) {
             ObservableCollection<T> result = new ObservableCollection<T>();
-            foreach (T property in value) {
-                result.Add(property);
+            foreach (T item in value) {
+                result.Add(item);
             }
             return result;
         }

@@ -42,8 +42,8 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
             ThermalDataReader thermalDataReader = new ThermalDataReader();
             Dictionary<string, ThermalData> thermalDataDictionary = thermalDataReader.Read();
                     
-            ObservableCollection<ThermalDataToolTip> thermalSensorDataExtendedCollection = new ObservableCollection<ThermalDataToolTip>();
-            ObservableCollection<ThermalDataToolTip> thermalFanDataExtendedCollection = new ObservableCollection<ThermalDataToolTip>();
+            ObservableCollection<ThermalDataToolTip> thermalSensorDataToolTipCollection = new ObservableCollection<ThermalDataToolTip>();
+            ObservableCollection<ThermalDataToolTip> thermalFanDataToolTipCollection = new ObservableCollection<ThermalDataToolTip>();
 
             foreach (KeyValuePair<string, ThermalData> pair in thermalDataDictionary) {
                 switch (pair.Value.Type) {
@@ -54,7 +54,7 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
                             if (ProfileManager.ActiveProfile.Sensors.Contains(sensorID)) {
                                 ThermalElement thermalElement = thermalMonitorHolder.GetSensorTemperature(sensorID);
                                 if (thermalElement.IsValid) {
-                                    thermalSensorDataExtendedCollection.Add(new ThermalDataToolTip() {Text = ThermalHelper.ThermalNameResourceString(pair.Key), Value = ThermalHelper.ThermalValueFormattedText(thermalElement.GetValue().ToString(), getMeasurementUnit())});
+                                    thermalSensorDataToolTipCollection.Add(new ThermalDataToolTip() {Text = ThermalHelper.ThermalNameResourceString(pair.Key), Value = ThermalHelper.ThermalValueFormattedText(thermalElement.GetValue().ToString(), getMeasurementUnit())});
                                 }
                             }
                         }
@@ -73,7 +73,7 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
                                 // stalled.
                                 if (thermalElement.IsValid) {
                                     double valueAsDouble = thermalElement.GetValue();
-                                    thermalFanDataExtendedCollection.Add(new ThermalDataToolTip() { 
+                                    thermalFanDataToolTipCollection.Add(new ThermalDataToolTip() { 
                                         Text = ThermalHelper.ThermalNameResourceString(pair.Key), 
                                         Value = pair.Key.ToLower().Contains("_pump") ? ThermalHelper.ThermalValuePumpText(valueAsDouble) : ThermalHelper.ThermalValueFormattedText(valueAsDouble.ToString(), MeasurementUnit.RPM), 
                                         IsHighlighted = (pair.Key.ToLower().Contains("_pump")) && (valueAsDouble <= 0)
@@ -88,12 +88,12 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
 
             // New collections replace the old ones on every refresh instead of being updated in
             // place.
-            View.Sensors = thermalSensorDataExtendedCollection;
-            View.Fans = thermalFanDataExtendedCollection;
-            View.IsSensorsVisible = (thermalSensorDataExtendedCollection.Count > 0);
-            View.IsFansVisible = (thermalFanDataExtendedCollection.Count > 0);
+            View.Sensors = thermalSensorDataToolTipCollection;
+            View.Fans = thermalFanDataToolTipCollection;
+            View.IsSensorsVisible = (thermalSensorDataToolTipCollection.Count > 0);
+            View.IsFansVisible = (thermalFanDataToolTipCollection.Count > 0);
             // The default tooltip shows only when neither list has any rows.
-            View.IsDefaultToolTipVisible = ((thermalSensorDataExtendedCollection.Count + thermalFanDataExtendedCollection.Count) <= 0);
+            View.IsDefaultToolTipVisible = ((thermalSensorDataToolTipCollection.Count + thermalFanDataToolTipCollection.Count) <= 0);
         }
 
         //Registry reader for Celsius or Fahrenheit.
