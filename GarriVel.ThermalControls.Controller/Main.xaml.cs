@@ -296,15 +296,15 @@ namespace GarriVel.ThermalControls.Controller
             Vector targetPointVector = new Vector(e.TargetPoint.X, e.TargetPoint.Y);
             // Negating source minus target gives target minus source, the drag offset; e.g. a drag
             // from (100, 100) to (130, 90) moves every other gadget by (+30, -10).
-            Vector subPoints = Vector.Subtract(sourcePointVector, targetPointVector);
-            subPoints.Negate();
+            Vector dragOffset = Vector.Subtract(sourcePointVector, targetPointVector);
+            dragOffset.Negate();
 
             // The dragged window is skipped because it has already been moved by the drag itself.
             foreach (var wnd in this.OwnedWindows)
             {
                 if ((wnd is GadgetWindow) && (wnd != window))
                 {
-                    Point newLocation = Vector.Add(subPoints, new Point(((Window)wnd).Left, ((Window)wnd).Top));
+                    Point newLocation = Vector.Add(dragOffset, new Point(((Window)wnd).Left, ((Window)wnd).Top));
                     ((Window)wnd).Left = newLocation.X;
                     ((Window)wnd).Top = newLocation.Y;
                 }
@@ -911,12 +911,12 @@ namespace GarriVel.ThermalControls.Controller
                 ShowInTaskbar = false
             };
 
-            bool? showDialog = settingsWindow.ShowDialog();
+            bool? dialogResult = settingsWindow.ShowDialog();
             this.settingMenuItem.IsEnabled = true;
 
             // A cancelled or closed dialog leaves settings unchanged; only a true result is
             // written.
-            if (!showDialog.HasValue || (showDialog.HasValue && !showDialog.Value))
+            if (!dialogResult.HasValue || (dialogResult.HasValue && !dialogResult.Value))
             {
                 return;
             }
@@ -1169,13 +1169,13 @@ namespace GarriVel.ThermalControls.Controller
             {
                 foreach (var wnd in this.OwnedWindows)
                 {
-                    var w = wnd as Window;
+                    var window = wnd as Window;
                     // Matches by Title, which holds the gadget ID; every window with that ID is
                     // removed from monitoring and closed.
-                    if (w != null && w is GadgetWindow && gadget.ID == w.Title)
+                    if (window != null && window is GadgetWindow && gadget.ID == window.Title)
                     {
-                        this.removeSensorORFanFromMonitoring(w);
-                        w.Close();
+                        this.removeSensorORFanFromMonitoring(window);
+                        window.Close();
                     }
                 }
 

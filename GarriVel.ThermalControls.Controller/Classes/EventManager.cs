@@ -71,9 +71,9 @@ namespace GarriVel.ThermalControls.Controller.Classes
 
                 // With waitAll false, the wait returns on any single event. Any other result, such
                 // as a timeout, matches no case, and the loop rechecks listening.
-                uint i = NamedEvent.WaitForMultipleObjects(eventsHnd, 10, false);
+                uint signaledIndex = NamedEvent.WaitForMultipleObjects(eventsHnd, 10, false);
 
-                switch (i)
+                switch (signaledIndex)
                 {
                     case (uint)EventHandlerPosition.RefreshProfile:
                         if (RefreshProfileHandler != null)

@@ -80,11 +80,11 @@ namespace GarriVel.ThermalControls.Controller.Views
             if (checkListBoxItem == null)
                 return;
 
-            ThermalDataExtended @object = checkListBoxItem.Tag as ThermalDataExtended;
-            if (@object == null)
+            ThermalDataExtended wrapper = checkListBoxItem.Tag as ThermalDataExtended;
+            if (wrapper == null)
                 return;
 
-            Presenter.CleanSensorFanRegistryEntry(@object.ID); 
+            Presenter.CleanSensorFanRegistryEntry(wrapper.ID); 
         }
 
         public void Init()
