@@ -1195,7 +1195,7 @@ namespace GarriVel.ThermalControls.Controller
         /// <returns>Returning the left top most gadget location</returns>
         private Point getLeftTopMostGadgetLocation()
         {
-            Point location = new Point(10, 10);
+            Point location = new Point(GADGETLOCATION_LEFT, GADGETLOCATION_TOP);
             var gadgetLocations = new List<Vector>();
 
             try
