@@ -63,9 +63,7 @@ namespace GarriVel.ThermalControls.Controller
             Controller.Properties.Resources.Culture = CultureInfo.CurrentUICulture;
 
             String appName = Assembly.GetExecutingAssembly().GetName().Name;
-            Boolean isInstanceRunning = ApplicationInstances.IsApplicationInstanceRunning(appName);
-
-            if (isInstanceRunning)
+            if (ApplicationInstances.IsApplicationInstanceRunning(appName))
             {
                 Shutdown();
                 return;
@@ -73,8 +71,7 @@ namespace GarriVel.ThermalControls.Controller
 
             ProcessArguments(args);
 
-            var mainWindow = new Main();
-            mainWindow.Show();
+            new Main().Show();
         }
 
         private void ProcessArguments(StartupEventArgs args)
@@ -84,9 +81,7 @@ namespace GarriVel.ThermalControls.Controller
 
             foreach (String arg in args.Args)
             {
-                String param = arg.ToLower();
-
-                switch (param)
+                switch (arg.ToLower())
                 {
                     case "/auto":
                         this.Properties["AutoStartup"] = true;
@@ -97,9 +92,7 @@ namespace GarriVel.ThermalControls.Controller
 
         private void launchRequiredApplication()
         {
-            var requiredApps = this.getRequiredApplications();
-            var requiredAppLauncher = new RequiredApplicationsLauncherApp(requiredApps);
-            requiredAppLauncher.LaunchApplications();
+            new RequiredApplicationsLauncherApp(this.getRequiredApplications()).LaunchApplications();
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Ok, because we do not have any chan")]

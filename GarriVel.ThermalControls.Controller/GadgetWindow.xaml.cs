@@ -33,8 +33,7 @@ namespace GarriVel.ThermalControls.Controller
             var newLocation = new Point(this.Left, this.Top);
             if (this.DragMoved != null)
             {
-                var newE = new DragMoveRoutedEventArgs(this, oldLocation, newLocation);
-                this.DragMoved(this, newE);
+                this.DragMoved(this, new DragMoveRoutedEventArgs(this, oldLocation, newLocation));
             }
         }
 
@@ -62,8 +61,7 @@ namespace GarriVel.ThermalControls.Controller
 
         private void setInvisibleToTaskManager()
         {
-            var wps = new WindowsPropertiesSetter();
-            wps.SetInvisibleToTaskManager(this);
+            new WindowsPropertiesSetter().SetInvisibleToTaskManager(this);
         }
 
         private void setLocation()

@@ -317,8 +317,7 @@ namespace GarriVel.ThermalControls.Controller
         /// <param name="id">The id.</param>
         private void deleteGadgetEntryFromRegistry(string id)
         {
-            var cleaner = new GadgetDataCleaner();
-            cleaner.Clean(id);
+            new GadgetDataCleaner().Clean(id);
         }
 
         /// <summary>
@@ -415,8 +414,7 @@ namespace GarriVel.ThermalControls.Controller
         {
             // The handle exists by the time Loaded fires, so the hook can receive power and
             // end-session messages even though this window stays hidden.
-            var windowInteropHelper = new System.Windows.Interop.WindowInteropHelper(this);
-            var hwndSource = System.Windows.Interop.HwndSource.FromHwnd(windowInteropHelper.Handle);
+            var hwndSource = System.Windows.Interop.HwndSource.FromHwnd(new System.Windows.Interop.WindowInteropHelper(this).Handle);
 
             if (hwndSource != null)
             {
@@ -568,8 +566,7 @@ namespace GarriVel.ThermalControls.Controller
         {
             this.thermalMonitorHolder.MonitorUpdated += this.monitor_Updated;
 
-            int interval = this.settingsReader.Read().PollingInterval;
-            this.thermalMonitorHolder.InitMonitor(interval);
+            this.thermalMonitorHolder.InitMonitor(this.settingsReader.Read().PollingInterval);
         }
 
         /// <summary>
@@ -771,8 +768,7 @@ namespace GarriVel.ThermalControls.Controller
         {
             try
             {
-                Process process = FluxControllerObjectFactory.NewThermalControlsProcess();
-                process.Start();
+                FluxControllerObjectFactory.NewThermalControlsProcess().Start();
             }
             catch
             {
@@ -890,8 +886,7 @@ namespace GarriVel.ThermalControls.Controller
         /// <returns>Gadgets</returns>
         private Dictionary<string, GadgetData> getGadgets()
         {
-            var gadgetsReader = new GadgetsReader();
-            return gadgetsReader.Read();
+            return new GadgetsReader().Read();
         }
 
         /// <summary>
@@ -921,8 +916,7 @@ namespace GarriVel.ThermalControls.Controller
                 return;
             }
 
-            var writer = new SettingsRegistryDataWriter();
-            writer.Write(settingsWindow.Data);
+            new SettingsRegistryDataWriter().Write(settingsWindow.Data);
 
             if (oldData.TemperatureInCelsius != settingsWindow.Data.TemperatureInCelsius)
             {
@@ -1303,9 +1297,7 @@ namespace GarriVel.ThermalControls.Controller
         /// </summary>
         private void launchRequiredApplication()
         {
-            var requiredApps = this.getRequiredApplications();
-            var launcher = new RequiredApplicationsLauncherApp(requiredApps);
-            launcher.LaunchApplications();
+            new RequiredApplicationsLauncherApp(this.getRequiredApplications()).LaunchApplications();
         }
 
         /// <summary>

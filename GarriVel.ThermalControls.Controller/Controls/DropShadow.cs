@@ -164,8 +164,7 @@ namespace GarriVel.ThermalControls.Controller.Controls {
 
         //We need to pre calc some values every time a shadow property changes for performance.
         static void OnShadowPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            DropShadow inst = (DropShadow)d;
-            inst.SetProperties();
+            ((DropShadow)d).SetProperties();
         }
 
         /// <summary>

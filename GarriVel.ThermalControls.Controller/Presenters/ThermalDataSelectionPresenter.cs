@@ -97,8 +97,7 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
             ObservableCollection<ThermalDataExtended> thermalSensorDataExtendedCollection = new ObservableCollection<ThermalDataExtended>();
             ObservableCollection<ThermalDataExtended> thermalFanDataExtendedCollection = new ObservableCollection<ThermalDataExtended>();
 
-            ThermalDataReader thermalDataReader = new ThermalDataReader();
-            Dictionary<string, ThermalData> thermalDataDictionary = thermalDataReader.Read();
+            Dictionary<string, ThermalData> thermalDataDictionary = new ThermalDataReader().Read();
 
             foreach (SensorID sensorID in ProfileManager.ActiveProfile.Sensors) {
                 ThermalElement thermalElement = thermalMonitorHolder.GetSensorTemperature(sensorID);

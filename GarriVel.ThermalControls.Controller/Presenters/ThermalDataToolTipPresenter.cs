@@ -39,8 +39,7 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
         /// skipped without any error.
         /// </summary>
         private void buildSensorFanInformation() {
-            ThermalDataReader thermalDataReader = new ThermalDataReader();
-            Dictionary<string, ThermalData> thermalDataDictionary = thermalDataReader.Read();
+            Dictionary<string, ThermalData> thermalDataDictionary = new ThermalDataReader().Read();
                     
             ObservableCollection<ThermalDataToolTip> thermalSensorDataToolTipCollection = new ObservableCollection<ThermalDataToolTip>();
             ObservableCollection<ThermalDataToolTip> thermalFanDataToolTipCollection = new ObservableCollection<ThermalDataToolTip>();
@@ -100,8 +99,7 @@ namespace GarriVel.ThermalControls.Controller.Presenters {
         private MeasurementUnit getMeasurementUnit() {
             // The setting is read again each time a sensor row is added, so one refresh may do
             // several reads.
-            SettingsRegistryDataReader settingsReader = new SettingsRegistryDataReader();
-            return settingsReader.Read().TemperatureInCelsius == false ? MeasurementUnit.Fahrenheit : MeasurementUnit.Celsius;
+            return new SettingsRegistryDataReader().Read().TemperatureInCelsius == false ? MeasurementUnit.Fahrenheit : MeasurementUnit.Celsius;
         }
     }
 }

@@ -25,8 +25,7 @@ namespace GarriVel.ThermalControls.Controller.Views.Classes {
         public static ThermalDataSelectionControl NewThermalDataSelectionView(ProfileManager profileManager, SettingsRegistryDataReader settingsReader) {
             if (thermalDataSelectionView == null) {
                 thermalDataSelectionView = new ThermalDataSelectionControl();
-                ThermalDataSelectionPresenter thermalDataSelectionPresenter = new ThermalDataSelectionPresenter() {View = thermalDataSelectionView, ProfileManager = profileManager, SettingsReader = settingsReader};
-                thermalDataSelectionView.Presenter = thermalDataSelectionPresenter;
+                thermalDataSelectionView.Presenter = new ThermalDataSelectionPresenter() {View = thermalDataSelectionView, ProfileManager = profileManager, SettingsReader = settingsReader};
             }
             return thermalDataSelectionView;
         }
