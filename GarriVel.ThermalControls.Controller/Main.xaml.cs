@@ -2,7 +2,6 @@ namespace GarriVel.ThermalControls.Controller
 {
     using System;
     using System.Collections.Generic;
-    using System.Diagnostics;
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
