@@ -27,7 +27,7 @@ namespace GarriVel.GalraLix.Editor.Controls {
         
         private GarriVel.GalraLix.Tools.WorkingMode workingMode;
         
-        private GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler dh;
+        private GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler currentVisualizationChanged;
         
         internal System.Windows.Controls.TreeView treeViewVisualizations;
         
@@ -38,25 +38,25 @@ namespace GarriVel.GalraLix.Editor.Controls {
         {
             add
             {
-                GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler classScopedDelegate = this.dh;
+                GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler classScopedDelegate = this.currentVisualizationChanged;
                 GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler newClassScopedDelegate = ((GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler)(Delegate.Combine(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.dh, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.currentVisualizationChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
             remove
             {
-                GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler classScopedDelegate = this.dh;
+                GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler classScopedDelegate = this.currentVisualizationChanged;
                 GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler newClassScopedDelegate = ((GarriVel.GalraLix.Tools.CurrentVisualizationChangedEventHandler)(Delegate.Remove(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.dh, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.currentVisualizationChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
@@ -172,8 +172,8 @@ namespace GarriVel.GalraLix.Editor.Controls {
         }
 
         private void onCurrentVisualizationChanged(GarriVel.GalraLix.Tools.Visualization currentVisualization) {
-            if (dh != null)
-                dh(currentVisualization);
+            if (currentVisualizationChanged != null)
+                currentVisualizationChanged(currentVisualization);
         }
 
         /// <summary>

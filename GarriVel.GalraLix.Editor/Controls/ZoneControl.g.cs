@@ -34,11 +34,11 @@ namespace GarriVel.GalraLix.Editor.Controls {
         private static readonly System.Windows.DependencyProperty uiTextVisibilityProperty = System.Windows.DependencyProperty.Register("UITextVisibility", typeof(System.Windows.Visibility),
             typeof(GarriVel.GalraLix.Editor.Controls.ZoneControl));
         
-        private GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler di;
+        private GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler selectedZoneChanged;
         
-        private GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler dj;
+        private GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler ppsColorsChanged;
         
-        private System.Action<bool> dk;
+        private System.Action<bool> allZonesSelectedValueChanged;
 
         internal ZoneControl UserControl;
         
@@ -57,8 +57,8 @@ namespace GarriVel.GalraLix.Editor.Controls {
                     return;
                 }
                 allZonesSelected = value;
-                if (dk != null)
-                    dk(allZonesSelected);
+                if (allZonesSelectedValueChanged != null)
+                    allZonesSelectedValueChanged(allZonesSelected);
             }
         }
 
@@ -75,25 +75,25 @@ namespace GarriVel.GalraLix.Editor.Controls {
         {
             add
             {
-                GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler classScopedDelegate = this.di;
+                GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler classScopedDelegate = this.selectedZoneChanged;
                 GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler newClassScopedDelegate = ((GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler)(Delegate.Combine(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.di, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.selectedZoneChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
             remove
             {
-                GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler classScopedDelegate = this.di;
+                GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler classScopedDelegate = this.selectedZoneChanged;
                 GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler newClassScopedDelegate = ((GarriVel.GalraLix.Tools.MultipleSelectedZoneChangedEventHandler)(Delegate.Remove(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.di, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.selectedZoneChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
@@ -103,25 +103,25 @@ namespace GarriVel.GalraLix.Editor.Controls {
         {
             add
             {
-                GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler classScopedDelegate = this.dj;
+                GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler classScopedDelegate = this.ppsColorsChanged;
                 GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler newClassScopedDelegate = ((GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler)(Delegate.Combine(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.dj, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.ppsColorsChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
             remove
             {
-                GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler classScopedDelegate = this.dj;
+                GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler classScopedDelegate = this.ppsColorsChanged;
                 GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler newClassScopedDelegate = ((GarriVel.GalraLix.Tools.PPSColorsChangedEventHandler)(Delegate.Remove(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.dj, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.ppsColorsChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
@@ -131,25 +131,25 @@ namespace GarriVel.GalraLix.Editor.Controls {
         {
             add
             {
-                System.Action<bool> classScopedDelegate = this.dk;
+                System.Action<bool> classScopedDelegate = this.allZonesSelectedValueChanged;
                 System.Action<bool> oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     System.Action<bool> newClassScopedDelegate = ((System.Action<bool>)(Delegate.Combine(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.dk, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.allZonesSelectedValueChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
             remove
             {
-                System.Action<bool> classScopedDelegate = this.dk;
+                System.Action<bool> classScopedDelegate = this.allZonesSelectedValueChanged;
                 System.Action<bool> oldClassScopedDelegate;
                 do
                 {
                     oldClassScopedDelegate = classScopedDelegate;
                     System.Action<bool> newClassScopedDelegate = ((System.Action<bool>)(Delegate.Remove(oldClassScopedDelegate, value)));
-                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.dk, newClassScopedDelegate, oldClassScopedDelegate);
+                    classScopedDelegate = System.Threading.Interlocked.CompareExchange(ref this.allZonesSelectedValueChanged, newClassScopedDelegate, oldClassScopedDelegate);
                 }
                 while ((classScopedDelegate != oldClassScopedDelegate));
             }
@@ -212,8 +212,8 @@ namespace GarriVel.GalraLix.Editor.Controls {
         }
 
         private void onSelectedZoneChanged(List<String> zoneNames) {
-            if (di != null)
-                di(zoneNames);
+            if (selectedZoneChanged != null)
+                selectedZoneChanged(zoneNames);
         }
 
         public void SelectZone(int index) {
