@@ -78,12 +78,12 @@ namespace GarriVel.GalraLix.Editor.Controls {
                 return;
 
             foreach (var branch in branches.Branches) {
-                var tci = generator.ContainerFromItem(branch) as TreeViewItem;
-                if (tci != null) {
-                    tci.IsExpanded = true;
+                var branchContainer = generator.ContainerFromItem(branch) as TreeViewItem;
+                if (branchContainer != null) {
+                    branchContainer.IsExpanded = true;
 
                     if (branch.BranchType == GarriVel.GalraLix.Tools.BranchType.Native)
-                        tci.ItemContainerGenerator.StatusChanged
+                        branchContainer.ItemContainerGenerator.StatusChanged
                             += VisualizationItemContainerGenerator_StatusChanged;
                 }
             }
@@ -111,13 +111,13 @@ namespace GarriVel.GalraLix.Editor.Controls {
         }
 
         private void textBlock_ToolTipOpening(object sender, ToolTipEventArgs e) {
-            var text = sender as TextBlock;
-            if (text == null)
+            var textBlock = sender as TextBlock;
+            if (textBlock == null)
                 return;
-            var ft = new FormattedText(text.Text, System.Globalization.CultureInfo.CurrentCulture, text.FlowDirection,
-                new Typeface(text.FontFamily, text.FontStyle, text.FontWeight, text.FontStretch),
-                text.FontSize, text.Foreground);
-            if (ft.Width <= text.RenderSize.Width)
+            var formattedText = new FormattedText(textBlock.Text, System.Globalization.CultureInfo.CurrentCulture, textBlock.FlowDirection,
+                new Typeface(textBlock.FontFamily, textBlock.FontStyle, textBlock.FontWeight, textBlock.FontStretch),
+                textBlock.FontSize, textBlock.Foreground);
+            if (formattedText.Width <= textBlock.RenderSize.Width)
                 e.Handled = true;
 
         }
