@@ -375,7 +375,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             {
                 // Row widths are reset and flagged for recalculation because the row just got
                 // shorter.
-                this.clearMinWith();
+                this.clearMinWidth();
                 this.NeedSetMinWidth = true;
                 ListBox actionsList = (ListBox)Utils.GetAncestor(this.lastActionChecked, typeof(ListBox), 1);
                 int index = actionsList.SelectedIndex;
@@ -518,7 +518,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             }
         }
 
-        public void ListHorizontaItemContainerGenerator_StatusChanged(object sender, EventArgs e)
+        public void ListHorizontalItemContainerGenerator_StatusChanged(object sender, EventArgs e)
         {
             // ItemContainerGenerator use
             ItemContainerGenerator generator = sender as ItemContainerGenerator;
@@ -625,7 +625,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         {
             // Width equalising is retried on every scroll until every row container is realized
             // and measured.
-            this.NeedSetMinWidth = this.setMinWith();
+            this.NeedSetMinWidth = this.setMinWidth();
             if (e.ExtentHeight != 0)
             {
                 processVerticalListsScrollChange(sender as ScrollViewer, e.VerticalOffset);
@@ -708,7 +708,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         /// while some container is unrealized or nothing measured wider than zero, meaning another
         /// pass is needed.
         /// </summary>
-        private bool setMinWith()
+        private bool setMinWidth()
         {
             bool needMore = false;
             double max = 0;
@@ -754,7 +754,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         /// <summary>
         /// Drops the equalised widths so rows can shrink again, for example after a delete.
         /// </summary>
-        private void clearMinWith()
+        private void clearMinWidth()
         {
             if (listboxActions == null)
             {
@@ -864,8 +864,8 @@ namespace GarriVel.GalraLix.Editor.Controls
                 this.temporalIndexAction = index;
                 // Removed before adding so repeated inserts never attach the handler twice to the
                 // same generator.
-                list.ItemContainerGenerator.StatusChanged -= ListHorizontaItemContainerGenerator_StatusChanged;
-                list.ItemContainerGenerator.StatusChanged += ListHorizontaItemContainerGenerator_StatusChanged;
+                list.ItemContainerGenerator.StatusChanged -= ListHorizontalItemContainerGenerator_StatusChanged;
+                list.ItemContainerGenerator.StatusChanged += ListHorizontalItemContainerGenerator_StatusChanged;
             }
             else
             {
