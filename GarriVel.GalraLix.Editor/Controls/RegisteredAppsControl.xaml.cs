@@ -13,7 +13,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         /// </summary>
         private int selectedIndex = -1;
         private bool processingSelectionChanged;
-        private double maximunSize;
+        private double maximumSize;
 
         public event Func<bool> PermissionToChangeAppFXIsRequested;
         public event Action<AppFXViewData> AppFXWasSelected;
@@ -63,7 +63,7 @@ namespace GarriVel.GalraLix.Editor.Controls
 
         public void SaveMaximumSize()
         {
-            maximunSize = this.ActualHeight;
+            maximumSize = this.ActualHeight;
         }
 
         /// <summary>
@@ -72,15 +72,15 @@ namespace GarriVel.GalraLix.Editor.Controls
         /// </summary>
         public void SetNewSize(double newSize)
         {
-            if (maximunSize == 0)
+            if (maximumSize == 0)
             {
                 return;
             }
 
-            this.Height = maximunSize - newSize;
+            this.Height = maximumSize - newSize;
             // Only at full height does it stretch again; otherwise it keeps to the top at the set
             // height.
-            this.VerticalAlignment = maximunSize == this.Height ? VerticalAlignment.Stretch : VerticalAlignment.Top;
+            this.VerticalAlignment = maximumSize == this.Height ? VerticalAlignment.Stretch : VerticalAlignment.Top;
         }
 
         private bool canChangeAppFX()
