@@ -103,10 +103,10 @@ namespace GarriVel.GalraLix.Editor.Controls
                 return;
             }
 
-            var catgoryIndex = this.branches.Categories.IndexOf(category); 
-            var eventIndex = this.branches.Categories[catgoryIndex].Events.IndexOf(selectedEvent);
+            var categoryIndex = this.branches.Categories.IndexOf(category); 
+            var eventIndex = this.branches.Categories[categoryIndex].Events.IndexOf(selectedEvent);
 
-            this.SelectCategory(catgoryIndex, eventIndex);
+            this.SelectCategory(categoryIndex, eventIndex);
         }
 
         /// <summary>
