@@ -108,7 +108,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         /// <summary>
         /// Sets the text of the zone sync checkbox.
         /// </summary>
-        public void SetSellectAllLabelTo(string label)
+        public void SetSelectAllLabelTo(string label)
         {
             this.checkboxSyncZones.Content = label;
         }

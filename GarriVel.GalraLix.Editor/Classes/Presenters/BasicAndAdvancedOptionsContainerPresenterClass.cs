@@ -70,7 +70,7 @@ namespace GarriVel.GalraLix.Editor.Classes.Presenters
             control.IterationsClicked += iterationsClicked;
             // The label for the "all zones" checkbox is chosen by platform. Both desktop platform
             // values get the desktop text, and every other platform gets the mobile text.
-            control.SetSellectAllLabelTo(SystemInfo.Platform == Platform.Desktop || SystemInfo.Platform == Platform.Previous_Desktop ? Properties.Resources.AffectAllZonesDesktop : Properties.Resources.AffectAllZonesMobile);
+            control.SetSelectAllLabelTo(SystemInfo.Platform == Platform.Desktop || SystemInfo.Platform == Platform.Previous_Desktop ? Properties.Resources.AffectAllZonesDesktop : Properties.Resources.AffectAllZonesMobile);
         }
 
         /// <summary>
