@@ -23,7 +23,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         private bool supportsKeypad;
 
         public event Action<string> GroupClicked;
-        public event System.Action IndependendtLedClicked;
+        public event System.Action IndependentLedClicked;
 
         public ZoneLedMapControl()
         {
@@ -32,7 +32,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             layout.Children.Add(independentLed);
             layout.Children.Add(panel);
             Content = layout;
-            independentLed.MouseLeftButtonUp += (sender, e) => { if (IndependendtLedClicked != null) IndependendtLedClicked(); };
+            independentLed.MouseLeftButtonUp += (sender, e) => { if (IndependentLedClicked != null) IndependentLedClicked(); };
         }
 
         public void InitModel(string modelName)
