@@ -49,7 +49,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             oie.IsEnabled = isEnabled;
             // The default option is left out of the drop-down, so its state is mirrored on the
             // main button.
-            if ((object)oie == (object)this.Options[DefaultOptionIndex])
+            if (oie == this.Options[DefaultOptionIndex])
                 buttonDefaultAction.IsEnabled = isEnabled;
         }
 
@@ -74,7 +74,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         private void selectOptionAsDefault(int index)
         {
             // The drop-down lists every option except the default, matched by reference.
-            comboOptions.ItemsSource = (index == -1) ? null : Options.Where(x => (object)x != (object)Options[index]);
+            comboOptions.ItemsSource = (index == -1) ? null : Options.Where(x => x != Options[index]);
             buttonDefaultAction.Content = (Options == null || index == -1) ? "" : Options[index].Option;
         }
 

@@ -1143,13 +1143,13 @@ namespace GarriVel.GalraLix.Editor.Controls
                 switch (action.Type)
                 {
                     case ActionEnum.Pulse:
-                        e.CanExecute = ((Zone)lastZone).IsPulseAllowed;
+                        e.CanExecute = lastZone.IsPulseAllowed;
                         break;
                     case ActionEnum.Morph:
-                        e.CanExecute = ((Zone)lastZone).IsMorphAllowed;
+                        e.CanExecute = lastZone.IsMorphAllowed;
                         break;
                     case ActionEnum.Color:
-                        e.CanExecute = ((Zone)lastZone).IsColorAllowed;
+                        e.CanExecute = lastZone.IsColorAllowed;
                         break;
                     default:
                         e.CanExecute = false;
