@@ -355,14 +355,12 @@ namespace GarriVel.GalraLix.Editor.Controls
                 return;
             }
 
-            string msg;
             if (showMsg)
             {
                 // ask before deleting
-                msg = Properties.Resources.RemoveActionQuestion;
                 if (MsgBox.Show(
                         ApplicationSettings.ProductName.ToUpper(),
-                        msg, 
+                        Properties.Resources.RemoveActionQuestion, 
                         MsgBoxIcon.Warning,
                         MsgBoxButtons.OKCancel) == MsgBoxResult.Cancel)
                 {

@@ -118,8 +118,7 @@ namespace GarriVel.GalraLix.Editor.Xaml
 
             if (application == null || application.Type == ApplicationTreeNodeType.Folder)
             {
-                var errorMessage = Properties.Resources.ApplicationNotSelectedError;
-                MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), errorMessage);
+                MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), Properties.Resources.ApplicationNotSelectedError);
 
                 return;
             }
