@@ -111,7 +111,7 @@ namespace GarriVel.GalraLix.Editor.Controls
         {
             // Unpacks an ARGB value with alpha in the top byte, e.g. 0x80FF0000 gives A=128,
             // R=255, G=0, B=0.
-            var color2 = new System.Windows.Media.Color
+            var wpfColor = new System.Windows.Media.Color
             {
                 A = (byte)(color.Value >> 24),
                 R = (byte)((color.Value & 0x00FF0000) >> 16),
@@ -119,7 +119,7 @@ namespace GarriVel.GalraLix.Editor.Controls
                 B = (byte)(color.Value & 0x000000FF)
             };
              
-            var action = new GarriVel.GalraLix.Tools.Action(-1, ActionEnum.Constant, color2, System.Windows.Media.Colors.Black, 100, DurationEnum.Infinite);
+            var action = new GarriVel.GalraLix.Tools.Action(-1, ActionEnum.Constant, wpfColor, System.Windows.Media.Colors.Black, 100, DurationEnum.Infinite);
 
             // Null here means the user cancelled, and the colour is left unchanged.
             action = getColor(action);
@@ -147,8 +147,8 @@ namespace GarriVel.GalraLix.Editor.Controls
                     return;
                 }
 
-                 var list = Utils.GetDescendantByName(item, "Color");
-                 if (list == null)
+                 var colorRectangle = Utils.GetDescendantByName(item, "Color");
+                 if (colorRectangle == null)
                 {
                     return;
                 }
@@ -157,7 +157,7 @@ namespace GarriVel.GalraLix.Editor.Controls
                  // step is missing, nothing is changed.
                  color.Value = (uint)Utils.ConvertHexToInt(action.Color1.ToString());
                  // The binding target is refreshed by hand so the rectangle shows the new value.
-                 list.GetBindingExpression(Shape.FillProperty).UpdateTarget();
+                 colorRectangle.GetBindingExpression(Shape.FillProperty).UpdateTarget();
 
                  onSetAPIDataModified();
                  onRefreshEventData(SelectedEvent);
