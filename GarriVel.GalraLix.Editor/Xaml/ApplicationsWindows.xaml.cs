@@ -83,15 +83,15 @@ namespace GarriVel.GalraLix.Editor.Xaml
         /// </summary>
         private void populateTree()
         {
-            var programFilesPath = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
-            this.forest.PopulateForestFrom(programFilesPath);
+            var userProgramsPath = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
+            this.forest.PopulateForestFrom(userProgramsPath);
 
             var sb = new StringBuilder(MaxPath);
             // The return value is ignored; if the call fails the buffer stays empty and an empty
             // path is passed on.
             SHGetSpecialFolderPath(IntPtr.Zero, sb, CsidlCommonPrograms, false);
-            var programFilesForAllUsersPath = sb.ToString();
-            this.forest.PopulateForestFrom(programFilesForAllUsersPath);
+            var allUsersProgramsPath = sb.ToString();
+            this.forest.PopulateForestFrom(allUsersProgramsPath);
         }
 
         [DllImport("shell32.dll", EntryPoint = "SHGetSpecialFolderPath")]
