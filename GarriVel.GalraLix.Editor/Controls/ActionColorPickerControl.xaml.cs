@@ -450,7 +450,7 @@ namespace GarriVel.GalraLix.Editor.Controls
 
                 colorSetter.SetColorToRadiobutton(bankRadioButton, primaryColor);
                 // Precondition: a bank radio button has been checked, since bankRadioButton is
-                // only assigned at 467.
+                // only assigned in processRadioButtonChecked.
                 onKeypadColorChanged(((BankData)bankRadioButton.DataContext).Name, primaryColor.ToString(), listboxBanks.SelectedIndex == 0);
 
                 BankData bankData = (BankData)bankRadioButton.DataContext;

@@ -555,7 +555,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             afxEditorPresenter.GroupClicked(groupID);
         }
 
-        private void zoneLedMapIndependendtLedClicked()
+        private void zoneLedMapIndependentLedClicked()
         {
             afxEditorPresenter.IndependentLedClicked();
         }
