@@ -17,7 +17,7 @@ namespace InstallServiceAndCOM
             {
                 // Arguments are joined with single spaces and then split on '#', so a directory
                 // path containing spaces survives even when the installer passes it as several
-                // arguments. Example: "x #C:\Support\ #C:\Target\" gives dirs[1] " C:\Support\"
+                // arguments. Example: "x# C:\Support\# C:\Target\" gives dirs[1] " C:\Support\"
                 // and dirs[2] " C:\Target\".
                 string inputParameters = args.Aggregate("", (current, st) => current + (" " + st));
                 string[] dirs = inputParameters.Trim().Split('#');
