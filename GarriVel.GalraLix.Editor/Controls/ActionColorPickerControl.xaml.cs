@@ -398,9 +398,7 @@ namespace GarriVel.GalraLix.Editor.Controls
             DependencyObject container = listboxBanks.ItemContainerGenerator.ContainerFromIndex((index == -1) ? 0 : index);
             // This finds the RadioButton named in bankTemplate inside the list item, not the
             // radiobuttonColor field.
-            RadioButton radio = Utils.GetDescendantByName(container, "radiobuttonColor") as RadioButton;
-
-            return radio;
+            return Utils.GetDescendantByName(container, "radiobuttonColor") as RadioButton;
         }
 
         int countVisibleRadioButtons()
